@@ -230,7 +230,7 @@ namespace ObroVik.Design.WellelinDesigner {
 
                     // The text is measured within one line plus a 5 px scaled margin, so a long
                     // caption widens the button rather than adding lines.
-                    MeS = this.WellelinService.GetStringSizeByHeight(CurrentGraphics, this.Caption, this.ControlFont, this.OneLineHeight + GetSizeFromDpiInt(5), this.CurrFormat);
+                    MeS = WellelinService.GetStringSizeByHeight(CurrentGraphics, this.Caption, this.ControlFont, this.OneLineHeight + GetSizeFromDpiInt(5), this.CurrFormat);
                     CurrWidth = Math.Max(CurrWidth, Convert.ToInt32(MeS.Width) + 1);
 
                 } else if (this.Style == CommandBarButtonStyles.ButtonWrapCaption){
@@ -238,30 +238,30 @@ namespace ObroVik.Design.WellelinDesigner {
                     // A height limit of 1000 lines in effect lets a wrap style grow as tall as its
                     // text needs. The one-line styles cap the height at OneLineHeight plus 5
                     // scaled pixels instead.
-                    MeS = this.WellelinService.GetStringSizeByHeight(CurrentGraphics, this.Caption, this.ControlFont, this.OneLineHeight * 1000, this.CurrFormat);
+                    MeS = WellelinService.GetStringSizeByHeight(CurrentGraphics, this.Caption, this.ControlFont, this.OneLineHeight * 1000, this.CurrFormat);
                     CurrWidth = Math.Max(CurrWidth, Convert.ToInt32(MeS.Width) + 1);
                     // 3 scaled px of vertical padding around the wrapped text.
                     CurrHeight = Math.Max(CurrHeight, Convert.ToInt32(MeS.Height) + GetSizeFromDpiInt(3));
 
-                } else if (this.Style == CommandBarButtonStyles.ButtonIcon || this.Style ==  CommandBarButtonStyles.ButtonNormalStyle) {
+                } else if (this.Style == CommandBarButtonStyles.ButtonIcon || this.Style ==  CommandBarButtonStyles.ButtonAutomatic) {
 
                     CurrWidth = Math.Max(CurrWidth, this.ImageSize);
 
                 }else if (this.Style == CommandBarButtonStyles.ButtonIconAndCaption){
-                    MeS = this.WellelinService.GetStringSizeByHeight(CurrentGraphics, this.Caption, this.ControlFont, this.OneLineHeight + GetSizeFromDpiInt(5), this.CurrFormat);
+                    MeS = WellelinService.GetStringSizeByHeight(CurrentGraphics, this.Caption, this.ControlFont, this.OneLineHeight + GetSizeFromDpiInt(5), this.CurrFormat);
                     // Side-by-side icon and caption need the text width plus the icon, the gap and
                     // 1 px for rounding.
                     CurrWidth = Math.Max(CurrWidth, Convert.ToInt32(MeS.Width) + 1 + this.CaptionLeftInterspace + this.ImageSize);
 
                 } else if (this.Style == CommandBarButtonStyles.ButtonIconAndWrapCaption){
 
-                    MeS = this.WellelinService.GetStringSizeByHeight(CurrentGraphics, this.Caption, this.ControlFont, this.OneLineHeight * 1000, this.CurrFormat);
+                    MeS = WellelinService.GetStringSizeByHeight(CurrentGraphics, this.Caption, this.ControlFont, this.OneLineHeight * 1000, this.CurrFormat);
                     CurrWidth = Math.Max(CurrWidth, Convert.ToInt32(MeS.Width) + 1 + this.CaptionLeftInterspace + this.ImageSize);
                     CurrHeight = Math.Max(CurrHeight, Convert.ToInt32(MeS.Height) + GetSizeFromDpiInt(3));
 
                 } else if (this.Style == CommandBarButtonStyles.ButtonIconAndCaptionBelow){
 
-                    MeS = this.WellelinService.GetStringSizeByHeight(CurrentGraphics, this.Caption, this.ControlFont, this.OneLineHeight + GetSizeFromDpiInt(5), this.CurrFormat);
+                    MeS = WellelinService.GetStringSizeByHeight(CurrentGraphics, this.Caption, this.ControlFont, this.OneLineHeight + GetSizeFromDpiInt(5), this.CurrFormat);
                     CurrWidth = Math.Max(CurrWidth, Convert.ToInt32(MeS.Width) + 1 + this.CaptionLeftInterspace);
                     // Caption-below styles stack the text under the icon, so the height adds the
                     // icon size plus 4 scaled px of spacing.
@@ -269,23 +269,23 @@ namespace ObroVik.Design.WellelinDesigner {
 
                 } else if (this.Style == CommandBarButtonStyles.ButtonIconAndWrapCaptionBelow){
 
-                    MeS = this.WellelinService.GetStringSizeByHeight(CurrentGraphics, this.Caption, this.ControlFont, this.OneLineHeight * 1000, this.CurrFormat);
+                    MeS = WellelinService.GetStringSizeByHeight(CurrentGraphics, this.Caption, this.ControlFont, this.OneLineHeight * 1000, this.CurrFormat);
                     CurrWidth = Math.Max(CurrWidth, Convert.ToInt32(MeS.Width) + 1 + this.CaptionLeftInterspace);
                     CurrHeight = Math.Max(CurrHeight, Convert.ToInt32(MeS.Height) + GetSizeFromDpiInt(4) + this.ImageSize);
 
                 }
             } else {
 
-                if (this.Style == CommandBarButtonStyles.ButtonCaption || this.Style == CommandBarButtonStyles.ButtonIconAndCaption || this.Style == CommandBarButtonStyles.ButtonIcon || this.Style == CommandBarButtonStyles.ButtonNormalStyle || this.Style == CommandBarButtonStyles.ButtonIconAndCaptionBelow) {
+                if (this.Style == CommandBarButtonStyles.ButtonCaption || this.Style == CommandBarButtonStyles.ButtonIconAndCaption || this.Style == CommandBarButtonStyles.ButtonIcon || this.Style == CommandBarButtonStyles.ButtonAutomatic || this.Style == CommandBarButtonStyles.ButtonIconAndCaptionBelow) {
 
-                    MeS = this.WellelinService.GetStringSizeByHeight(CurrentGraphics, this.Caption, this.ControlFont, this.OneLineHeight + GetSizeFromDpiInt(5), this.CurrFormat);
+                    MeS = WellelinService.GetStringSizeByHeight(CurrentGraphics, this.Caption, this.ControlFont, this.OneLineHeight + GetSizeFromDpiInt(5), this.CurrFormat);
                     // In a drop-down the width reserves room next to the text for the icon column
                     // and a right margin. At 96 dpi, a 60 px caption gives 60 + 24 + 30 = 114 px.
                     CurrWidth = Math.Max(CurrWidth, Convert.ToInt32(MeS.Width) + GetSizeFromDpiInt(24) + GetSizeFromDpiInt(30));
 
                 } else if (this.Style == CommandBarButtonStyles.ButtonWrapCaption || this.Style == CommandBarButtonStyles.ButtonIconAndWrapCaption || this.Style == CommandBarButtonStyles.ButtonIconAndWrapCaptionBelow){
 
-                    MeS = this.WellelinService.GetStringSizeByHeight(CurrentGraphics, this.Caption, this.ControlFont, this.OneLineHeight * 1000, this.CurrFormat);
+                    MeS = WellelinService.GetStringSizeByHeight(CurrentGraphics, this.Caption, this.ControlFont, this.OneLineHeight * 1000, this.CurrFormat);
                     CurrWidth = Math.Max(CurrWidth, Convert.ToInt32(MeS.Width) + GetSizeFromDpiInt(24) + GetSizeFromDpiInt(30));
                     // Wrapped popup captions add only 3 scaled px to the text height. The one-line
                     // popup styles keep the 22 px floor height.
@@ -463,7 +463,7 @@ namespace ObroVik.Design.WellelinDesigner {
             if (!this.IsPopup()) {
                 if (this.Style == CommandBarButtonStyles.ButtonCaption) {
                     e.Graphics.DrawString(this.Caption, this.ControlFont, SemanticsBrush, this.DisplayRectangle, this.CurrFormat);
-                } else if (this.Style == CommandBarButtonStyles.ButtonIcon || this.Style ==  CommandBarButtonStyles.ButtonNormalStyle) {
+                } else if (this.Style == CommandBarButtonStyles.ButtonIcon || this.Style ==  CommandBarButtonStyles.ButtonAutomatic) {
                     if (image != null) {
                         // The icon is centered at ImageSize, which is 16 px scaled for DPI,
                         // whatever the image's own size.
@@ -480,7 +480,7 @@ namespace ObroVik.Design.WellelinDesigner {
                     SizeF StringSize;
                     int AllWidth;
                     Rectangle AllRectangle, ImageRectangle;
-                    StringSize = this.WellelinService.GetStringSizeByHeight(e.Graphics, this.Caption, this.ControlFont, this.OneLineHeight + GetSizeFromDpiInt(5), this.CurrFormat);
+                    StringSize = WellelinService.GetStringSizeByHeight(e.Graphics, this.Caption, this.ControlFont, this.OneLineHeight + GetSizeFromDpiInt(5), this.CurrFormat);
                     AllWidth = Convert.ToInt32(StringSize.Width) + 1 + this.ImageSize;
                     AllRectangle = new Rectangle(this.DisplayRectangle.X + Convert.ToInt32((this.DisplayRectangle.Width - AllWidth) / 2) + 4, this.DisplayRectangle.Y + Convert.ToInt32((this.DisplayRectangle.Height - this.ImageSize) / 2), AllWidth, this.ImageSize);
                     ImageRectangle = new Rectangle(AllRectangle.X, AllRectangle.Y, this.ImageSize, this.ImageSize);
@@ -501,7 +501,7 @@ namespace ObroVik.Design.WellelinDesigner {
                     // branches measure and draw with.
                     CurrFormat.Alignment = StringAlignment.Center;
                 } else if (this.Style == CommandBarButtonStyles.ButtonIconAndWrapCaption){
-                    SizeF StringSize= this.WellelinService.GetStringSizeByHeight(e.Graphics, this.Caption, this.ControlFont, this.OneLineHeight * 1000, this.CurrFormat);
+                    SizeF StringSize= WellelinService.GetStringSizeByHeight(e.Graphics, this.Caption, this.ControlFont, this.OneLineHeight * 1000, this.CurrFormat);
                     int AllWidth = Convert.ToInt32(StringSize.Width) + 2 + this.ImageSize;
                     int AllHeight = this.ImageSize;
                     // The block is as tall as the taller of the icon and the wrapped text, and the
@@ -523,7 +523,7 @@ namespace ObroVik.Design.WellelinDesigner {
                     e.Graphics.DrawString(this.Caption, this.ControlFont, SemanticsBrush, DrawRect, CurrFormat);
                     CurrFormat.Alignment = StringAlignment.Center;
                 } else if (this.Style == CommandBarButtonStyles.ButtonIconAndCaptionBelow){
-                    SizeF StringSize = this.WellelinService.GetStringSizeByHeight(e.Graphics, this.Caption, this.ControlFont, this.OneLineHeight + GetSizeFromDpiInt(5), this.CurrFormat);
+                    SizeF StringSize = WellelinService.GetStringSizeByHeight(e.Graphics, this.Caption, this.ControlFont, this.OneLineHeight + GetSizeFromDpiInt(5), this.CurrFormat);
                     int StringWidth = Convert.ToInt32(StringSize.Width) + 1;
                     int ImageWidth = this.ImageSize;
                     int AllWidth = Math.Max(StringWidth, ImageWidth);
@@ -548,7 +548,7 @@ namespace ObroVik.Design.WellelinDesigner {
                 } else if (this.Style == CommandBarButtonStyles.ButtonWrapCaption){
                     e.Graphics.DrawString(this.Caption, this.ControlFont, SemanticsBrush, this.DisplayRectangle, this.CurrFormat);
                 } else if (this.Style == CommandBarButtonStyles.ButtonIconAndWrapCaptionBelow){
-                    SizeF StringSize = this.WellelinService.GetStringSizeByHeight(e.Graphics, this.Caption, this.ControlFont, this.OneLineHeight * 1000, this.CurrFormat);
+                    SizeF StringSize = WellelinService.GetStringSizeByHeight(e.Graphics, this.Caption, this.ControlFont, this.OneLineHeight * 1000, this.CurrFormat);
                     int StringWidth = Convert.ToInt32(StringSize.Width) + 2;
                     int ImageWidth = this.ImageSize;
                     int AllWidth = Math.Max(StringWidth, ImageWidth);
@@ -601,7 +601,7 @@ namespace ObroVik.Design.WellelinDesigner {
                 DrawRect = new Rectangle(this.DisplayRectangle.X + Convert.ToInt32((ImageRectangleWidth - this.ImageSize) / 2), this.DisplayRectangle.Y + GetSizeFromDpiInt(3), this.ImageSize, this.ImageSize);
                 // Inside a drop-down, an icon style with an image shows the icon. The check mark
                 // is drawn only when no icon is drawn and the state is Down or Mixed.
-                if (this.image != null && (this.Style == CommandBarButtonStyles.ButtonNormalStyle || this.Style == CommandBarButtonStyles.ButtonIcon || this.Style ==  CommandBarButtonStyles.ButtonIconAndCaption || this.Style ==  CommandBarButtonStyles.ButtonIconAndCaptionBelow || this.Style ==  CommandBarButtonStyles.ButtonIconAndWrapCaption || this.Style == CommandBarButtonStyles.ButtonIconAndWrapCaptionBelow)) {
+                if (this.image != null && (this.Style == CommandBarButtonStyles.ButtonAutomatic || this.Style == CommandBarButtonStyles.ButtonIcon || this.Style ==  CommandBarButtonStyles.ButtonIconAndCaption || this.Style ==  CommandBarButtonStyles.ButtonIconAndCaptionBelow || this.Style ==  CommandBarButtonStyles.ButtonIconAndWrapCaption || this.Style == CommandBarButtonStyles.ButtonIconAndWrapCaptionBelow)) {
                     if (this.EnabledState) {
                         e.Graphics.DrawImage(image, DrawRect);
                     }else {

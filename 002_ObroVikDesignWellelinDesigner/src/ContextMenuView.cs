@@ -133,7 +133,7 @@ namespace ObroVik.Design.WellelinDesigner
                     foreach (WellelinControl ctrl in LeftControls)
                     {
                         if (ctrl is WellelinTab)
-                            ((ctrl as WellelinTab).ResizeColums());
+                            (ctrl as WellelinTab).ResizeColums();
                     }
                 }
                 

@@ -2,8 +2,6 @@ using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using ObroVik.MSO;
-using ObroVik.Toolkit.Interop;
 
 namespace ObroVik.Design.WellelinDesigner
 {

@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Design;
 
-using ObroVik.Design.WellelinDesigner.GdiPlus;
 
 #endregion
 

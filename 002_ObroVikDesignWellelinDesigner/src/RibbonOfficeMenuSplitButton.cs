@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using System.Drawing;
-using ObroVik.MSO;
 using System.IO;
 
 namespace ObroVik.Design.WellelinDesigner

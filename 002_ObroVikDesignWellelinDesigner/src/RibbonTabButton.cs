@@ -191,7 +191,7 @@ namespace ObroVik.Design.WellelinDesigner
             {
                 #region Regular Control
 
-                if (DisplayMode == RibbonTabDisplayMode.ImageOnly)                
+                if (DisplayMode == RibbonTabDisplayMode.Image16Only)                
                 {
                     MinimumSize = new Size(GetSizeFromDpiInt(WidthSmall), GetSizeFromDpiInt(HeightMedium));
                 }
@@ -427,7 +427,7 @@ namespace ObroVik.Design.WellelinDesigner
                 }
             }
 
-            if (DisplayMode == RibbonTabDisplayMode.ImageOnly)
+            if (DisplayMode == RibbonTabDisplayMode.Image16Only)
             {
                 #region Draw Image Only Mode
 

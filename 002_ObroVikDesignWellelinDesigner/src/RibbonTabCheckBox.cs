@@ -93,7 +93,7 @@ namespace ObroVik.Design.WellelinDesigner {
             Graphics curGraph = this.CreateGraphics();
             // Only the two image modes set a size; any other display mode keeps the previous
             // minimum size.
-            if (this.DisplayMode == RibbonTabDisplayMode.Image16) {
+            if (this.DisplayMode == RibbonTabDisplayMode.Image16Only) {
                 this.MinimumSize = new Size(base.GetSizeFromDpiInt(WidthSmall), base.GetSizeFromDpiInt(HeightSmall));
             }
             else if (this.DisplayMode == RibbonTabDisplayMode.Image16AndCaption)

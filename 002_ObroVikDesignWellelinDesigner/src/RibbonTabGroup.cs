@@ -162,7 +162,7 @@ namespace ObroVik.Design.WellelinDesigner
                 }
 
                 if (prevCntrl.DisplayMode == RibbonTabDisplayMode.Image16AndCaption ||
-                    prevCntrl.DisplayMode == RibbonTabDisplayMode.Default ||
+                    prevCntrl.DisplayMode == RibbonTabDisplayMode.Image16Only ||
                     prevCntrl.DisplayMode == RibbonTabDisplayMode.CaptionOnly)
                 {
                     // Small items close a column after three, but only when another item follows.

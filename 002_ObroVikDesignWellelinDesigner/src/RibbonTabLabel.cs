@@ -72,7 +72,7 @@ namespace ObroVik.Design.WellelinDesigner
             // A device context is needed only to measure the caption; it is released before
             // SetControlSize so no Graphics is held while the control resizes.
             Graphics GraphicsGr = this.CreateGraphics();
-            if (this.DisplayMode == RibbonTabDisplayMode.ImageOnly)
+            if (this.DisplayMode == RibbonTabDisplayMode.Image16Only)
             {
                 this.MinimumSize = new System.Drawing.Size(this.GetSizeFromDpiInt(SmallImageSize), this.GetSizeFromDpiInt(DefaultHeight));
             }
@@ -123,7 +123,7 @@ namespace ObroVik.Design.WellelinDesigner
                 brushGradient = null;
             }
 
-            if (this.DisplayMode == RibbonTabDisplayMode.ImageOnly)
+            if (this.DisplayMode == RibbonTabDisplayMode.Image16Only)
             {
                 int ImageSize = this.GetSizeFromDpiInt(SmallImageSize); //16
                 // Centres the image; the integer division drops the odd pixel, so a 17-pixel slack

@@ -170,7 +170,7 @@ namespace ObroVik.Design.WellelinDesigner
 			Graphics g = this.CreateGraphics();
 			switch (this.DisplayMode)
 			{
-                case RibbonTabDisplayMode.Image16:
+                case RibbonTabDisplayMode.Image16Only:
 					MinimumSize = new Size(GetSizeFromDpiInt(ButtonWidth) + GetSizeFromDpiInt(WidthSmall), GetSizeFromDpiInt(HeightSmall));
 					break;
 				case RibbonTabDisplayMode.Image16AndCaption:
@@ -251,7 +251,7 @@ namespace ObroVik.Design.WellelinDesigner
 		internal void ResizeBaseRectangles()
 		{
 			#region Calculate areas
-            if (this.DisplayMode == RibbonTabDisplayMode.Image16 || this.DisplayMode == RibbonTabDisplayMode.Image16AndCaption)
+            if (this.DisplayMode == RibbonTabDisplayMode.Image16Only || this.DisplayMode == RibbonTabDisplayMode.Image16AndCaption)
             {
                 ArrowRectangle = new Rectangle
                     (DisplayRectangle.X + DisplayRectangle.Width - GetSizeFromDpiInt(ButtonWidth),
@@ -421,7 +421,7 @@ namespace ObroVik.Design.WellelinDesigner
 			}
 			#endregion
 
-			if ((this.DisplayMode == RibbonTabDisplayMode.Image16))
+			if ((this.DisplayMode == RibbonTabDisplayMode.Image16Only))
 			{
 				int s = GetSizeFromDpiInt(ImageSizeMedium);
                 Rectangle ButtonImageRectangle = new Rectangle(ButtonRectangle.X + Convert.ToInt32((ButtonRectangle.Width - s) / 2), ButtonRectangle.Y + Convert.ToInt32((ButtonRectangle.Height - s) / 2), s, s);

@@ -107,7 +107,7 @@ namespace ObroVik.Design.WellelinDesigner
             Int32 w, h;
             SizeF sz;
             gr = this.CreateGraphics();
-            if (DisplayMode == RibbonTabDisplayMode.ImageAndArrow)
+            if (DisplayMode == RibbonTabDisplayMode.Image16Only)
             {
                 MinimumSize = new Size(GetSizeFromDpiInt(WidthSmall) + GetSizeFromDpiInt(ButtonWidth), GetSizeFromDpiInt(HeightSmall)); 
             }
@@ -198,7 +198,7 @@ namespace ObroVik.Design.WellelinDesigner
         /// </summary>
         internal void ResizeBaseRectangles()
         {
-            if (DisplayMode == RibbonTabDisplayMode.ImageAndArrow || DisplayMode == RibbonTabDisplayMode.Image16AndCaption)
+            if (DisplayMode == RibbonTabDisplayMode.Image16Only || DisplayMode == RibbonTabDisplayMode.Image16AndCaption)
             {
                 ArrowRectangle = new Rectangle(
                      this.DisplayRectangle.X + this.DisplayRectangle.Width - GetSizeFromDpiInt(ButtonWidth),
@@ -345,7 +345,7 @@ namespace ObroVik.Design.WellelinDesigner
             Int32 x;
             Int32 y;
 
-            if (DisplayMode == RibbonTabDisplayMode.ImageAndArrow)
+            if (DisplayMode == RibbonTabDisplayMode.Image16Only)
             {
                 imageSize = GetSizeFromDpiInt(ImageSizeMedium);
                 r3 = new Rectangle(

@@ -128,7 +128,7 @@ namespace ObroVik.Design.WellelinDesigner
             Graphics g = CreateGraphics();
             if (!IsPopup())
             {
-                if (DisplayMode == RibbonTabDisplayMode.ImageOnlyMedium)
+                if (DisplayMode == RibbonTabDisplayMode.Image16Only)
                 {
                     this.MinimumSize = new Size(GetSizeFromDpiInt(WidthSmall), GetSizeFromDpiInt(HeightMedium));
                 }
@@ -310,7 +310,7 @@ namespace ObroVik.Design.WellelinDesigner
                 }
             }
 
-            if (DisplayMode == RibbonTabDisplayMode.ImageOnlyMedium)
+            if (DisplayMode == RibbonTabDisplayMode.Image16Only)
             {
                 int ImageSize = GetSizeFromDpiInt(ImageSizeMedium);
                 Rectangle ImExpRect = new Rectangle(this.DisplayRectangle.X + Convert.ToInt32((DisplayRectangle.Width - ImageSize) / 2), this.DisplayRectangle.Y + Convert.ToInt32((DisplayRectangle.Height - ImageSize) / 2), ImageSize, ImageSize);

@@ -7,6 +7,7 @@ namespace ObroVik.Design.WellelinDesigner
     using System.Reflection;
     using System.Runtime.InteropServices;
     using System.Windows.Forms;
+    using ObroVik.Projects.Common;
 
     /// <summary>
     /// Base class for every element the designer draws. It holds the id, the owning view, the

@@ -8,7 +8,6 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using System.ComponentModel.Design;
-using ObroVik.Design.WellelinDesigner.Design;
 using System.Drawing.Design;
 
 namespace ObroVik.Design.WellelinDesigner

@@ -78,7 +78,7 @@ namespace ObroVik.Design.WellelinDesigner
 			if (this.IsMouseOver)
 			{
 				//fill
-				if (ParentWellelinView.OfficeStyle != WellelinOfficeThemeStyleEnum.Themed || ParentWellelinView.OfficeApplication != OfficeApplication.None)
+				if (ParentWellelinView.OfficeStyle != WellelinOfficeThemeStyleEnum.Themed || ParentWellelinView.OfficeApplication != WellelinOfficeApplicationStyleEnum.None)
 				{
 					sbr = new SolidBrush(Color.FromArgb(this.ParentWellelinView.GetApacityValueForMouseOver(), this.ParentWellelinView.GetMouseOverBorederColorFromCurrentOfficeStyle()));
 					// Hover fill leaves a 7 pixel inset on the left and 6 on the right.

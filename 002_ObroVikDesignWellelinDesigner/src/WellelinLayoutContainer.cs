@@ -211,7 +211,7 @@ namespace ObroVik.Design.WellelinDesigner
             }
             // Right and centre alignment depend on this container's width, so the children are
             // placed again after a resize.
-            if (Convert.ToInt32(ChildrenAlign) == (int)ChildrenAlignEnum.Right || Convert.ToInt32(ChildrenAlign) == (int)ChildrenAlignEnum.Center)
+            if (Convert.ToInt32(ChildrenAlign) == (int)ChildrenAlignEnum.TopRight || Convert.ToInt32(ChildrenAlign) == (int)ChildrenAlignEnum.TopCenter)
             {
                 this.WellelinRecalcControls();
             }
@@ -229,14 +229,14 @@ namespace ObroVik.Design.WellelinDesigner
                     continue;
                 if ((int)ChildrenLayout == (int)ChildrenLayoutEnum.Vertical)
                 {
-                    if (Convert.ToInt32(ChildrenAlign) == (int)ChildrenAlignEnum.Right)
+                    if (Convert.ToInt32(ChildrenAlign) == (int)ChildrenAlignEnum.TopRight)
                     {
                         // Right alignment leaves a 3-pixel margin; e.g. width 200 and child 50
                         // gives left 147.
                         NewLeft = this.Width - Ctrl.Width - 3;
                     }
                     else
-                        if (Convert.ToInt32(ChildrenAlign) == (int)ChildrenAlignEnum.Center)
+                        if (Convert.ToInt32(ChildrenAlign) == (int)ChildrenAlignEnum.TopCenter)
                         {
                             NewLeft = Convert.ToInt32((this.Width - Ctrl.Width)/2);
                         }

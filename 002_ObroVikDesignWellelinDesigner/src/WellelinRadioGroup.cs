@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using ObroVik.Design.WellelinDesigner.Design;
 using System.Windows.Forms;
 using System.Drawing.Drawing2D;
 using System.ComponentModel.Design;

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
-using ObroVik.MSO;
 
 namespace ObroVik.Design.WellelinDesigner
 {

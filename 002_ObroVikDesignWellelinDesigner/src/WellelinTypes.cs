@@ -122,6 +122,7 @@ namespace ObroVik.Design.WellelinDesigner
 		Normal = 0,
 		Borderless = 1,
 		Large = 2,
+		Compact = 3,
 	}
 
 	[ComVisible(false)]
@@ -134,6 +135,7 @@ namespace ObroVik.Design.WellelinDesigner
 	[ComVisible(false)]
 	public enum WellelinOfficeApplicationStyleEnum
 	{
+		None = -1,
 		Word = 0,
 		Outlook = 1,
 		Excel = 2,
@@ -151,6 +153,7 @@ namespace ObroVik.Design.WellelinDesigner
 		Blue = 0,
 		Black = 1,
 		Silver = 2,
+		Themed = 3,
 	}
 
 	[ComVisible(false)]

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Runtime.InteropServices;
-using ObroVik.SharePoint.Design;
 
 namespace ObroVik.SharePoint
 {

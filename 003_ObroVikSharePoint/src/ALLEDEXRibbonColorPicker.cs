@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.ComponentModel.Design.Serialization;
 using System.Runtime.InteropServices;
-using ObroVik.SharePoint.Design;
 
 namespace ObroVik.SharePoint
 {

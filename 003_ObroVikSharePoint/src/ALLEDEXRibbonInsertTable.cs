@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
-using ObroVik.SharePoint.Design;
 using System.ComponentModel.Design.Serialization;
 
 namespace ObroVik.SharePoint

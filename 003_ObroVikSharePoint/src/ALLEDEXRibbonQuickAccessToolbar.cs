@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Runtime.InteropServices;
-using ObroVik.SharePoint.Design;
 
 namespace ObroVik.SharePoint
 {
@@ -15,7 +14,7 @@ namespace ObroVik.SharePoint
 	[DesignTimeVisible(true)]
 	[ToolboxBitmap(typeof(ALLEDEXRibbonQuickAccessToolbar), "RibbonQAT.bmp")]
 	[DefaultProperty("Controls")]
-	internal sealed class ALLEDEXRibbonQuickAccessToolbar : ALLEDEXRibbonCustomControl
+	public sealed class ALLEDEXRibbonQuickAccessToolbar : ALLEDEXRibbonCustomControl
 	{
 		#region IDisposable members
 		/// <summary>

@@ -23,9 +23,7 @@ using System.IO;
 using System.Drawing;
 using Microsoft.SharePoint;
 using Microsoft.SharePoint.WebControls;
-using Microsoft.SharePoint.WebPartPages;
 using Microsoft.Web.CommandUI;
-using Microsoft.SharePoint.Administration;
 
 namespace ObroVik.SharePoint
 {

@@ -4,7 +4,6 @@ using System.Drawing.Design;
 using System.Windows.Forms;
 using System.Drawing;
 using Microsoft.SharePoint;
-using Microsoft.SharePoint.WebPartPages;
 using System.Web.UI.WebControls.WebParts;
 using System.Web;
 using System.ComponentModel.Design.Serialization;

@@ -1,4 +1,5 @@
 using System;
+using IOleServiceProvider = Microsoft.VisualStudio.OLE.Interop.IServiceProvider;
 using System.Windows.Forms;
 using System.Collections;
 using Microsoft.Win32;
@@ -13,7 +14,7 @@ namespace ObroVik.Design
     [ComVisible(false)]
     public class DesignerPaneManager : System.Windows.Forms.UserControl
     {
-        public enum DPState { Expanded, Collapsed };
+        public enum DPState { Expanded, Collapsed, Normal = Expanded, Minimized = Collapsed, Show = Expanded };
         #region user32
         [DllImport("User32.dll", CharSet = CharSet.Auto)]
         private static extern int SendMessage(IntPtr hWnd, uint Msg, IntPtr wParam, IntPtr lParam);

@@ -26,7 +26,7 @@ namespace ObroVik.SharePoint.Wizard
         {
             get
             {
-                return new IntPtr(((EnvDTE._DTE)this.application).MainWindow.HWnd);
+                return ((EnvDTE._DTE)this.application).MainWindow.HWnd;
             }
         }
 

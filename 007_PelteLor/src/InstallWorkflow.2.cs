@@ -22,7 +22,6 @@ using Microsoft.Win32;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.Collections.Generic;
-using ObroVik.Installer.WiXDesigner;
 using Microsoft.VisualStudio.Setup.Configuration;
 
 namespace PelteLor
@@ -31,17 +30,8 @@ namespace PelteLor
     /// Has only static members and static state, so the empty public constructor below creates an
     /// instance that holds nothing and changes nothing.
     /// </summary>
-    internal class InstallWorkflow
+    internal partial class InstallWorkflow
     {
-        /// <summary>
-        /// Invariant culture used for every case-insensitive comparison and search here, so flag
-        /// checks against "1" and product matches give the same answer under any user locale.
-        /// </summary>
-        private static CultureInfo wizardLocalization = CultureInfo.InvariantCulture;
-        /// <summary>
-        /// Starts as an empty array rather than null.
-        /// </summary>
-        public static string[] obdelixSourceFiles = new string[]{};
         /// <summary>
         /// Newest chosen version among 15 and 16, or 0 when neither is chosen; AfterInstall and
         /// BeforeUninstall set it, and it is passed to CurrentDomain_AssemblyResolve and
@@ -49,9 +39,6 @@ namespace PelteLor
         /// </summary>
         private static int latestVSVersion = 0;
 
-        public InstallWorkflow()
-        {
-        }
 
         #region GetVSInstallDir
         /// <summary>
@@ -131,70 +118,7 @@ namespace PelteLor
         }
         #endregion GetVSInstallDir
 
-        #region ExtractResource
-        /// <summary>
-        /// Writes a byte[] entry from a .resources set in MainClass's assembly to fileName;
-        /// resource is the set's base name and name the entry inside it. The data is read before
-        /// the file is opened.
-        /// </summary>
-        public static void ExtractResource(string resource, string name, string fileName)
-        {
-            FileStream outs = null;
-            ResourceManager rm = new ResourceManager(resource, typeof(MainClass).Assembly);
-            byte[] bundleData = (byte[])rm.GetObject(name);
-            try
-            {
-                // FileMode.Create truncates an existing file, so a second run replaces the file
-                // rather than appending to it.
-                outs = new FileStream(fileName, FileMode.Create);
 
-                outs.Write(bundleData, 0, bundleData.Length);
-                
-            }
-            finally
-            {
-                if (outs != null)
-                    outs.Close();
-            }
-        }
-        #endregion ExtractResource
-
-        #region ProcessFile
-        /// <summary>
-        /// Runs exeFile with commandLine in a hidden window and blocks until it exits; the exit
-        /// code is not read. With setWorkingFolder the process starts in the executable's own
-        /// folder, so relative paths in its arguments resolve there.
-        /// </summary>
-        public static void ProcessFile(string exeFile, string commandLine, bool setWorkingFolder)
-        {
-            Process p = null;
-            try
-            {
-                p = new Process();
-                p.StartInfo.FileName= exeFile;
-                if(setWorkingFolder)
-                    p.StartInfo.WorkingDirectory = Path.GetDirectoryName(exeFile);
-
-                p.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
-                p.StartInfo.Arguments = commandLine;
-                
-                p.Start();
-                // No timeout is given, so this returns only when the process has ended.
-                p.WaitForExit();
-			}
-			finally
-			{
-                if (p != null)
-                {
-                    // Close frees the process handle and Dispose finishes cleanup; both run even
-                    // when Start throws, for example for a file that does not exist, and that
-                    // exception still reaches the caller.
-                    p.Close();
-                    p.Dispose();
-                }
-			}
-        }
-        #endregion ProcessFile
 
         #region GetEmbeddedStream
         /// <summary>
@@ -289,30 +213,7 @@ namespace PelteLor
         }
         #endregion SaveDataItem
 
-        #region CompareOBDELIXStrings
-        /// <summary>
-        /// Case-insensitive equality under the invariant culture; every install flag goes through
-        /// it, so "1" matches but " 1" or "true" do not. A null argument compares unequal to any
-        /// non-null string, so a null flag counts as not chosen.
-        /// </summary>
-        public static bool CompareOBDELIXStrings(string str1, string str2)
-        {
-            if (String.Compare(str1, str2, true, wizardLocalization) == 0)
-                return true;
-            return false;
-        }
-        #endregion CompareOBDELIXStrings
 
-        #region IndexOfOBDELIXString
-        /// <summary>
-        /// Case-insensitive position of str inside source, or -1 when absent; an empty str gives 0,
-        /// and a null argument throws ArgumentNullException.
-        /// </summary>
-        public static int IndexOfOBDELIXString(string source, string str)
-        {
-            return wizardLocalization.CompareInfo.IndexOf(source, str, CompareOptions.IgnoreCase);
-        }
-        #endregion IndexOfOBDELIXString
 
         #region BeforeUninstall
         /// <summary>
@@ -1190,46 +1091,7 @@ namespace PelteLor
         }
         #endregion WizardRegistration
 
-        #region DeleteFile
-        /// <summary>
-        /// Deletes the file if present and ignores any error, so a locked or read-only file is left
-        /// behind without notice.
-        /// </summary>
-        public static void DeleteFile(string fileName)
-        {
-            if (File.Exists(fileName))
-            {
-                try
-                {
-                    File.Delete(fileName);
-                }
-                catch { }
-            }
-        }
-        #endregion DeleteFile
 
-        #region DeleteDirectory
-        /// <summary>
-        /// With force, removes dirPath and everything in it; otherwise only when it has no files at
-        /// its top level, and because GetFiles does not look into subdirectories, their contents
-        /// are then removed too. Errors are ignored.
-        /// </summary>
-        public static void DeleteDirectory(string dirPath, bool force)
-        {
-            if (Directory.Exists(dirPath))
-            {
-                try
-                {
-                    if(force)
-                        Directory.Delete(dirPath, true);
-                    else
-                        if(Directory.GetFiles(dirPath).Length == 0)
-                            Directory.Delete(dirPath, true);
-                }
-                catch { }
-            }
-        }
-        #endregion DeleteDirectory
 
         #region IsVDProjConverterInstalled
             /// <summary>
@@ -1257,158 +1119,7 @@ namespace PelteLor
             }
         #endregion IsVDProjConverterInstalled
 
-        #region CheckInstalledVSVersion
-        /// <summary>
-        /// Returns true only when the HKLM key for version has a non-empty InstallDir, which it
-        /// writes to installDir. An absent key leaves installDir unchanged and an existing key
-        /// without InstallDir sets it to empty, so the callers here read installDir only after a
-        /// true result.
-        /// </summary>
-        private static bool CheckInstalledVSVersion(string version, ref string installDir)
-        {
-            try
-            {
-                using (OBDELIXRegistry registryKey = OBDELIXRegistry.LocalMachine.OpenKey(@"Software\Microsoft\VisualStudio\" + version, false))
-                {
-                    if (registryKey.CurrentKey != null)
-                    {
-                        installDir = (string)registryKey.CurrentKey.GetValue(@"InstallDir", "");
-                        if (installDir != string.Empty)
-                            return true;
-                    }
-                }
-            }
-            catch{}
-            return false;
-        }
-        #endregion CheckInstalledVSVersion
 
-        #region GetVSLatestVersion
-        /// <summary>
-        /// Probes HKLM Visual Studio keys from 14.0 down to 7.0 and returns the first version with
-        /// a non-empty InstallDir, leaving that folder in installDir: with 12.0 and 10.0 present
-        /// but not 14.0, it returns "12.0". With no hit it returns an empty string, and installDir
-        /// may have been set to empty by a probe along the way.
-        /// </summary>
-        private static string GetVSLatestVersion(ref string installDir)
-        {
-            try
-            {
-                // The order is newest first, so the first hit is the highest registered version in
-                // this range.
-                using (OBDELIXRegistry registryKey = OBDELIXRegistry.LocalMachine.OpenKey(@"Software\Microsoft\VisualStudio\14.0", false))
-                {
-                    if (registryKey.CurrentKey != null)
-                    {
-                        installDir = (string)registryKey.CurrentKey.GetValue(@"InstallDir", "");
-                        if (installDir != string.Empty)
-                            return "14.0";
-                    }
-                }
-            }
-            catch { }
-
-            try
-            {
-                using (OBDELIXRegistry registryKey = OBDELIXRegistry.LocalMachine.OpenKey(@"Software\Microsoft\VisualStudio\12.0", false))
-                {
-                    if (registryKey.CurrentKey != null)
-                    {
-                        installDir = (string)registryKey.CurrentKey.GetValue(@"InstallDir", "");
-                        if (installDir != string.Empty)
-                            return "12.0";
-                    }
-                }
-            }
-            catch { }
-
-            try
-            {
-                using (OBDELIXRegistry registryKey = OBDELIXRegistry.LocalMachine.OpenKey(@"Software\Microsoft\VisualStudio\11.0", false))
-                {
-                    if (registryKey.CurrentKey != null)
-                    {
-                        installDir = (string)registryKey.CurrentKey.GetValue(@"InstallDir", "");
-                        if (installDir != string.Empty)
-                            return "11.0";
-                    }
-                }
-            }
-            catch { }
-
-            try
-            {
-                using (OBDELIXRegistry registryKey = OBDELIXRegistry.LocalMachine.OpenKey(@"Software\Microsoft\VisualStudio\10.0", false))
-                {
-                    if (registryKey.CurrentKey != null)
-                    {
-                        installDir = (string)registryKey.CurrentKey.GetValue(@"InstallDir", "");
-                        if (installDir != string.Empty)
-                            return "10.0";
-                    }
-                }
-            }
-            catch { }
-
-            try
-            {
-                using (OBDELIXRegistry registryKey = OBDELIXRegistry.LocalMachine.OpenKey(@"Software\Microsoft\VisualStudio\9.0", false))
-                {
-                    if (registryKey.CurrentKey != null)
-                    {
-                        installDir = (string)registryKey.CurrentKey.GetValue(@"InstallDir", "");
-                        if (installDir != string.Empty)
-                            return "9.0";
-                    }
-                }
-            }
-            catch { }
-
-            try
-            {
-                using (OBDELIXRegistry registryKey = OBDELIXRegistry.LocalMachine.OpenKey(@"Software\Microsoft\VisualStudio\8.0", false))
-                {
-                    if (registryKey.CurrentKey != null)
-                    {
-                        installDir = (string)registryKey.CurrentKey.GetValue(@"InstallDir", "");
-                        if (installDir != string.Empty)
-                            return "8.0";
-                    }
-                }
-            }
-            catch { }
-
-            try
-            {
-                using (OBDELIXRegistry registryKey = OBDELIXRegistry.LocalMachine.OpenKey(@"Software\Microsoft\VisualStudio\7.1", false))
-                {
-                    if (registryKey.CurrentKey != null)
-                    {
-                        installDir = (string)registryKey.CurrentKey.GetValue(@"InstallDir", "");
-                        if (installDir != string.Empty)
-                            return "7.1";
-                    }
-                }
-            }
-            catch { }
-
-            try
-            {
-                using (OBDELIXRegistry registryKey = OBDELIXRegistry.LocalMachine.OpenKey(@"Software\Microsoft\VisualStudio\7.0", false))
-                {
-                    if (registryKey.CurrentKey != null)
-                    {
-                        installDir = (string)registryKey.CurrentKey.GetValue(@"InstallDir", "");
-                        if (installDir != string.Empty)
-                            return "7.0";
-                    }
-                }
-            }
-            catch { }
-
-            return string.Empty;
-        }
-        #endregion GetVSLatestVersion
 
         #region GetVSAddinsDirectoryName
         /// <summary>
@@ -1440,196 +1151,6 @@ namespace PelteLor
         }
         #endregion GetVSAddinsDirectoryName
 
-        #region GetInstalledVSVersions
-        /// <summary>
-        /// Lists every version from 7.0 to 14.0 whose HKLM key has a non-empty InstallDir,
-        /// ascending and semicolon-separated, for example "9.0;12.0;14.0", or an empty string when
-        /// none; each probe has its own catch, so one unreadable key only drops that version.
-        /// </summary>
-        private static string GetInstalledVSVersions()
-        {
-            string addinsDirectoryNames = string.Empty;
 
-            try
-            {
-                using (OBDELIXRegistry registryKey = OBDELIXRegistry.LocalMachine.OpenKey(@"Software\Microsoft\VisualStudio\7.0", false))
-                {
-                    if (registryKey.CurrentKey != null)
-                    {
-                        string installDir = (string)registryKey.CurrentKey.GetValue(@"InstallDir", "");
-                        if (installDir != string.Empty)
-                        {
-                            // No separator check is needed, since 7.0 is always probed first and
-                            // so is always the first entry.
-                            addinsDirectoryNames += "7.0";
-                        }
-                    }
-                }
-            }
-            catch { }
-
-            try
-            {
-                using (OBDELIXRegistry registryKey = OBDELIXRegistry.LocalMachine.OpenKey(@"Software\Microsoft\VisualStudio\7.1", false))
-                {
-                    if (registryKey.CurrentKey != null)
-                    {
-                        string installDir = (string)registryKey.CurrentKey.GetValue(@"InstallDir", "");
-                        if (installDir != string.Empty)
-                        {
-                            if (addinsDirectoryNames != string.Empty)
-                                addinsDirectoryNames += ";";
-                            addinsDirectoryNames += "7.1";
-                        }
-                    }
-                }
-            }
-            catch { }
-
-            try
-            {
-                using (OBDELIXRegistry registryKey = OBDELIXRegistry.LocalMachine.OpenKey(@"Software\Microsoft\VisualStudio\8.0", false))
-                {
-                    if (registryKey.CurrentKey != null)
-                    {
-                        string installDir = (string)registryKey.CurrentKey.GetValue(@"InstallDir", "");
-                        if (installDir != string.Empty)
-                        {
-                            if (addinsDirectoryNames != string.Empty)
-                                addinsDirectoryNames += ";";
-                            addinsDirectoryNames += "8.0";
-                        }
-                    }
-                }
-            }
-            catch { }
-
-            try
-            {
-                using (OBDELIXRegistry registryKey = OBDELIXRegistry.LocalMachine.OpenKey(@"Software\Microsoft\VisualStudio\9.0", false))
-                {
-                    if (registryKey.CurrentKey != null)
-                    {
-                        string installDir = (string)registryKey.CurrentKey.GetValue(@"InstallDir", "");
-                        if (installDir != string.Empty)
-                        {
-                            if (addinsDirectoryNames != string.Empty)
-                                addinsDirectoryNames += ";";
-                            addinsDirectoryNames += "9.0";
-                        }
-                    }
-                }
-            }
-            catch { }
-
-            try
-            {
-                using (OBDELIXRegistry registryKey = OBDELIXRegistry.LocalMachine.OpenKey(@"Software\Microsoft\VisualStudio\10.0", false))
-                {
-                    if (registryKey.CurrentKey != null)
-                    {
-                        string installDir = (string)registryKey.CurrentKey.GetValue(@"InstallDir", "");
-                        if (installDir != string.Empty)
-                        {
-                            if (addinsDirectoryNames != string.Empty)
-                                addinsDirectoryNames += ";";
-                            addinsDirectoryNames += "10.0";
-                        }
-                    }
-                }
-            }
-            catch { }
-
-            try
-            {
-                using (OBDELIXRegistry registryKey = OBDELIXRegistry.LocalMachine.OpenKey(@"Software\Microsoft\VisualStudio\11.0", false))
-                {
-                    if (registryKey.CurrentKey != null)
-                    {
-                        string installDir = (string)registryKey.CurrentKey.GetValue(@"InstallDir", "");
-                        if (installDir != string.Empty)
-                        {
-                            if (addinsDirectoryNames != string.Empty)
-                                addinsDirectoryNames += ";";
-                            addinsDirectoryNames += "11.0";
-                        }
-                    }
-                }
-            }
-            catch { }
-
-            try
-            {
-                using (OBDELIXRegistry registryKey = OBDELIXRegistry.LocalMachine.OpenKey(@"Software\Microsoft\VisualStudio\12.0", false))
-                {
-                    if (registryKey.CurrentKey != null)
-                    {
-                        string installDir = (string)registryKey.CurrentKey.GetValue(@"InstallDir", "");
-                        if (installDir != string.Empty)
-                        {
-                            if (addinsDirectoryNames != string.Empty)
-                                addinsDirectoryNames += ";";
-                            addinsDirectoryNames += "12.0";
-                        }
-                    }
-                }
-            }
-            catch { }
-
-            try
-            {
-                using (OBDELIXRegistry registryKey = OBDELIXRegistry.LocalMachine.OpenKey(@"Software\Microsoft\VisualStudio\14.0", false))
-                {
-                    if (registryKey.CurrentKey != null)
-                    {
-                        string installDir = (string)registryKey.CurrentKey.GetValue(@"InstallDir", "");
-                        if (installDir != string.Empty)
-                        {
-                            if (addinsDirectoryNames != string.Empty)
-                                addinsDirectoryNames += ";";
-                            addinsDirectoryNames += "14.0";
-                        }
-                    }
-                }
-            }
-            catch { }
-
-            return addinsDirectoryNames;
-        }
-        #endregion GetInstalledVSVersions
-
-        #region IsProductInstalled
-        /// <summary>
-        /// Scans the values under the installed-products key for fullName in HKLM and returns true
-        /// when any value's data equals frameworkVersion, ignoring case. Value names are not
-        /// compared; a value that is not a string fails the cast, which ends the whole scan with
-        /// false through the catch.
-        /// </summary>
-        private static bool IsProductInstalled(string frameworkVersion, string fullName)
-        {
-            try
-            {
-                using (OBDELIXRegistry registryKey = OBDELIXRegistry.LocalMachine.OpenKey(@"SOFTWARE\ObroVik\InstalledProducts\Designer for Visual Studio WiX Setup Projects\" + fullName, false))
-                {
-                    if (registryKey.CurrentKey != null)
-                    {
-                        string[] subKeys = registryKey.CurrentKey.GetValueNames();
-                        for (int i = 0; i < subKeys.Length; i++)
-                        {
-                            // GetValue defaults to empty for a value removed between listing and
-                            // reading, which matches only an empty frameworkVersion.
-                            if (CompareOBDELIXStrings((string)registryKey.CurrentKey.GetValue(subKeys[i], string.Empty), frameworkVersion))
-                            {
-                                return true;
-                            }
-                        }
-                    }
-                }
-            }
-            catch { }
-
-            return false;
-        }
-        #endregion IsProductInstalled
     }
 }

@@ -28,7 +28,7 @@ namespace PelteLor
 	/// All work is done by static members, so the instance constructor sets nothing up; the only
 	/// shared state is the comparison culture and the static source file array.
 	/// </summary>
-	internal class InstallWorkflow
+	internal partial class InstallWorkflow
 	{
 		const string resSubDir = @"Bin\Package\VS2005\1033\ObroVik.IEWizardUI.dll";
 

@@ -8,7 +8,7 @@
  * and user hives. Main returns 0 unless an error reaches its outer handler, which returns 1.
  */
 using System;
-using OBDELIXRegistryLib;
+using ObroVik.Projects.Common;
 using System.Security;
 using System.Windows.Forms;
 using System.IO;

@@ -10,6 +10,7 @@
  * manager.
  */
 using System;
+using IOleServiceProvider = Microsoft.VisualStudio.OLE.Interop.IServiceProvider;
 using System.Drawing;
 using System.Reflection;
 using System.Collections;
@@ -18,7 +19,6 @@ using System.ComponentModel.Design;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
-using ObroVik.SP;
 using ObroVik.Projects.Common;
 
 namespace ObroVik.Design

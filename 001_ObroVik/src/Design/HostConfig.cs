@@ -23,7 +23,7 @@ namespace ObroVik.Design
 		/// Fills column 1 of the row: "Not Installed", "Default" when no version is found, or the
 		/// first non-empty version on a supportedRuntime or requiredRuntime element.
 		/// </summary>
-		private static ObroVik.WinForms.OBDELIXListViewItem GetConfiguration(ObroVik.WinForms.OBDELIXListViewItem item, string id, string configName)
+		private static ObroVik.Design.OBDELIXListViewItem GetConfiguration(ObroVik.Design.OBDELIXListViewItem item, string id, string configName)
 		{
 			string exePath = string.Empty;
 			if (ObroVik.Projects.Common.Utilities.IsValidHostInstalled(id, ref exePath))
@@ -88,7 +88,7 @@ namespace ObroVik.Design
 		/// Writes the version chosen in column 1 into every installed copy of the host. "DEFAULT"
 		/// (any case) means remove the version setting rather than write one.
 		/// </summary>
-		private static void SetConfiguration(ObroVik.WinForms.OBDELIXListViewItem item, string id, string configName)
+		private static void SetConfiguration(ObroVik.Design.OBDELIXListViewItem item, string id, string configName)
 		{
 			System.Collections.ArrayList installedHostsPaths = ObroVik.Projects.Common.Utilities.GetInstalledHostDirectories(id);
 			
@@ -294,16 +294,16 @@ namespace ObroVik.Design
 				{
 					form = new OBDELIXHostConfigForm();
 
-					ObroVik.WinForms.OBDELIXListViewColumn hostName =
-						new ObroVik.WinForms.OBDELIXListViewColumn("HostName");
-					hostName.ActivatedEmbeddedType = ObroVik.WinForms.OBDELIXListViewActivatedEmbeddedTypes.None;
+					ObroVik.Design.OBDELIXListViewColumn hostName =
+						new ObroVik.Design.OBDELIXListViewColumn("HostName");
+					hostName.ActivatedEmbeddedType = ObroVik.Design.OBDELIXListViewActivatedEmbeddedTypes.None;
 					hostName.Text = "Host Name";
 					hostName.Width = 135;
 					form.HostList.Columns.Add(hostName);
 
-					ObroVik.WinForms.OBDELIXListViewColumn hostConfig =
-						new ObroVik.WinForms.OBDELIXListViewColumn("HostConfig");
-					hostConfig.ActivatedEmbeddedType = ObroVik.WinForms.OBDELIXListViewActivatedEmbeddedTypes.ComboBox;
+					ObroVik.Design.OBDELIXListViewColumn hostConfig =
+						new ObroVik.Design.OBDELIXListViewColumn("HostConfig");
+					hostConfig.ActivatedEmbeddedType = ObroVik.Design.OBDELIXListViewActivatedEmbeddedTypes.ComboBox;
 					hostConfig.Text = "Host Config";
 					hostConfig.TextAlignment = System.Drawing.ContentAlignment.MiddleCenter;
 					hostConfig.Width = 135;
@@ -311,16 +311,16 @@ namespace ObroVik.Design
 
 					// The row order, registry identifiers and file names here must match the
 					// SetConfiguration calls below, which reuse the same rows.
-					ObroVik.WinForms.OBDELIXListViewItem excelConfig = GetConfiguration(form.HostList.Items.Add(" Microsoft Excel"), "{00020813-0000-0000-C000-000000000046}", "excel.exe.config");
-					ObroVik.WinForms.OBDELIXListViewItem winwordConfig = GetConfiguration(form.HostList.Items.Add(" Microsoft Word"), "{00020905-0000-0000-C000-000000000046}", "winword.exe.config");
-					ObroVik.WinForms.OBDELIXListViewItem outlookConfig = GetConfiguration(form.HostList.Items.Add(" Microsoft Outlook"), "{00062FFF-0000-0000-C000-000000000046}", "outlook.exe.config");
-					ObroVik.WinForms.OBDELIXListViewItem powerPointConfig = GetConfiguration(form.HostList.Items.Add(" Microsoft PowerPoint"), "{91493440-5A91-11CF-8700-00AA0060263B}", "powerpnt.exe.config");
-					ObroVik.WinForms.OBDELIXListViewItem msaccessConfig = GetConfiguration(form.HostList.Items.Add(" Microsoft Access"), "{4AFFC9A0-5F99-101B-AF4E-00AA003F0F07}", "msaccess.exe.config");
-					ObroVik.WinForms.OBDELIXListViewItem mspjConfig = GetConfiguration(form.HostList.Items.Add(" Microsoft Project"), "{A7107640-94DF-1068-855E-00DD01075445}", "winproj.exe.config");
-					ObroVik.WinForms.OBDELIXListViewItem frontPageConfig = GetConfiguration(form.HostList.Items.Add(" Microsoft FrontPage"), "{3824BCD5-7042-11CE-8E17-0020AF9F9648}", "frontpage.exe.config");
-					ObroVik.WinForms.OBDELIXListViewItem msMapConfig = GetConfiguration(form.HostList.Items.Add(" Microsoft MapPoint"), "{15A40120-24D2-4FDB-8155-5F65FCE7017F}", "mappoint.exe.config");
-					ObroVik.WinForms.OBDELIXListViewItem msvsioConfig = GetConfiguration(form.HostList.Items.Add(" Microsoft Visio"), "{00021A98-0000-0000-C000-000000000046}", "visio.exe.config");
-					ObroVik.WinForms.OBDELIXListViewItem mspubConfig = GetConfiguration(form.HostList.Items.Add(" Microsoft Publisher"), "{0002123C-0000-0000-C000-000000000046}", "mspub.exe.config");
+					ObroVik.Design.OBDELIXListViewItem excelConfig = GetConfiguration(form.HostList.Items.Add(" Microsoft Excel"), "{00020813-0000-0000-C000-000000000046}", "excel.exe.config");
+					ObroVik.Design.OBDELIXListViewItem winwordConfig = GetConfiguration(form.HostList.Items.Add(" Microsoft Word"), "{00020905-0000-0000-C000-000000000046}", "winword.exe.config");
+					ObroVik.Design.OBDELIXListViewItem outlookConfig = GetConfiguration(form.HostList.Items.Add(" Microsoft Outlook"), "{00062FFF-0000-0000-C000-000000000046}", "outlook.exe.config");
+					ObroVik.Design.OBDELIXListViewItem powerPointConfig = GetConfiguration(form.HostList.Items.Add(" Microsoft PowerPoint"), "{91493440-5A91-11CF-8700-00AA0060263B}", "powerpnt.exe.config");
+					ObroVik.Design.OBDELIXListViewItem msaccessConfig = GetConfiguration(form.HostList.Items.Add(" Microsoft Access"), "{4AFFC9A0-5F99-101B-AF4E-00AA003F0F07}", "msaccess.exe.config");
+					ObroVik.Design.OBDELIXListViewItem mspjConfig = GetConfiguration(form.HostList.Items.Add(" Microsoft Project"), "{A7107640-94DF-1068-855E-00DD01075445}", "winproj.exe.config");
+					ObroVik.Design.OBDELIXListViewItem frontPageConfig = GetConfiguration(form.HostList.Items.Add(" Microsoft FrontPage"), "{3824BCD5-7042-11CE-8E17-0020AF9F9648}", "frontpage.exe.config");
+					ObroVik.Design.OBDELIXListViewItem msMapConfig = GetConfiguration(form.HostList.Items.Add(" Microsoft MapPoint"), "{15A40120-24D2-4FDB-8155-5F65FCE7017F}", "mappoint.exe.config");
+					ObroVik.Design.OBDELIXListViewItem msvsioConfig = GetConfiguration(form.HostList.Items.Add(" Microsoft Visio"), "{00021A98-0000-0000-C000-000000000046}", "visio.exe.config");
+					ObroVik.Design.OBDELIXListViewItem mspubConfig = GetConfiguration(form.HostList.Items.Add(" Microsoft Publisher"), "{0002123C-0000-0000-C000-000000000046}", "mspub.exe.config");
 
 					if (form.ShowDialog(parent) == DialogResult.OK)
 					{

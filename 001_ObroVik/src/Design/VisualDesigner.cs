@@ -1,4 +1,5 @@
 using System;
+using IOleServiceProvider = Microsoft.VisualStudio.OLE.Interop.IServiceProvider;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Drawing;
@@ -14,6 +15,7 @@ using EnvDTE;
 
 using ObroVik.SharePoint;
 using ObroVik.Projects.Common;
+using Utilities = ObroVik.Projects.Common.Utilities;
 
 namespace ObroVik.Design
 {
@@ -732,11 +734,11 @@ namespace ObroVik.Design
 					{
 						Window activeWindow = dteApp.ActiveWindow;
 						if (activeWindow != null)
-							handle = new IntPtr(activeWindow.HWnd);
+							handle = activeWindow.HWnd;
 					}
 					catch {}
 					if (handle == IntPtr.Zero)
-						handle = new IntPtr(dteApp.MainWindow.HWnd);
+						handle = dteApp.MainWindow.HWnd;
 					return handle;
 				}
 				else
@@ -1560,7 +1562,7 @@ namespace ObroVik.Design
 						mb.Caption = DesignerCaption;
 						mb.Text = "Do you want to delete the selected component(s)?";
 						mb.StartPosition = FormStartPosition.Manual;
-						mb.MainWindowHandle = new IntPtr(dteApp.MainWindow.HWnd);
+						mb.MainWindowHandle = dteApp.MainWindow.HWnd;
 						MessageBoxExButton button1 = new MessageBoxExButton();
 						button1.Text = "Yes";
 						button1.Value = "Yes";
@@ -1946,7 +1948,7 @@ namespace ObroVik.Design
 									mb.Caption = DesignerCaption;
 									mb.Text = "Do you want to delete the selected component(s)?";
 									mb.StartPosition = FormStartPosition.Manual;
-									mb.MainWindowHandle = new IntPtr(dteApp.MainWindow.HWnd);
+									mb.MainWindowHandle = dteApp.MainWindow.HWnd;
 									MessageBoxExButton button1 = new MessageBoxExButton();
 									button1.Text = "Yes";
 									button1.Value = "Yes";

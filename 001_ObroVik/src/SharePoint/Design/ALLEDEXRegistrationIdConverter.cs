@@ -11,7 +11,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
-using ObroVik.SP.Design;
 
 namespace ObroVik.SharePoint.Design
 {

@@ -14,7 +14,6 @@ using System.ComponentModel;
 using System.Runtime.InteropServices;
 using System.ComponentModel.Design;
 using System.Globalization;
-using ObroVik.SP.Design;
 
 namespace ObroVik.SharePoint.Design
 {
@@ -172,13 +171,13 @@ namespace ObroVik.SharePoint.Design
         {
             switch (controlMode)
             {
-                case ALLEDEXControlDisplayMode.Small:
+                case ALLEDEXControlDisplayMode.Image16Only:
                     return "Small";
-                case ALLEDEXControlDisplayMode.Medium:
+                case ALLEDEXControlDisplayMode.Image16AndCaption:
                     return "Medium";
-                case ALLEDEXControlDisplayMode.Large:
+                case ALLEDEXControlDisplayMode.Image32AndCaption:
                     return "Large";
-                case ALLEDEXControlDisplayMode.Menu:
+                case ALLEDEXControlDisplayMode.CaptionOnly:
                     return "Menu";
                 default:
                     return String.Empty;
@@ -194,13 +193,13 @@ namespace ObroVik.SharePoint.Design
             switch (displayMode)
             {
                 case "Small":
-                    return ALLEDEXControlDisplayMode.Small;
+                    return ALLEDEXControlDisplayMode.Image16Only;
                 case "Medium":
-                    return ALLEDEXControlDisplayMode.Medium;
+                    return ALLEDEXControlDisplayMode.Image16AndCaption;
                 case "Large":
-                    return ALLEDEXControlDisplayMode.Large;
+                    return ALLEDEXControlDisplayMode.Image32AndCaption;
                 case "Menu":
-                    return ALLEDEXControlDisplayMode.Menu;
+                    return ALLEDEXControlDisplayMode.CaptionOnly;
                 default:
                     return ALLEDEXControlDisplayMode.None;
             }

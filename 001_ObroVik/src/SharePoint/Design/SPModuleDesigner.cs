@@ -1,4 +1,5 @@
 using System;
+using IOleServiceProvider = Microsoft.VisualStudio.OLE.Interop.IServiceProvider;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.ComponentModel.Design;
@@ -205,7 +206,7 @@ namespace ObroVik.SharePoint.Design
             this.GetDTE();
             if (this.dteObj is EnvDTE.DTE)
             {
-                return ((_DTE)(this.dteObj as EnvDTE.DTE)).MainWindow.HWnd;
+                return (int)((_DTE)(this.dteObj as EnvDTE.DTE)).MainWindow.HWnd;
             }
             return 0;
         }
@@ -384,6 +385,12 @@ namespace ObroVik.SharePoint.Design
 
             // Install Designer Event Servive
             this.InstallEventService();
+
+            IPropertyValueUIService propertyValueUIService = this.GetService(typeof(IPropertyValueUIService)) as IPropertyValueUIService;
+            if (propertyValueUIService != null)
+            {
+                propertyValueUIService.AddPropertyValueUIHandler(new PropertyValueUIHandler(this.DoubleClickUIHandler));
+            }
 
             // The ribbon data and the visual designer are set up only when the embedded designer
             // is enabled and the OLE service is available. Otherwise GetView returns the base
@@ -592,7 +599,7 @@ namespace ObroVik.SharePoint.Design
             try
             {
                 bool noWow = true;
-                switchSupport = Utilities.CheckSystemWow64Support(ref noWow);
+                switchSupport = ObroVik.Projects.Common.Utilities.CheckSystemWow64Support(ref noWow);
                 // The 32- or 64-bit registry view is chosen first. If nothing is found and both
                 // views are supported, the loop runs once more on the other view. The swap flag
                 // limits this to a single retry.
@@ -987,25 +994,25 @@ namespace ObroVik.SharePoint.Design
                 switch (index)
                 {
                     case 0: // Getting Started
-                        Utilities.StartHelpProcess(
+                        ObroVik.Projects.Common.Utilities.StartHelpProcess(
                             ((_DTE)projectItem.DTE).Version, 
                             "ObdelixRDCustomTabSample", 
                             "sharepoint");
                         break;
                     case 1: // Deployment
-                        Utilities.StartHelpProcess(
+                        ObroVik.Projects.Common.Utilities.StartHelpProcess(
                             ((_DTE)projectItem.DTE).Version, 
                             "ObdelixRDTabSampleDeployment", 
                             "sharepoint");
                         break;
                     case 2: // Learning Center
-                        Utilities.StartHelpProcess(
+                        ObroVik.Projects.Common.Utilities.StartHelpProcess(
                             ((_DTE)projectItem.DTE).Version, 
                             "http://www.vendor.example/learning-center/ribbon-designer.php",
                             "sharepoint");
                         break;
                     case 3: // ObroVik Forums
-                        Utilities.StartHelpProcess(
+                        ObroVik.Projects.Common.Utilities.StartHelpProcess(
                             ((_DTE)projectItem.DTE).Version,
                             "http://www.vendor.example/forum.php?product=rdsp&link=forum", 
                             "sharepoint");
@@ -1110,7 +1117,7 @@ namespace ObroVik.SharePoint.Design
                         catch (System.Exception ex)
                         {
                             trans.Cancel();
-                            MessageBox.Show(new MainWindow(this.project.DTE.MainWindow.HWnd), 
+                            MessageBox.Show(new MainWindow((int)this.project.DTE.MainWindow.HWnd), 
                                 ex.Message, 
                                 "Ribbon Designer for SharePoint and Office 365", 
                                 MessageBoxButtons.OK, 
@@ -1152,7 +1159,7 @@ namespace ObroVik.SharePoint.Design
                         catch (System.Exception ex)
                         {
                             trans.Cancel();
-                            MessageBox.Show(new MainWindow(this.project.DTE.MainWindow.HWnd), 
+                            MessageBox.Show(new MainWindow((int)this.project.DTE.MainWindow.HWnd), 
                                 ex.Message, 
                                 "Ribbon Designer for SharePoint and Office 365", 
                                 MessageBoxButtons.OK, 
@@ -1194,7 +1201,7 @@ namespace ObroVik.SharePoint.Design
                         catch (System.Exception ex)
                         {
                             trans.Cancel();
-                            MessageBox.Show(new MainWindow(this.project.DTE.MainWindow.HWnd),
+                            MessageBox.Show(new MainWindow((int)this.project.DTE.MainWindow.HWnd),
                                 ex.Message, 
                                 "Ribbon Designer for SharePoint and Office 365", 
                                 MessageBoxButtons.OK, 
@@ -1396,11 +1403,11 @@ namespace ObroVik.SharePoint.Design
                             // Id and Caption follow a rename only while they still equal the old
                             // name, so values the user edited by hand are kept. JSVarName always
                             // follows the rename.
-                            if (Utilities.CompareSensitiveOBDELIXStrings(oldName, proxy.Id))
+                            if (ObroVik.Projects.Common.Utilities.CompareSensitiveOBDELIXStrings(oldName, proxy.Id))
                             {
                                 TypeDescriptor.GetProperties(e.Component)["Id"].SetValue(e.Component, (string)e.NewValue);
                             }
-                            if (Utilities.CompareSensitiveOBDELIXStrings(oldName, proxy.Caption))
+                            if (ObroVik.Projects.Common.Utilities.CompareSensitiveOBDELIXStrings(oldName, proxy.Caption))
                             {
                                 if (TypeDescriptor.GetProperties(e.Component)["Caption"] != null)
                                 {

@@ -12,6 +12,11 @@ using System;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
+using LARGE_INTEGER = Microsoft.VisualStudio.OLE.Interop.LARGE_INTEGER;
+using ULARGE_INTEGER = Microsoft.VisualStudio.OLE.Interop.ULARGE_INTEGER;
+using OLECMD = Microsoft.VisualStudio.OLE.Interop.OLECMD;
+using ObroVik.SharePoint.Wizard;
+using UIDLGLOGFONT = Microsoft.VisualStudio.Shell.Interop.UIDLGLOGFONT;
 
 namespace ObroVik.Projects.Common
 {

@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using Microsoft.VisualStudio.VCProjectEngine;
 using System.Runtime.InteropServices;
 
 namespace ObroVik.SharePoint.Wizard

@@ -9,6 +9,7 @@
  * doesn't answer, the cast throws InvalidCastException.
  */
 using System.Reflection;
+using Microsoft.VisualStudio.VCProjectEngine;
 using System.Runtime.InteropServices;
 
 namespace ObroVik.SharePoint.Wizard {

@@ -1,5 +1,6 @@
 using System.Runtime.InteropServices;
 using System.Reflection;
+using Microsoft.VisualStudio.VCProjectEngine;
 using Microsoft.Win32;
 namespace ObroVik.SharePoint.Wizard
 {

@@ -39,11 +39,11 @@ namespace ObroVik.SharePoint.Wizard
 
 		#region .NET Designer Wizard Members
 
-        public void Execute(object Application, int hwndOwner, ref object[] contextParams, ref object[] customParams, ref wizardResult retval)
+        public void Execute(object Application, IntPtr hwndOwner, ref object[] contextParams, ref object[] customParams, ref wizardResult retval)
 		{
             this.application = (DTE)Application;
             this.activeContext = contextParams;
-            this.owner = hwndOwner;
+            this.owner = hwndOwner.ToInt32();
             string id = (string)contextParams[0];
             resources = new ResourceManager(this.GetType());
             string dotNetSDKRoot = "", sdkRoot = "";
@@ -416,13 +416,50 @@ namespace ObroVik.SharePoint.Wizard
             return true;
         }
         #endregion
+        /// <summary>
+        /// A second module is refused; otherwise the module item is rendered from the template named
+        /// by the second custom parameter and added to the project.
+        /// </summary>
         private wizardResult AddItemToCSharpProject(string projectName, ProjectItems projectItems, string newItemLocation, string newItemName, string productInstallDirectory, bool runSilent, object[] customParams, string sdkRoot)
         {
-            return wizardResult.wizardResultFailure;
+            if (IsModuleExists(GetReferencePath(projectItems.ContainingProject, "ObroVik.VSTO")))
+                return wizardResult.wizardResultFailure;
+            string vsVersion = Path.GetFileName(this.application.RegistryRoot);
+            string fileName = RenderTemplateCSharp(0, GetTemplatePath(customParams, productInstallDirectory), newItemName, newItemLocation, projectName, false, sdkRoot, vsVersion, customParams);
+            return AddProjectItem(fileName, projectItems, null, null);
         }
         private wizardResult AddItemToVBProject(string projectName, ProjectItems projectItems, string newItemLocation, string newItemName, string productInstallDirectory, bool runSilent, object[] customParams, string sdkRoot)
         {
-            return wizardResult.wizardResultFailure;
+            if (IsModuleExists(GetReferencePath(projectItems.ContainingProject, "ObroVik.VSTO")))
+                return wizardResult.wizardResultFailure;
+            string vsVersion = Path.GetFileName(this.application.RegistryRoot);
+            string fileName = RenderTemplateVB(0, GetTemplatePath(customParams, productInstallDirectory), newItemName, newItemLocation, projectName, false, sdkRoot, vsVersion);
+            return AddProjectItem(fileName, projectItems, null, null);
+        }
+        /// <summary>
+        /// The path of the project reference with the given name (read late-bound from the
+        /// project's VSProject object), or an empty string when the project has no such reference.
+        /// </summary>
+        private string GetReferencePath(Project project, string referenceName)
+        {
+            object references = project.Object.GetType().InvokeMember("References", BindingFlags.GetProperty, null, project.Object, null);
+            foreach (object reference in (IEnumerable)references)
+            {
+                string name = (string)reference.GetType().InvokeMember("Name", BindingFlags.GetProperty, null, reference, null);
+                if (NativeMethods.CompareOBDELIXStrings(name, referenceName))
+                    return (string)reference.GetType().InvokeMember("Path", BindingFlags.GetProperty, null, reference, null);
+            }
+            return string.Empty;
+        }
+        /// <summary>
+        /// The second custom parameter names the template as "TEMPLATE = file"; a relative file is
+        /// taken from the install directory.
+        /// </summary>
+        private string GetTemplatePath(object[] customParams, string installDirectory)
+        {
+            string template = (string)customParams[1];
+            template = template.Substring(template.IndexOf('=') + 1).Trim();
+            return Path.Combine(installDirectory, template);
         }
 
         /// <summary>
@@ -445,7 +482,7 @@ namespace ObroVik.SharePoint.Wizard
                         subTypeProp = subItem.Properties.Item("SubType");
                         subTypeProp.Value = subType;
                     }
-                    item.Open(Constants.vsViewKindDesigner).Activate();
+                    item.Open(EnvDTE.Constants.vsViewKindDesigner).Activate();
                     projectItems.ContainingProject.Save(projectItems.ContainingProject.FullName);
                     return wizardResult.wizardResultSuccess;
                 }
@@ -459,11 +496,24 @@ namespace ObroVik.SharePoint.Wizard
         #region Render templates
         private string RenderTemplateCSharp(int template, string templateName, string newItemName, string destdir, string projectName, bool shimed, string sdkRoot, string vsVersion, object[] parameters)
         {
-            return string.Empty;
+            return RenderTemplate(templateName, newItemName, destdir, projectName, ".cs");
         }
         private string RenderTemplateVB(int template, string templateName, string newItemName, string destdir, string projectName, bool shimed, string sdkRoot, string vsVersion)
         {
-            return "";
+            return RenderTemplate(templateName, newItemName, destdir, projectName, ".vb");
+        }
+        /// <summary>
+        /// Writes "<item name><extension>" into destdir from the template text, with $safeitemname$
+        /// replaced by the item name without extension and $rootnamespace$ by the project name.
+        /// </summary>
+        private string RenderTemplate(string templateName, string newItemName, string destdir, string projectName, string extension)
+        {
+            string className = Path.GetFileNameWithoutExtension(newItemName);
+            string text = File.ReadAllText(templateName);
+            text = text.Replace("$safeitemname$", className).Replace("$rootnamespace$", projectName);
+            string fileName = Path.Combine(destdir, className + extension);
+            SaveItem(fileName, text, Encoding.UTF8);
+            return fileName;
         }
         #endregion
         #region Check language installed
@@ -960,8 +1010,26 @@ namespace ObroVik.SharePoint.Wizard
             }
         }
         #region AddNewProjectTemplate 
+        /// <summary>
+        /// Creates the project in newProjectLocation from the template named by the second custom
+        /// parameter (in a new solution when the project is exclusive) and gives it a key file made
+        /// by the SDK's sn.exe.
+        /// </summary>
         private wizardResult NewProject(OBDELIXNewProjectType prjType, string newProjectName, string newProjectLocation, string vsInstallDiretory, bool exclusiveProject, string newSolutionName, bool runSilent, object[] customParams, string assembliesFolder, string sdkRoot)
 		{
+            try
+            {
+                string template = GetTemplatePath(customParams, vsInstallDiretory);
+                if (exclusiveProject)
+                    this.application.Solution.Create(newProjectLocation, newSolutionName);
+                this.application.Solution.AddFromTemplate(template, newProjectLocation, newProjectName, false);
+                CreateSNKFile(Path.Combine(Path.Combine(sdkRoot, "bin"), "sn.exe"), newProjectLocation, newProjectName);
+                return wizardResult.wizardResultSuccess;
+            }
+            catch (Exception e)
+            {
+                NativeMethods.DoError(this, e);
+            }
             return wizardResult.wizardResultFailure;
 		}
 
@@ -1126,6 +1194,31 @@ namespace ObroVik.SharePoint.Wizard
             BuildEvents events;
             OBDELIXProjectLang prjLang;
             string name;
+
+            private PostponeSetupRefresh(OBDELIXSharePointWizard owner, Project deplProject, string setupFile, OBDELIXProjectLang prjLang, string name)
+            {
+                this.owner = owner;
+                this.deplProject = deplProject;
+                this.setupFile = setupFile;
+                this.prjLang = prjLang;
+                this.name = name;
+                timer = new Timer();
+                timer.Interval = 500;
+                timer.Tick += new EventHandler(timer_Tick);
+                events = owner.application.Events.BuildEvents;
+                events.OnBuildProjConfigBegin += new _dispBuildEvents_OnBuildProjConfigBeginEventHandler(events_OnBuildProjConfigBegin);
+            }
+            public void Dispose()
+            {
+                if (!disposed)
+                {
+                    disposed = true;
+                    events.OnBuildProjConfigBegin -= new _dispBuildEvents_OnBuildProjConfigBeginEventHandler(events_OnBuildProjConfigBegin);
+                    timer.Enabled = false;
+                    timer.Dispose();
+                    if (instance == this) instance = null;
+                }
+            }
 
             private void events_OnBuildProjConfigBegin(string Project, string ProjectConfig, string Platform, string SolutionConfig)
             {

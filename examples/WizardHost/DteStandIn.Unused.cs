@@ -1,0 +1,144 @@
+// A stand-in for Visual Studio's automation model (EnvDTE), not the real thing: the interface members
+// that no host here calls. Each throws, so a caller that needs one shows at once.
+using System;
+
+namespace WizardHost
+{
+	public partial class DteStandIn
+	{
+		public string Name { get { throw new NotImplementedException(); } }
+		public string FileName { get { throw new NotImplementedException(); } }
+		public object CommandBars { get { throw new NotImplementedException(); } }
+		public global::EnvDTE.Windows Windows { get { throw new NotImplementedException(); } }
+		public global::EnvDTE.Events Events { get { throw new NotImplementedException(); } }
+		public global::EnvDTE.AddIns AddIns { get { throw new NotImplementedException(); } }
+		public global::EnvDTE.Window ActiveWindow { get { throw new NotImplementedException(); } }
+		public global::EnvDTE.vsDisplay DisplayMode { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
+		public global::EnvDTE.Solution Solution { get { throw new NotImplementedException(); } }
+		public global::EnvDTE.Commands Commands { get { throw new NotImplementedException(); } }
+		public global::EnvDTE.SelectedItems SelectedItems { get { throw new NotImplementedException(); } }
+		public string CommandLineArguments { get { throw new NotImplementedException(); } }
+		public int LocaleID { get { throw new NotImplementedException(); } }
+		public global::EnvDTE.WindowConfigurations WindowConfigurations { get { throw new NotImplementedException(); } }
+		public global::EnvDTE.Documents Documents { get { throw new NotImplementedException(); } }
+		public global::EnvDTE.Document ActiveDocument { get { throw new NotImplementedException(); } }
+		public global::EnvDTE.Globals Globals { get { throw new NotImplementedException(); } }
+		public global::EnvDTE.StatusBar StatusBar { get { throw new NotImplementedException(); } }
+		public string FullName { get { throw new NotImplementedException(); } }
+		public bool UserControl { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
+		public global::EnvDTE.ObjectExtenders ObjectExtenders { get { throw new NotImplementedException(); } }
+		public global::EnvDTE.Find Find { get { throw new NotImplementedException(); } }
+		public global::EnvDTE.vsIDEMode Mode { get { throw new NotImplementedException(); } }
+		public global::EnvDTE.ItemOperations ItemOperations { get { throw new NotImplementedException(); } }
+		public global::EnvDTE.UndoContext UndoContext { get { throw new NotImplementedException(); } }
+		public global::EnvDTE.Macros Macros { get { throw new NotImplementedException(); } }
+		public global::EnvDTE.DTE MacrosIDE { get { throw new NotImplementedException(); } }
+		public global::EnvDTE.ContextAttributes ContextAttributes { get { throw new NotImplementedException(); } }
+		public global::EnvDTE.SourceControl SourceControl { get { throw new NotImplementedException(); } }
+		public bool SuppressUI { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
+		public global::EnvDTE.Debugger Debugger { get { throw new NotImplementedException(); } }
+		public string Edition { get { throw new NotImplementedException(); } }
+		public void Quit() { throw new NotImplementedException(); }
+		public object GetObject(string Name) { throw new NotImplementedException(); }
+		public global::EnvDTE.Properties get_Properties(string Category, string Page) { throw new NotImplementedException(); }
+		public global::EnvDTE.Window OpenFile(string ViewKind, string FileName) { throw new NotImplementedException(); }
+		public bool get_IsOpenFile(string ViewKind, string FileName) { throw new NotImplementedException(); }
+		public void ExecuteCommand(string CommandName, string CommandArgs) { throw new NotImplementedException(); }
+		public global::EnvDTE.wizardResult LaunchWizard(string VSZFile, ref object[] ContextParams) { throw new NotImplementedException(); }
+		public string SatelliteDllPath(string Path, string Name) { throw new NotImplementedException(); }
+	}
+
+	public partial class ProjectStandIn
+	{
+		public bool IsDirty { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
+		public global::EnvDTE.Projects Collection { get { throw new NotImplementedException(); } }
+		public object ExtenderNames { get { throw new NotImplementedException(); } }
+		public string ExtenderCATID { get { throw new NotImplementedException(); } }
+		public bool Saved { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
+		public global::EnvDTE.ConfigurationManager ConfigurationManager { get { throw new NotImplementedException(); } }
+		public global::EnvDTE.Globals Globals { get { throw new NotImplementedException(); } }
+		public global::EnvDTE.ProjectItem ParentProjectItem { get { throw new NotImplementedException(); } }
+		public global::EnvDTE.CodeModel CodeModel { get { throw new NotImplementedException(); } }
+		public void SaveAs(string NewFileName) { throw new NotImplementedException(); }
+		public object get_Extender(string ExtenderName) { throw new NotImplementedException(); }
+		public void Save(string FileName) { throw new NotImplementedException(); }
+		public void Delete() { throw new NotImplementedException(); }
+	}
+
+	public partial class ProjectItemStandIn
+	{
+		public bool IsDirty { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
+		public global::EnvDTE.Properties Properties { get { throw new NotImplementedException(); } }
+		public object Object { get { throw new NotImplementedException(); } }
+		public object ExtenderNames { get { throw new NotImplementedException(); } }
+		public string ExtenderCATID { get { throw new NotImplementedException(); } }
+		public bool Saved { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
+		public global::EnvDTE.ConfigurationManager ConfigurationManager { get { throw new NotImplementedException(); } }
+		public global::EnvDTE.FileCodeModel FileCodeModel { get { throw new NotImplementedException(); } }
+		public global::EnvDTE.Document Document { get { throw new NotImplementedException(); } }
+		public global::EnvDTE.Project SubProject { get { throw new NotImplementedException(); } }
+		public bool SaveAs(string NewFileName) { throw new NotImplementedException(); }
+		public bool get_IsOpen(string ViewKind) { throw new NotImplementedException(); }
+		public void Remove() { throw new NotImplementedException(); }
+		public void ExpandView() { throw new NotImplementedException(); }
+		public object get_Extender(string ExtenderName) { throw new NotImplementedException(); }
+		public void Save(string FileName) { throw new NotImplementedException(); }
+	}
+
+	public partial class ProjectItemsStandIn
+	{
+		public string Kind { get { throw new NotImplementedException(); } }
+		public global::EnvDTE.ProjectItem AddFromTemplate(string FileName, string Name) { throw new NotImplementedException(); }
+		public global::EnvDTE.ProjectItem AddFromDirectory(string Directory) { throw new NotImplementedException(); }
+		public global::EnvDTE.ProjectItem AddFromFileCopy(string FilePath) { throw new NotImplementedException(); }
+	}
+
+	public partial class PropertiesStandIn
+	{
+		public object Application { get { throw new NotImplementedException(); } }
+		public global::EnvDTE.DTE DTE { get { throw new NotImplementedException(); } }
+	}
+
+	public partial class PropertyStandIn
+	{
+		public short NumIndices { get { throw new NotImplementedException(); } }
+		public object Application { get { throw new NotImplementedException(); } }
+		public object Object { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
+		public global::EnvDTE.DTE DTE { get { throw new NotImplementedException(); } }
+		public void let_Value(object lppvReturn) { throw new NotImplementedException(); }
+		public object get_IndexedValue(object Index1, object Index2, object Index3, object Index4) { throw new NotImplementedException(); }
+		public void set_IndexedValue(object Index1, object Index2, object Index3, object Index4, object Val) { throw new NotImplementedException(); }
+	}
+
+	public partial class WindowStandIn
+	{
+		public global::EnvDTE.Windows Collection { get { throw new NotImplementedException(); } }
+		public int Left { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
+		public int Top { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
+		public int Width { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
+		public int Height { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
+		public global::EnvDTE.vsWindowState WindowState { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
+		public global::EnvDTE.vsWindowType Type { get { throw new NotImplementedException(); } }
+		public global::EnvDTE.LinkedWindows LinkedWindows { get { throw new NotImplementedException(); } }
+		public global::EnvDTE.Window LinkedWindowFrame { get { throw new NotImplementedException(); } }
+		public string Kind { get { throw new NotImplementedException(); } }
+		public string ObjectKind { get { throw new NotImplementedException(); } }
+		public object Object { get { throw new NotImplementedException(); } }
+		public global::EnvDTE.Project Project { get { throw new NotImplementedException(); } }
+		public global::EnvDTE.Document Document { get { throw new NotImplementedException(); } }
+		public object Selection { get { throw new NotImplementedException(); } }
+		public bool Linkable { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
+		public bool IsFloating { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
+		public bool AutoHides { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
+		public global::EnvDTE.ContextAttributes ContextAttributes { get { throw new NotImplementedException(); } }
+		public void SetFocus() { throw new NotImplementedException(); }
+		public void SetKind(global::EnvDTE.vsWindowType eKind) { throw new NotImplementedException(); }
+		public void Detach() { throw new NotImplementedException(); }
+		public void Attach(global::System.IntPtr lWindowHandle) { throw new NotImplementedException(); }
+		public object get_DocumentData(string bstrWhichData) { throw new NotImplementedException(); }
+		public void Close(global::EnvDTE.vsSaveChanges SaveChanges) { throw new NotImplementedException(); }
+		public void SetSelectionContainer(ref object[] Objects) { throw new NotImplementedException(); }
+		public void SetTabPicture(object Picture) { throw new NotImplementedException(); }
+	}
+
+}
