@@ -228,7 +228,7 @@ namespace ObroVik.Design.WellelinDesigner {
 
             // Drop-down style owners open below themselves; a flyout anchor opens below unless it
             // is a popup, then 2 pixels to its right; any other owner opens beside its right edge.
-            if (this.ParentMenu is RibbonTabSplitButton || this.ParentMenu is RibbonTabMRUSplitButton
+            if ((this.ParentMenu is RibbonTabSplitButton && !(this.ParentMenu is RibbonTabFlyoutAnchor)) || this.ParentMenu is RibbonTabMRUSplitButton
                 || this.ParentMenu is RibbonTabDropDown || this.ParentMenu is RibbonTabComboBox)
                 this.Location = this.ParentRibbonTabView.PointToClient(ParentMenu.PointToScreen(new Point(0, this.ParentMenu.Height)));
             else if (ParentMenu is RibbonTabFlyoutAnchor) {

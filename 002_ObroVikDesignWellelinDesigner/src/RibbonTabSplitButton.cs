@@ -35,8 +35,8 @@ namespace ObroVik.Design.WellelinDesigner
 
         private bool isMouseOverButton = false;
         private bool isMouseOverArrow = false;
-        private Rectangle ButtonRectangle;
-        private Rectangle ArrowRectangle;
+        protected Rectangle ButtonRectangle;
+        protected Rectangle ArrowRectangle;
 
         /// <summary>
         /// These are the control types that can be shuffled with this one, and it may only be
@@ -156,7 +156,7 @@ namespace ObroVik.Design.WellelinDesigner
         /// The setter invalidates only on a real change, so repeated mouse moves do not cause
         /// repaints.
         /// </summary>
-        private bool IsMouseOverButton
+        protected bool IsMouseOverButton
         {
             get
             {
@@ -173,7 +173,7 @@ namespace ObroVik.Design.WellelinDesigner
             }
         }
 
-        private bool IsMouseOverArrow
+        protected bool IsMouseOverArrow
         {
             get
             {

@@ -17,6 +17,7 @@ using System.Diagnostics;
 using System.Text;
 using System.Resources;
 using System.Globalization;
+using ObroVik.Projects.Common;
 using System.Drawing;
 using Microsoft.Win32;
 using System.Runtime.InteropServices;

@@ -19,6 +19,7 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Globalization;
+using ObroVik.Projects.Common;
 
 namespace PelteLor
 {

@@ -1,7 +1,9 @@
 // A stand-in for Visual Studio's automation model (EnvDTE), not the real thing: just what a template wizard
-// calls, over real files in a folder. A project is a folder; its items are files and sub-folders added
-// through ProjectItems, as the template engine and the SharePoint tools add them. The members no host
-// here calls are in DteStandIn.Unused.cs.
+// and the .vsz wizard (OBDELIXSharePointWizard) call, over real files in a folder. A project is a folder;
+// its items are files and sub-folders added through ProjectItems, as the template engine and the
+// SharePoint tools add them. A solution and its projects are files written on File.SaveAll; a C# file's
+// code model is read from the class declarations in its text. The members no host here calls are in
+// DteStandIn.Unused.cs.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,6 +11,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Security.Cryptography;
+using System.Text.RegularExpressions;
 using EnvDTE;
 using ObroVik.SharePoint.Wizard;
 
@@ -23,10 +26,12 @@ namespace WizardHost
         private readonly Dictionary<Guid, object> services = new Dictionary<Guid, object>();
         public readonly List<ProjectStandIn> SelectedProjects = new List<ProjectStandIn>();
         public readonly List<string> OpenedFiles = new List<string>();
+        private readonly SolutionStandIn solution;
 
         public DteStandIn(System.Windows.Forms.IWin32Window mainWindow)
         {
             MainWindow = new WindowStandIn(this, mainWindow.Handle, "Microsoft Visual Studio", null);
+            solution = new SolutionStandIn(this);
         }
 
         /// <summary>Offers a service under its type's GUID, as a package proffers it.</summary>
@@ -51,6 +56,75 @@ namespace WizardHost
         public DTE DTE { get { return this; } }
         public DTE Application { get { return this; } }
         public string Version { get { return "10.0"; } }
+        public bool SuppressUI { get; set; }
+        public Solution Solution { get { return solution; } }
+        public Commands Commands { get { return new CommandsStandIn(); } }
+
+        public void ExecuteCommand(string CommandName, string CommandArgs)
+        {
+            if (CommandName != "File.SaveAll")
+                throw new ArgumentException("Unknown command: " + CommandName);
+            solution.SaveAll();
+        }
+    }
+
+    public partial class CommandsStandIn : Commands
+    {
+        public Command Item(object index, int ID) { return new CommandStandIn(); }
+    }
+
+    public partial class CommandStandIn : Command
+    {
+        public bool IsAvailable { get { return true; } }
+    }
+
+    public partial class SolutionStandIn : Solution
+    {
+        private readonly DteStandIn dte;
+        private readonly List<Project> projects = new List<Project>();
+        public SolutionStandIn(DteStandIn dte) { this.dte = dte; }
+        public string FullName { get; private set; }
+
+        public EnvDTE.Projects Projects { get { return new ProjectsStandIn(projects); } }
+
+        public void Create(string Destination, string Name)
+        {
+            projects.Clear();
+            FullName = Path.Combine(Destination, Name + ".sln");
+        }
+
+        /// <summary>Copies the template project file into the destination under the project's name and opens it.</summary>
+        public Project AddFromTemplate(string FileName, string Destination, string ProjectName, bool Exclusive)
+        {
+            ProjectStandIn project = new ProjectStandIn(dte, Destination, ProjectName, ProjectStandIn.CSharpKind);
+            File.Copy(FileName, project.FullName, true);
+            projects.Add(project);
+            return project;
+        }
+
+        public void Add(Project project) { projects.Add(project); }
+
+        /// <summary>Writes the solution (one line per project) and every project.</summary>
+        public void SaveAll()
+        {
+            List<string> lines = new List<string>();
+            foreach (Project project in projects)
+            {
+                project.Save(project.FullName);
+                lines.Add(project.Name + " = " + project.FullName);
+            }
+            if (FullName != null)
+                File.WriteAllLines(FullName, lines.ToArray());
+        }
+    }
+
+    public partial class ProjectsStandIn : EnvDTE.Projects
+    {
+        private readonly List<Project> projects;
+        public ProjectsStandIn(List<Project> projects) { this.projects = projects; }
+        public int Count { get { return projects.Count; } }
+        public Project Item(object index) { return projects[(int)index - 1]; }
+        public IEnumerator GetEnumerator() { return projects.GetEnumerator(); }
     }
 
     public partial class WindowStandIn : Window
@@ -115,6 +189,16 @@ namespace WizardHost
         public object Object { get { return VSProject; } }
         public DTE DTE { get { return dte; } }
         internal DteStandIn Dte { get { return dte; } }
+
+        /// <summary>Writes the project file: its name, then one line per item file.</summary>
+        public void Save(string FileName)
+        {
+            List<string> lines = new List<string>();
+            lines.Add(Name);
+            foreach (ProjectItem item in ProjectItems)
+                lines.Add(item.get_FileNames(1));
+            File.WriteAllLines(FileName, lines.ToArray());
+        }
     }
 
     /// <summary>The language project object: references and the key pair tool.</summary>
@@ -162,7 +246,9 @@ namespace WizardHost
             SpecificVersion = true;
         }
         public string Path { get; private set; }
-        public string Identity { get; private set; }
+        public string Identity { get; set; }
+        /// <summary>What the .vsz wizard reads late-bound: the reference's identity.</summary>
+        public string Name { get { return Identity; } }
         public bool CopyLocal { get; set; }
         public bool SpecificVersion { get; set; }
     }
@@ -172,6 +258,7 @@ namespace WizardHost
     {
         private readonly ProjectStandIn project;
         private string path;
+        public readonly List<string> OpenedViews = new List<string>();
 
         internal ProjectItemStandIn(ProjectStandIn project, ProjectItemsStandIn collection, string path, bool folder)
         {
@@ -214,8 +301,15 @@ namespace WizardHost
         public Project ContainingProject { get { return project; } }
         public DTE DTE { get { return project.DTE; } }
 
+        /// <summary>A C# file has a code model read from its text; other files have none.</summary>
+        public FileCodeModel FileCodeModel
+        {
+            get { return System.IO.Path.GetExtension(path) == ".cs" ? new FileCodeModelStandIn(File.ReadAllText(path)) : null; }
+        }
+
         public Window Open(string ViewKind)
         {
+            OpenedViews.Add(ViewKind);
             return new WindowStandIn(project.Dte, IntPtr.Zero, Name, this);
         }
 
@@ -330,5 +424,42 @@ namespace WizardHost
         public object Value { get; set; }
         public Properties Collection { get { return collection; } }
         public Properties Parent { get { return collection; } }
+    }
+
+    /// <summary>The classes declared in a C# text ("class Name : Base"), each with its first base.</summary>
+    public partial class FileCodeModelStandIn : FileCodeModel
+    {
+        private readonly List<CodeElement> classes = new List<CodeElement>();
+
+        public FileCodeModelStandIn(string text)
+        {
+            foreach (Match match in Regex.Matches(text, @"class\s+(\w+)\s*(?::\s*([\w.]+))?"))
+            {
+                List<CodeElement> bases = new List<CodeElement>();
+                if (match.Groups[2].Success)
+                    bases.Add(new CodeClassStandIn(match.Groups[2].Value, new List<CodeElement>()));
+                classes.Add(new CodeClassStandIn(match.Groups[1].Value, bases));
+            }
+        }
+
+        public CodeElements CodeElements { get { return new CodeElementsStandIn(classes); } }
+    }
+
+    public partial class CodeElementsStandIn : CodeElements
+    {
+        private readonly List<CodeElement> elements;
+        public CodeElementsStandIn(List<CodeElement> elements) { this.elements = elements; }
+        public int Count { get { return elements.Count; } }
+        public CodeElement Item(object index) { return elements[(int)index - 1]; }
+        public IEnumerator GetEnumerator() { return elements.GetEnumerator(); }
+    }
+
+    public partial class CodeClassStandIn : CodeClass, CodeElement
+    {
+        private readonly List<CodeElement> bases;
+        public CodeClassStandIn(string fullName, List<CodeElement> bases) { FullName = fullName; this.bases = bases; }
+        public string FullName { get; private set; }
+        public vsCMElement Kind { get { return vsCMElement.vsCMElementClass; } }
+        public CodeElements Bases { get { return new CodeElementsStandIn(bases); } }
     }
 }

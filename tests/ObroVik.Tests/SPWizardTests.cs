@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using EnvDTE;
 using Microsoft.Win32;
 using ObroVik.SharePoint.Wizard;
+using WizardHost;
 using Xunit;
 
 namespace ObroVik.VSTO
@@ -34,7 +35,7 @@ namespace ObroVik.Tests
 		public SPWizardTests()
 		{
 			mainWindow.CreateControl();
-			dte = new DteStandIn(mainWindow.Handle);
+			dte = new DteStandIn(mainWindow);
 			answer.Interval = 100;
 			answer.Tick += delegate
 			{
@@ -123,8 +124,8 @@ namespace ObroVik.Tests
 
 		private ProjectStandIn AddProject(string name, string kind)
 		{
-			ProjectStandIn project = new ProjectStandIn(name, Path.Combine(root, name + ".proj"), kind);
-			project.References.Add(new ReferenceStandIn("ObroVik.VSTO", typeof(SPWizardTests).Assembly.Location));
+			ProjectStandIn project = new ProjectStandIn(dte, root, name, kind);
+			project.VSProject.References.Add(typeof(SPWizardTests).Assembly.Location).Identity = "ObroVik.VSTO";
 			((SolutionStandIn)dte.Solution).Add(project);
 			return project;
 		}
@@ -133,7 +134,7 @@ namespace ObroVik.Tests
 		public void ItemBranchAddsTheModuleToACSharpProjectAndRefusesASecond()
 		{
 			WriteFile("Module.cs", "namespace $rootnamespace$ { public class $safeitemname$ : ObroVik.VSTO.OBDELIXAddinModule { } }");
-			ProjectStandIn project = AddProject("RibbonProject", "{FAE04EC0-301F-11D3-BF4B-00C04F79EFBC}");
+			ProjectStandIn project = AddProject("RibbonProject", ProjectStandIn.CSharpKind);
 			object[] custom = { "WIZARD_NAME = ADXVSTOWIZ", "TEMPLATE = Module.cs" };
 			object[] context = { ItemWizard, "RibbonProject", project.ProjectItems, root, "RibbonModule.cs", root, true };
 
@@ -153,7 +154,7 @@ namespace ObroVik.Tests
 		public void ItemBranchAddsTheModuleToAVBProject()
 		{
 			WriteFile("Module.vb", "Public Class $safeitemname$\r\n    Inherits ObroVik.VSTO.OBDELIXAddinModule\r\nEnd Class");
-			ProjectStandIn project = AddProject("RibbonVB", "{F184B08F-C81C-45F6-A57F-5ABD9991F28F}");
+			ProjectStandIn project = AddProject("RibbonVB", ProjectStandIn.VBKind);
 			object[] custom = { "WIZARD_NAME = ADXVSTOWIZ", "TEMPLATE = Module.vb" };
 			object[] context = { ItemWizard, "RibbonVB", project.ProjectItems, root, "RibbonModule.vb", root };
 
