@@ -993,7 +993,8 @@ namespace ObroVik.Design.WellelinDesigner
         private string text;
         public override string Text
         {
-            get { return text; }
+            // Mono's X11 driver takes no null window text: an unset text reads as empty.
+            get { return text ?? string.Empty; }
             set
             {
                 if (text == value) return;

@@ -1050,7 +1050,7 @@ namespace ObroVik.Design
 			int dx = pt.X + this.Tree.Indent - this.srcNode.Bounds.Left;
 			int dy = pt.Y - this.srcNode.Bounds.Top;
 
-			if (DragHelper.ImageList_BeginDrag(this.imageListDrag.Handle, 0, dx, dy))
+			if (DragHelper.ImageList_BeginDrag(this.imageListDrag, 0, dx, dy))
 			{
 				// DoDragDrop blocks until the drop ends, so EndDrag runs after the drag has
 				// finished.

@@ -854,14 +854,24 @@ namespace ObroVik.Design
                 this.designerSplitter.Enabled = false;
                 // SendMessage is synchronous, so the container has handled the resize by the time
                 // ChangeState returns.
-                SendMessage(this.parentContainer.Handle, WM_MINIMIZE, System.IntPtr.Zero, System.IntPtr.Zero);
+                SendPaneMessage(this.parentContainer, WM_MINIMIZE);
             }
             else
             {
                 this.CurrentState = DPState.Expanded;
                 this.designerSplitter.Enabled = true;
-                SendMessage(this.parentContainer.Handle, WM_EXPAND, System.IntPtr.Zero, System.IntPtr.Zero);
+                SendPaneMessage(this.parentContainer, WM_EXPAND);
             }
+        }
+
+        /// <summary>
+        /// Mono has no user32 SendMessage/PostMessage: the pane's own messages go straight to the
+        /// target control's window procedure (PostMessage: the same, queued with BeginInvoke).
+        /// </summary>
+        private static void SendPaneMessage(Control target, int msg)
+        {
+            Message m = Message.Create(target.Handle, msg, System.IntPtr.Zero, System.IntPtr.Zero);
+            target.WindowTarget.OnMessage(ref m);
         }
 
         #region notifications
@@ -1041,7 +1051,8 @@ namespace ObroVik.Design
             {
                 // PostMessage queues the size notification instead of delivering it during the
                 // resize, so the designer reacts after the layout change has finished.
-                PostMessage(this.activeDesigner.Handle, WM_DESIGNER_SIZE_CHANGED, System.IntPtr.Zero, System.IntPtr.Zero);
+                Control target = this.activeDesigner;
+                this.BeginInvoke((MethodInvoker)delegate { SendPaneMessage(target, WM_DESIGNER_SIZE_CHANGED); });
             }
         }
         private void HeaderPanel_ClientSizeChanged(object sender, System.EventArgs e)

@@ -123,6 +123,10 @@ namespace ObroVik.Design
 
         public void UpdateControlPropertyView(int controlId, string propName, object value)
         {
+            // ALLEDEXControlDisplayMode (003) and RibbonTabDisplayMode (002) number their members
+            // differently: a display mode is passed by name.
+            if (value is ObroVik.SharePoint.ALLEDEXControlDisplayMode && Enum.IsDefined(typeof(RibbonTabDisplayMode), value.ToString()))
+                value = Enum.Parse(typeof(RibbonTabDisplayMode), value.ToString());
             if (this.view != null)
                 this.view.UpdateControlProperty(controlId, propName, value);
         }

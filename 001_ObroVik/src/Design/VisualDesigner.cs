@@ -97,6 +97,11 @@ namespace ObroVik.Design
 					UnhookWindowsHookEx(oldEnvdteHookProc);
 					oldEnvdteHookProc = IntPtr.Zero;
 				}
+				if (keyboardFilter != null)
+				{
+					Application.RemoveMessageFilter(keyboardFilter);
+					keyboardFilter = null;
+				}
 				if (oldKeyboardHookProc != IntPtr.Zero)
 				{
 					UnhookWindowsHookEx(oldKeyboardHookProc);
@@ -179,6 +184,14 @@ namespace ObroVik.Design
 		[DllImport("user32.dll", SetLastError=true, CharSet=CharSet.Auto, CallingConvention=CallingConvention.StdCall)]
 		private static extern IntPtr SetWindowsHookEx(int idHook, KeyboardHookProc lpfn, IntPtr hInstance, int threadId);
 		
+		private class KeyboardFilter : IMessageFilter
+		{
+			public bool PreFilterMessage(ref Message m)
+			{
+				return false;
+			}
+		}
+		private KeyboardFilter keyboardFilter;
 		private KeyboardHookProc keyboardHookProc;					//VS - executes custom keys with keyboard
 		private GCHandle keyboardHookProcHandle;
 		
@@ -839,7 +852,10 @@ namespace ObroVik.Design
 			sendAsyncProc = new SendAsyncProc(SendAsyncProcHandler);
 			sendAsyncProcHandle = GCHandle.Alloc(sendAsyncProc);
 			
-			oldKeyboardHookProc = SetWindowsHookEx(WH_KEYBOARD, keyboardHookProc, IntPtr.Zero, GetCurrentThreadId());
+			// Mono has no SetWindowsHookEx: the managed equivalent of the thread's keyboard hook is a
+			// message filter that, like ThreadKeyboardFilterProc, passes every key on.
+			keyboardFilter = new KeyboardFilter();
+			Application.AddMessageFilter(keyboardFilter);
 		}
 		
 		#endregion
@@ -946,7 +962,7 @@ namespace ObroVik.Design
 		
 		private IComponent GetComponentById(int id)
 		{
-			ComponentDocumentDesigner rootDesigner1 = this.rootDesigner as ComponentDocumentDesigner;
+			ComponentDesigner rootDesigner1 = this.rootDesigner as ComponentDesigner;
 			IContainer container = rootDesigner1.Component.Site.Container;
 			if (container != null)
 			{
@@ -1467,7 +1483,7 @@ namespace ObroVik.Design
 				return;
 			try
 			{
-				ComponentDocumentDesigner documentDesigner = this.rootDesigner as ComponentDocumentDesigner;
+				ComponentDesigner documentDesigner = this.rootDesigner as ComponentDesigner;
 				IContainer container = documentDesigner.Component.Site.Container;
 				if (container == null)
 					return;
@@ -1690,7 +1706,7 @@ namespace ObroVik.Design
 			IComponent newParent = null;
 			try
 			{
-				ComponentDocumentDesigner documentDesigner = this.rootDesigner as ComponentDocumentDesigner;
+				ComponentDesigner documentDesigner = this.rootDesigner as ComponentDesigner;
 				IContainer container = documentDesigner.Component.Site.Container;
 				if (container != null)
 				{
@@ -1789,7 +1805,7 @@ namespace ObroVik.Design
 			if ((activeRootComponent == null) || lockFeedback || (selectionService == null))
 				return;
 
-			ComponentDocumentDesigner documentDesigner = this.rootDesigner as ComponentDocumentDesigner;
+			ComponentDesigner documentDesigner = this.rootDesigner as ComponentDesigner;
 			IContainer container = documentDesigner.Component.Site.Container;
 			if (container == null)
 				return;

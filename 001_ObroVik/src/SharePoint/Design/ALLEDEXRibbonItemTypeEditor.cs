@@ -119,24 +119,12 @@ namespace ObroVik.SharePoint.Design
         /// </summary>
         private System.Drawing.Size GetTextWidth(Control parent, string text)
         {
-            SIZE sz = new SIZE();
+            // Mono has no gdi32 GetTextExtentPoint32 (nor user32 ReleaseDC): the managed measure of
+            // the text, on the control's window, in place of the call.
             using (Graphics graphics = Graphics.FromHwnd(parent.Handle))
             {
-                IntPtr hdc = IntPtr.Zero;
-                try
-                {
-                    hdc = graphics.GetHdc();
-                    GetTextExtentPoint32(hdc, text, text.Length, ref sz);
-                }
-                finally
-                {
-                    // The DC is handed back only if GetHdc succeeded, even when the measurement
-                    // throws.
-                    if (hdc != IntPtr.Zero)
-                        ReleaseDC(parent.Handle, hdc);
-                }
+                return TextRenderer.MeasureText(graphics, text, parent.Font, System.Drawing.Size.Empty, TextFormatFlags.NoPadding);
             }
-            return new System.Drawing.Size(sz.cX, sz.cY);
         }
 
         /// <summary>

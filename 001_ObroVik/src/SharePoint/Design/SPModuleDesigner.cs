@@ -31,8 +31,24 @@ namespace ObroVik.SharePoint.Design
 	/// Root designer for SharePoint ribbon modules.
 	/// </summary>
     [System.Runtime.InteropServices.ComVisible(false)]
-    public partial class SPModuleDesigner : ComponentDocumentDesigner, IRootDesigner, ObroVik.Design.IHelpPanel
+    public partial class SPModuleDesigner : ComponentDesigner, IRootDesigner, ObroVik.Design.IHelpPanel
 	{
+        // Mono's ComponentDocumentDesigner throws NotImplementedException (Initialize, Control, GetView,
+        // Dispose, finalizer): the designer derives from ComponentDesigner and keeps the one member it
+        // used from ComponentDocumentDesigner, the default view Control.
+        private Control control;
+        public Control Control
+        {
+            get
+            {
+                if (this.control == null)
+                {
+                    this.control = new Control();
+                }
+                return this.control;
+            }
+        }
+
         private class MainWindow : IWin32Window
         {
             public MainWindow(int handle)
