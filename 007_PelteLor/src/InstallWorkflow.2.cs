@@ -216,6 +216,7 @@ namespace PelteLor
 
 
 
+#if WIX_DESIGNER // the 7-argument form belongs to the WiX designer product: nothing here calls it
         #region BeforeUninstall
         /// <summary>
         /// Runs before files are removed: waits until no chosen Visual Studio is running,
@@ -622,6 +623,7 @@ namespace PelteLor
             }
         }
         #endregion BeforeUninstall
+#endif
 
         #region GetIconData
         /// <summary>
@@ -639,6 +641,7 @@ namespace PelteLor
         }
         #endregion GetIconData
 
+#if WIX_DESIGNER // the 7-argument form belongs to the WiX designer product: nothing here calls it
         #region AfterInstall
         /// <summary>
         /// Runs after files are in place: registers the chosen package DLLs, copies the WiX
@@ -996,6 +999,7 @@ namespace PelteLor
             #endregion Creating wizard extenders
         }
         #endregion AfterInstall
+#endif
 
         #region CurrentDomain_AssemblyResolve
         /// <summary>

@@ -14,6 +14,7 @@ using System.Security;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
+using ObroVik.Projects.Common;
 
 namespace PelteLor
 {
