@@ -5,6 +5,7 @@ using System.Collections;
 using Microsoft.Win32;
 using System.Runtime.InteropServices;
 using System.Drawing;
+using ObroVik.Projects.Common;
 
 namespace ObroVik.Design
 {

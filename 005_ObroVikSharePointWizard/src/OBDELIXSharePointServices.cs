@@ -3,6 +3,7 @@
  */
 using EnvDTE;
 using Microsoft.VisualStudio.SharePoint;
+using ObroVik.Projects.Common;
 
 namespace ObroVik.SharePoint.Wizard
 {
