@@ -93,10 +93,10 @@ namespace WizardHost
             FullName = Path.Combine(Destination, Name + ".sln");
         }
 
-        /// <summary>Copies the template project file into the destination under the project's name and opens it.</summary>
+        /// <summary>Copies the template project file into the destination under the project's name and opens it (a .vbproj as a VB project).</summary>
         public Project AddFromTemplate(string FileName, string Destination, string ProjectName, bool Exclusive)
         {
-            ProjectStandIn project = new ProjectStandIn(dte, Destination, ProjectName, ProjectStandIn.CSharpKind);
+            ProjectStandIn project = new ProjectStandIn(dte, Destination, ProjectName, Path.GetExtension(FileName) == ".vbproj" ? ProjectStandIn.VBKind : ProjectStandIn.CSharpKind);
             File.Copy(FileName, project.FullName, true);
             projects.Add(project);
             return project;

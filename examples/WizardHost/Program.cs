@@ -1,7 +1,8 @@
 // Runs the SharePoint ribbon wizard (005) as Visual Studio would: a new ribbon project (the user fills in
 // the site and sandbox form), then a new ribbon item in it, then the same in a sandboxed project. It lists
 // the files, references, signing, features, safe controls and package that came out, and compiles the
-// generated C# against the run time (ObroVik.SharePoint.Ribbon).
+// generated C# against the run time (ObroVik.SharePoint.Ribbon). Then it runs the older .vsz wizard (006)
+// for a new add-in project and for its module item.
 using System;
 using System.CodeDom.Compiler;
 using System.IO;
@@ -43,9 +44,148 @@ namespace WizardHost
                 Console.WriteLine("Item Ribbon1: Ribbon1Files holds " + sandboxed.ProjectItems.Item("Ribbon1Files").ProjectItems.Count +
                     " files (the wizard skips Elements.xml and OBDELIXRibbonDesignerItem.spdata in a sandboxed project)");
                 Print(dte, service, sandboxed);
+
+                RunVszWizard(mainWindow, Path.Combine(root, "Vsz"));
                 Console.WriteLine("Projects are in " + root);
                 return errors == 0 ? 0 : 1;
             }
+        }
+
+        private const string AddinWizard = "{0F90E1D0-4999-11D1-B6D1-00A0C90F2744}";
+        private const string ItemWizard = "{0F90E1D1-4999-11D1-B6D1-00A0C90F2744}";
+
+        /// <summary>
+        /// The older wizard (006) as Visual Studio runs a .vsz file: a new add-in project in a new solution (C#),
+        /// one more added to it (VB), the module item in each, a second module, then names the wizard refuses.
+        /// The machine has a Windows SDK (its bin holds Mono's sn.exe); the user closes each message box.
+        /// </summary>
+        private static void RunVszWizard(Form mainWindow, string root)
+        {
+            var dte = new DteStandIn(mainWindow);
+            string product = Path.Combine(root, "Wizards");
+            Directory.CreateDirectory(product);
+            File.WriteAllText(Path.Combine(product, "RibbonAddin.csproj"), "<Project />\r\n");
+            File.WriteAllText(Path.Combine(product, "RibbonAddin.vbproj"), "<Project />\r\n");
+            File.WriteAllText(Path.Combine(product, "Module.cs"), "namespace $rootnamespace$\r\n{\r\n    public class $safeitemname$ : ObroVik.VSTO.OBDELIXAddinModule\r\n    {\r\n    }\r\n}\r\n");
+            File.WriteAllText(Path.Combine(product, "Module.vb"), "Public Class $safeitemname$\r\n    Inherits ObroVik.VSTO.OBDELIXAddinModule\r\nEnd Class\r\n");
+            string sdk = Path.Combine(root, "SDK");
+            Directory.CreateDirectory(Path.Combine(sdk, "bin"));
+            File.Copy(Path.Combine(Path.GetDirectoryName(typeof(object).Assembly.Location), "sn.exe"), Path.Combine(Path.Combine(sdk, "bin"), "sn.exe"));
+            string vsInstall = AppDomain.CurrentDomain.BaseDirectory;
+            using (Timer user = AnswerMessageBoxes(mainWindow))
+            using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey("SOFTWARE\\Microsoft\\Microsoft SDKs\\Windows"))
+            {
+                object before = key.GetValue("CurrentInstallFolder");
+                key.SetValue("CurrentInstallFolder", sdk);
+                try
+                {
+                    string folder = Path.Combine(root, "RibbonAddin");
+                    Console.WriteLine("== .vsz wizard: new project RibbonAddin in a new solution RibbonSolution (RibbonAddin.vsz)");
+                    Console.WriteLine("Execute: " + RunVsz(dte, mainWindow, WriteVsz(product, "RibbonAddin", "RibbonAddin.csproj"),
+                        new object[] { AddinWizard, "RibbonAddin", folder, vsInstall, true, "RibbonSolution", false }));
+                    string key1 = Path.Combine(folder, "RibbonAddin.snk");
+                    Console.WriteLine("  key " + Path.GetFileName(key1) + (File.Exists(key1) ? " (" + new FileInfo(key1).Length + " bytes)" : " missing"));
+                    PrintSolution(dte);
+
+                    string folderVB = Path.Combine(root, "RibbonAddinVB");
+                    Console.WriteLine("== .vsz wizard: new project RibbonAddinVB added to the solution (RibbonAddinVB.vsz)");
+                    Console.WriteLine("Execute: " + RunVsz(dte, mainWindow, WriteVsz(product, "RibbonAddinVB", "RibbonAddin.vbproj"),
+                        new object[] { AddinWizard, "RibbonAddinVB", folderVB, vsInstall, false, "RibbonSolution", false }));
+                    PrintSolution(dte);
+
+                    // Visual Studio reads the template's reference to ObroVik.VSTO from the project file; the stand-in is told.
+                    var project = (ProjectStandIn)dte.Solution.Projects.Item(1);
+                    var projectVB = (ProjectStandIn)dte.Solution.Projects.Item(2);
+                    project.VSProject.References.Add(typeof(ObroVik.VSTO.OBDELIXAddinModule).Assembly.Location).Identity = "ObroVik.VSTO";
+                    projectVB.VSProject.References.Add(typeof(ObroVik.VSTO.OBDELIXAddinModule).Assembly.Location).Identity = "ObroVik.VSTO";
+
+                    string module = WriteVsz(product, "Module", "Module.cs");
+                    Console.WriteLine("== .vsz wizard: new item RibbonModule.cs in RibbonAddin (Module.vsz)");
+                    Console.WriteLine("Execute: " + RunVsz(dte, mainWindow, module, new object[] { ItemWizard, "RibbonAddin", project.ProjectItems, folder, "RibbonModule.cs", vsInstall, false }));
+                    PrintProject(dte, project);
+                    Console.WriteLine("== .vsz wizard: a second module SecondModule.cs in RibbonAddin");
+                    Console.WriteLine("Execute: " + RunVsz(dte, mainWindow, module, new object[] { ItemWizard, "RibbonAddin", project.ProjectItems, folder, "SecondModule.cs", vsInstall, false }));
+                    PrintProject(dte, project);
+                    Console.WriteLine("== .vsz wizard: new item RibbonModule.vb in RibbonAddinVB (ModuleVB.vsz)");
+                    Console.WriteLine("Execute: " + RunVsz(dte, mainWindow, WriteVsz(product, "ModuleVB", "Module.vb"),
+                        new object[] { ItemWizard, "RibbonAddinVB", projectVB.ProjectItems, folderVB, "RibbonModule.vb", vsInstall, false }));
+                    PrintProject(dte, projectVB);
+
+                    Console.WriteLine("== .vsz wizard: new project My-Addin, then new item My-Module.cs in RibbonAddin");
+                    Console.WriteLine("Execute: " + RunVsz(dte, mainWindow, WriteVsz(product, "RibbonAddin", "RibbonAddin.csproj"),
+                        new object[] { AddinWizard, "My-Addin", Path.Combine(root, "My-Addin"), vsInstall, true, "My-Addin", false }));
+                    Console.WriteLine("  folder My-Addin " + (Directory.Exists(Path.Combine(root, "My-Addin")) ? "created" : "not created") + ", solution still " + Path.GetFileName(((SolutionStandIn)dte.Solution).FullName));
+                    Console.WriteLine("Execute: " + RunVsz(dte, mainWindow, module, new object[] { ItemWizard, "RibbonAddin", project.ProjectItems, folder, "My-Module.cs", vsInstall, false }));
+                    Console.WriteLine("  My-Module.cs " + (File.Exists(Path.Combine(folder, "My-Module.cs")) ? "written" : "not written") + ", RibbonAddin has " + project.ProjectItems.Count + " item(s)");
+                }
+                finally
+                {
+                    if (before == null) key.DeleteValue("CurrentInstallFolder"); else key.SetValue("CurrentInstallFolder", before);
+                }
+            }
+        }
+
+        /// <summary>A .vsz file as the product installs it: the wizard's ProgId and the custom parameters.</summary>
+        private static string WriteVsz(string folder, string name, string template)
+        {
+            string path = Path.Combine(folder, name + ".vsz");
+            File.WriteAllLines(path, new[] { "VSWIZARD 7.0", "Wizard=ADXNET.ALLEDEXWizard", "Param=WIZARD_NAME = ADXVSTOWIZ", "Param=TEMPLATE = " + Path.Combine(folder, template) });
+            return path;
+        }
+
+        /// <summary>
+        /// Reads the .vsz file, creates the wizard registered under its ProgId (the class that carries it) and calls
+        /// Execute with the context and the Param lines, as Visual Studio does.
+        /// </summary>
+        private static string RunVsz(DteStandIn dte, Form mainWindow, string vszFile, object[] context)
+        {
+            string[] lines = File.ReadAllLines(vszFile);
+            string progId = lines.First(l => l.StartsWith("Wizard=")).Substring("Wizard=".Length);
+            object[] custom = lines.Where(l => l.StartsWith("Param=")).Select(l => (object)l.Substring("Param=".Length)).ToArray();
+            Type type = typeof(OBDELIXSharePointWizard).Assembly.GetTypes().First(t =>
+                t.GetCustomAttributes(typeof(System.Runtime.InteropServices.ProgIdAttribute), false).Cast<System.Runtime.InteropServices.ProgIdAttribute>().Any(a => a.Value == progId));
+            var wizard = (EnvDTE.IDTWizard)Activator.CreateInstance(type);
+            EnvDTE.wizardResult result = EnvDTE.wizardResult.wizardResultCancel;
+            wizard.Execute(dte, mainWindow.Handle, ref context, ref custom, ref result);
+            string shown = string.Concat(said.Select(text => "\r\n  message box " + text));
+            said.Clear();
+            return result + shown;
+        }
+
+        private static readonly System.Collections.Generic.List<string> said = new System.Collections.Generic.List<string>();
+
+        /// <summary>The user: closes each message box the wizard shows, noting its caption and text (Mono's message box keeps it in msgbox_text).</summary>
+        private static Timer AnswerMessageBoxes(Form mainWindow)
+        {
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += delegate
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
+                    if (form != mainWindow && form.Visible)
+                    {
+                        System.Reflection.FieldInfo text = form.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                        said.Add("\"" + form.Text + "\": " + (text != null ? text.GetValue(form) : null));
+                        form.Close();
+                    }
+            };
+            timer.Start();
+            return timer;
+        }
+
+        private static void PrintSolution(DteStandIn dte)
+        {
+            string solution = ((SolutionStandIn)dte.Solution).FullName;
+            Console.WriteLine("  saved " + Path.GetFileName(solution) + ": " + string.Join("; ", File.ReadAllLines(solution)));
+        }
+
+        private static void PrintProject(DteStandIn dte, ProjectStandIn project)
+        {
+            Console.WriteLine("  saved " + Path.GetFileName(project.FullName) + ": " + string.Join("; ", File.ReadAllLines(project.FullName)));
+            foreach (string file in Directory.GetFiles(Path.GetDirectoryName(project.FullName), "*Module.*").OrderBy(f => f, StringComparer.Ordinal))
+                Console.WriteLine("  " + Path.GetFileName(file) + ": " + File.ReadAllText(file).Replace("\r\n", " ").Replace("  ", ""));
+            foreach (string file in dte.OpenedFiles)
+                Console.WriteLine("  opened " + Path.GetFileName(file) + " in the designer");
+            dte.OpenedFiles.Clear();
         }
 
         private static void Print(DteStandIn dte, SharePointProjectService service, ProjectStandIn project)

@@ -8,14 +8,6 @@ using ObroVik.SharePoint.Wizard;
 using WizardHost;
 using Xunit;
 
-namespace ObroVik.VSTO
-{
-	/// <summary>The module base the wizard looks for in the project's ObroVik.VSTO reference (here this assembly).</summary>
-	public class OBDELIXAddinModule
-	{
-	}
-}
-
 namespace ObroVik.Tests
 {
 	/// <summary>
@@ -112,20 +104,26 @@ namespace ObroVik.Tests
 		}
 
 		[Fact]
-		public void AddinBranchStopsWhenCheckNameRefusesTheProjectName()
+		public void BothBranchesStopWhenCheckNameRefusesTheName()
 		{
 			object[] context = { AddinWizard, "My-Addin", Path.Combine(root, "My-Addin"), root, true, "My-Addin", true };
 			object[] custom = { "WIZARD_NAME = ADXVSTOWIZ", "TEMPLATE = Addin.csproj" };
 
 			// Nothing is created and the result passed in is left as it was.
 			Assert.Equal(wizardResult.wizardResultCancel, Execute(context, custom));
+			Assert.Empty(messageBoxes);
+
+			// The item branch says why and backs out.
+			object[] itemContext = { ItemWizard, "RibbonProject", null, root, "My-Module.cs", root };
+			Assert.Equal(wizardResult.wizardResultBackOut, Execute(itemContext, custom));
+			Assert.Single(messageBoxes);
 			Assert.False(Directory.Exists(root));
 		}
 
 		private ProjectStandIn AddProject(string name, string kind)
 		{
 			ProjectStandIn project = new ProjectStandIn(dte, root, name, kind);
-			project.VSProject.References.Add(typeof(SPWizardTests).Assembly.Location).Identity = "ObroVik.VSTO";
+			project.VSProject.References.Add(typeof(ObroVik.VSTO.OBDELIXAddinModule).Assembly.Location).Identity = "ObroVik.VSTO";
 			((SolutionStandIn)dte.Solution).Add(project);
 			return project;
 		}
