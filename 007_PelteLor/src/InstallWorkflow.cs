@@ -88,7 +88,8 @@ namespace PelteLor
 			try
 			{
 				process = new Process();
-				process.StartInfo.FileName = exeFile;
+				// Mono takes the file name as it is, so the quotes that Windows strips are taken off here.
+				process.StartInfo.FileName = exeFile.Trim('"');
 				if(setWorkingFolder)
 					process.StartInfo.WorkingDirectory = Path.GetDirectoryName(exeFile);
 				process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
