@@ -21,6 +21,7 @@ namespace ObroVik.Design
         private DesignerPaneBase pane;
         private Control container;
         private RibbonTabView view;
+        private bool selecting;
 
         public PresentationLayer(DesignerPaneBase pane, Control container)
         {
@@ -115,10 +116,22 @@ namespace ObroVik.Design
                 this.view.DeleteControl(controlId);
         }
 
+        /// <summary>
+        /// A selection the pane makes is not sent back to the pane as a user's selection.
+        /// </summary>
         public void SelectControlView(int controlId, string collectionName, int index)
         {
-            if (this.view != null)
+            if (this.view == null)
+                return;
+            this.selecting = true;
+            try
+            {
                 this.view.SelectControl(controlId, collectionName, index);
+            }
+            finally
+            {
+                this.selecting = false;
+            }
         }
 
         public void UpdateControlPropertyView(int controlId, string propName, object value)
@@ -127,6 +140,9 @@ namespace ObroVik.Design
             // differently: a display mode is passed by name.
             if (value is ObroVik.SharePoint.ALLEDEXControlDisplayMode && Enum.IsDefined(typeof(RibbonTabDisplayMode), value.ToString()))
                 value = Enum.Parse(typeof(RibbonTabDisplayMode), value.ToString());
+            // A reference to another control (SelectedItem, DefaultUnit) is passed by its id in the view.
+            if (value is ObroVik.SharePoint.ALLEDEXRibbonCustomControl)
+                value = value.GetHashCode();
             if (this.view != null)
                 this.view.UpdateControlProperty(controlId, propName, value);
         }
@@ -135,7 +151,8 @@ namespace ObroVik.Design
 
         private void view_WellelinBeforeSelectedChanged(object sender, WellelinBeforeSelectedChangedEventArgs e)
         {
-            this.pane.DoControlSelect(e.ControlID.ToString(), e.CollectionName, e.ItemIndex, SelectionTypes.Replace);
+            if (!this.selecting)
+                this.pane.DoControlSelect(e.ControlID.ToString(), e.CollectionName, e.ItemIndex, SelectionTypes.Replace);
         }
 
         // Changes are asked of the model; the view follows when the model reports them back.

@@ -1,8 +1,8 @@
 // Plays Visual Studio for the ribbon designer, and no more: a design surface whose loader plays the
 // designer's deserializer (the module's InitializeComponent run against the designer's container),
 // the services Visual Studio gives a designer (IUIService with the style keys the designer reads,
-// menu commands, property-value UI, the OLE service provider, a DTE over an in-memory project item),
-// and the root designer's view with a property grid beside it.
+// menu commands, property-value UI, the OLE service provider, event binding, the module's project through the
+// wizard host's DTE stand-in: DesignerForm.Scripts.cs), and the root designer's view with a property grid beside it.
 // Start: xvfb-run -a mono build/bin/DesignerHost/Debug/net48/DesignerHost.exe [--exit-after N]
 using System;
 using System.Collections;
@@ -13,9 +13,6 @@ using System.ComponentModel.Design.Serialization;
 using System.Drawing;
 using System.Drawing.Design;
 using System.Runtime.InteropServices;
-using System.Runtime.Remoting;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using ObroVik.SharePoint;
@@ -25,7 +22,7 @@ namespace DesignerHost
 {
 	/// <summary>
 	/// The ribbon module, as the designer would generate it: a contextual group, a tab with two groups
-	/// (button, toggle button, combo box, text box, split button with a menu) and the QAT.
+	/// (button, toggle button, combo box, text box, split button with a menu), an image list and the QAT.
 	/// </summary>
 	[Guid("6B1F5D62-8A3C-4D2F-AE2B-4D3C2F1A5B88")]
 	public class DemoRibbon : ALLEDEXRibbon
@@ -47,7 +44,9 @@ namespace DesignerHost
 			var tab = new ALLEDEXRibbonTab(components) { Id = "Tab1", Caption = "Demo" };
 			var group1 = new ALLEDEXRibbonGroup(components) { Id = "Grp1", Caption = "Actions" };
 			var group2 = new ALLEDEXRibbonGroup(components) { Id = "Grp2", Caption = "Choices" };
-			var button = new ALLEDEXRibbonButton(components) { Id = "Btn1", Caption = "Say hello", DisplayMode = ALLEDEXControlDisplayMode.Image32AndCaption };
+			var images = new ImageList(components);
+			images.Images.AddRange(new Image[] { SystemIcons.Information.ToBitmap(), SystemIcons.Warning.ToBitmap(), SystemIcons.Error.ToBitmap() });
+			var button = new ALLEDEXRibbonButton(components) { Id = "Btn1", Caption = "Say hello", DisplayMode = ALLEDEXControlDisplayMode.Image32AndCaption, ImageList = images, Image = 0 };
 			var toggle = new ALLEDEXRibbonToggleButton(components) { Id = "Tgl1", Caption = "Bold", DisplayMode = ALLEDEXControlDisplayMode.Image16AndCaption };
 			var combo = new ALLEDEXRibbonComboBox(components) { Id = "Cmb1", DisplayMode = ALLEDEXControlDisplayMode.Image16AndCaption };
 			var text = new ALLEDEXRibbonTextBox(components) { Id = "Txt1" };
@@ -113,6 +112,35 @@ namespace DesignerHost
 		}
 	}
 
+	/// <summary>Resolves type names as Visual Studio does, through the project's references (the run time).</summary>
+	public class TypeResolutionService : ITypeResolutionService
+	{
+		public System.Reflection.Assembly GetAssembly(System.Reflection.AssemblyName name) { return GetAssembly(name, false); }
+		public System.Reflection.Assembly GetAssembly(System.Reflection.AssemblyName name, bool throwOnError) { return System.Reflection.Assembly.Load(name); }
+		public string GetPathOfAssembly(System.Reflection.AssemblyName name) { return GetAssembly(name).Location; }
+		public Type GetType(string name) { return GetType(name, false, false); }
+		public Type GetType(string name, bool throwOnError) { return GetType(name, throwOnError, false); }
+		public Type GetType(string name, bool throwOnError, bool ignoreCase)
+		{
+			Type type = Type.GetType(name, false, ignoreCase) ?? typeof(ALLEDEXRibbon).Assembly.GetType(name, false, ignoreCase);
+			if (type == null && throwOnError)
+				throw new TypeLoadException("The type '" + name + "' is not found.");
+			return type;
+		}
+		public void ReferenceAssembly(System.Reflection.AssemblyName name) { }
+	}
+
+	/// <summary>Visual Studio's (Name) property of every component: it renames the component's site.</summary>
+	[ProvideProperty("Name", typeof(IComponent))]
+	public class NameExtenderProvider : IExtenderProvider
+	{
+		public bool CanExtend(object extendee) { return extendee is IComponent; }
+
+		[DesignOnly(true), ParenthesizePropertyName(true), MergableProperty(false), Category("Design")]
+		public string GetName(IComponent component) { return component.Site == null ? null : component.Site.Name; }
+		public void SetName(IComponent component, string name) { component.Site.Name = name; }
+	}
+
 	/// <summary>IUIService with the style keys the designer reads.</summary>
 	public class UIService : IUIService
 	{
@@ -170,50 +198,13 @@ namespace DesignerHost
 		}
 	}
 
-	/// <summary>
-	/// A DTE object over an in-memory project item: a member answers from the given values by name;
-	/// any other member gives its type's default.
-	/// </summary>
-	public class Automation : RealProxy, IRemotingTypeInfo
-	{
-		private readonly Dictionary<string, object> values;
-
-		private Automation(Type type, Dictionary<string, object> values) : base(type) { this.values = values; }
-
-		public static T Create<T>(Dictionary<string, object> values)
-		{
-			return (T)new Automation(typeof(T), values).GetTransparentProxy();
-		}
-
-		public string TypeName { get; set; }
-		public bool CanCastTo(Type fromType, object o) { return fromType.IsInterface; }
-
-		public override IMessage Invoke(IMessage msg)
-		{
-			var call = (IMethodCallMessage)msg;
-			string name = call.MethodName.StartsWith("get_") ? call.MethodName.Substring(4) : call.MethodName;
-			object value;
-			Type returnType = ((System.Reflection.MethodInfo)call.MethodBase).ReturnType;
-			if (values.TryGetValue(name, out value))
-			{
-				if (value != null && returnType.IsValueType)
-					value = Convert.ChangeType(value, returnType);
-			}
-			else
-			{
-				value = returnType.IsValueType && returnType != typeof(void) ? Activator.CreateInstance(returnType) : null;
-			}
-			return new ReturnMessage(value, null, 0, call.LogicalCallContext, call);
-		}
-	}
-
-	public class DesignerForm : Form
+	public partial class DesignerForm : Form
 	{
 		public readonly DesignSurface Surface;
 		public readonly PropertyGrid Grid;
 		public readonly Control View;
 
-		public DesignerForm()
+		public DesignerForm(string projectFolder = null)
 		{
 			Text = "DemoRibbon.cs [Design]";
 			Size = new Size(1100, 700);
@@ -222,18 +213,17 @@ namespace DesignerHost
 			// assembly-qualified name; ALLEDEXRibbon names it "System.ComponentModel.Design.IRootDesigner, System".
 			TypeDescriptor.AddAttributes(typeof(ALLEDEXRibbon), new DesignerAttribute("ObroVik.SharePoint.Design.SPModuleDesigner, ObroVik.SharePoint.Design", typeof(IRootDesigner)));
 			Surface = new DesignSurface(services);
-			var mainWindow = Automation.Create<EnvDTE.Window>(new Dictionary<string, object> { { "HWnd", IntPtr.Zero } });
-			var commandEvents = Automation.Create<EnvDTE.CommandEvents>(new Dictionary<string, object>());
-			var events = Automation.Create<EnvDTE.Events>(new Dictionary<string, object> { { "CommandEvents", commandEvents } });
-			var dte = Automation.Create<EnvDTE.DTE>(new Dictionary<string, object> { { "Version", "17.0" }, { "Name", "Microsoft Visual Studio" }, { "MainWindow", mainWindow }, { "Events", events } });
-			var item = Automation.Create<EnvDTE.ProjectItem>(new Dictionary<string, object> { { "DTE", dte }, { "Name", "DemoRibbon.cs" } });
+			var item = OpenModule(projectFolder);
 			services.AddService(typeof(IUIService), new UIService(this));
 			var menuCommands = new MenuCommandService(Surface);
 			services.AddService(typeof(IMenuCommandService), menuCommands);
 			services.AddService(typeof(INameCreationService), new NameCreationService());
+			services.AddService(typeof(ITypeResolutionService), new TypeResolutionService());
 			services.AddService(typeof(IPropertyValueUIService), new PropertyValueUIService());
 			services.AddService(typeof(IOleServiceProvider), new OleServiceProvider());
 			services.AddService(typeof(EnvDTE.ProjectItem), item);
+			AddEventServices(services);
+			((IExtenderProviderService)Surface.GetService(typeof(IExtenderProviderService))).AddExtenderProvider(new NameExtenderProvider());
 			Surface.BeginLoad(new ModuleLoader());
 			if (Surface.LoadErrors.Count > 0)
 				foreach (object error in Surface.LoadErrors) Console.Error.WriteLine(error);
@@ -242,12 +232,24 @@ namespace DesignerHost
 			var host = (IDesignerHost)Surface.GetService(typeof(IDesignerHost));
 			foreach (DesignerVerb verb in host.GetDesigner(host.RootComponent).Verbs)
 				menuCommands.AddVerb(verb);
+			var selection = (ISelectionService)Surface.GetService(typeof(ISelectionService));
+			// Visual Studio's Delete command: the selected components are destroyed as one undoable step.
+			menuCommands.AddCommand(new MenuCommand((s, e) =>
+			{
+				using (DesignerTransaction transaction = host.CreateTransaction("Delete"))
+				{
+					foreach (IComponent component in new ArrayList(selection.GetSelectedComponents()))
+						if (component != host.RootComponent)
+							host.DestroyComponent(component);
+					transaction.Commit();
+				}
+			}, StandardCommands.Delete));
 
 			Grid = new PropertyGrid { Dock = DockStyle.Right, Width = 320 };
 			View = (Control)Surface.View;
 			View.Dock = DockStyle.Fill;
 			Controls.Add(Grid);
-			var selection = (ISelectionService)Surface.GetService(typeof(ISelectionService));
+			OpenDesignerCode();
 			selection.SelectionChanged += (s, e) => Grid.SelectedObjects = new ArrayList(selection.GetSelectedComponents()).ToArray();
 			Grid.SelectedObject = host.RootComponent;
 			// Visual Studio shows the designer's view in an open window; then the user clicks the

@@ -10,7 +10,6 @@ namespace WizardHost
 		public string FileName { get { throw new NotImplementedException(); } }
 		public object CommandBars { get { throw new NotImplementedException(); } }
 		public global::EnvDTE.Windows Windows { get { throw new NotImplementedException(); } }
-		public global::EnvDTE.Events Events { get { throw new NotImplementedException(); } }
 		public global::EnvDTE.AddIns AddIns { get { throw new NotImplementedException(); } }
 		public global::EnvDTE.Window ActiveWindow { get { throw new NotImplementedException(); } }
 		public global::EnvDTE.vsDisplay DisplayMode { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
@@ -69,7 +68,6 @@ namespace WizardHost
 		public string ExtenderCATID { get { throw new NotImplementedException(); } }
 		public bool Saved { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
 		public global::EnvDTE.ConfigurationManager ConfigurationManager { get { throw new NotImplementedException(); } }
-		public global::EnvDTE.Document Document { get { throw new NotImplementedException(); } }
 		public global::EnvDTE.Project SubProject { get { throw new NotImplementedException(); } }
 		public bool SaveAs(string NewFileName) { throw new NotImplementedException(); }
 		public bool get_IsOpen(string ViewKind) { throw new NotImplementedException(); }
@@ -119,7 +117,6 @@ namespace WizardHost
 		public string ObjectKind { get { throw new NotImplementedException(); } }
 		public object Object { get { throw new NotImplementedException(); } }
 		public global::EnvDTE.Project Project { get { throw new NotImplementedException(); } }
-		public global::EnvDTE.Document Document { get { throw new NotImplementedException(); } }
 		public object Selection { get { throw new NotImplementedException(); } }
 		public bool Linkable { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
 		public bool IsFloating { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
@@ -241,7 +238,6 @@ namespace WizardHost
 		public string ExtenderCATID { get { throw new NotImplementedException(); } }
 		public object Parent { get { throw new NotImplementedException(); } }
 		public global::EnvDTE.CodeNamespace Namespace { get { throw new NotImplementedException(); } }
-		public global::EnvDTE.CodeElements Members { get { throw new NotImplementedException(); } }
 		public global::EnvDTE.vsCMAccess Access { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
 		public global::EnvDTE.CodeElements Attributes { get { throw new NotImplementedException(); } }
 		public string DocComment { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }

@@ -62,6 +62,8 @@ namespace WizardHost
 
         public void ExecuteCommand(string CommandName, string CommandArgs)
         {
+            if (CommandName == "View.PropertiesWindow")
+                return; // the host's property grid is always shown
             if (CommandName != "File.SaveAll")
                 throw new ArgumentException("Unknown command: " + CommandName);
             solution.SaveAll();
@@ -304,12 +306,13 @@ namespace WizardHost
         /// <summary>A C# file has a code model read from its text; other files have none.</summary>
         public FileCodeModel FileCodeModel
         {
-            get { return System.IO.Path.GetExtension(path) == ".cs" ? new FileCodeModelStandIn(File.ReadAllText(path)) : null; }
+            get { return System.IO.Path.GetExtension(path) == ".cs" ? new FileCodeModelStandIn(document != null ? document.TextDocument.Text : File.ReadAllText(path), this) : null; }
         }
 
         public Window Open(string ViewKind)
         {
             OpenedViews.Add(ViewKind);
+            OpenDocument();
             return new WindowStandIn(project.Dte, IntPtr.Zero, Name, this);
         }
 

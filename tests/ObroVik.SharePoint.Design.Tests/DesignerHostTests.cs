@@ -28,6 +28,7 @@ namespace ObroVik.SharePoint.Design.Tests
 		[Fact]
 		public void D1_TheDesignerOpensForAModuleAndThePaneHoldsItsTabAndGroups()
 		{
+			var settings = DesignerJobTests.SaveSettings();
 			using (DesignerForm form = new DesignerForm())
 			{
 				form.Show();
@@ -46,8 +47,23 @@ namespace ObroVik.SharePoint.Design.Tests
 				TreeNode tab = tree.Nodes.Cast<TreeNode>().Single();
 				Assert.Equal("Demo", tab.Text);
 				Assert.Equal(new[] { "Actions", "Choices" }, tab.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray());
+				Assert.Equal(new[] { "Say hello", "Export" }, tab.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray());
+				Assert.Equal(3, tab.Nodes[1].Nodes.Count);
+				// Each control is drawn in the tab view; groups and buttons under their captions.
+				var view = Find<ObroVik.Design.WellelinDesigner.RibbonTabView>(pane);
+				var host = (System.ComponentModel.Design.IDesignerHost)form.Surface.GetService(typeof(System.ComponentModel.Design.IDesignerHost));
+				foreach (IADXSPRibbonComponent control in host.Container.Components.OfType<ALLEDEXRibbonCustomControl>().Cast<IADXSPRibbonComponent>())
+					if (control.Root is ALLEDEXRibbonTab && !(control is ALLEDEXRibbonTab))
+					{
+						Assert.NotNull(view.GetControlByID(control.GetHashCode()));
+						if (control is ALLEDEXRibbonGroup || control is ALLEDEXRibbonButton)
+							Assert.Equal(control.Caption, view.GetControlByID(control.GetHashCode()).Caption);
+					}
 				form.Close();
+				form.Surface.Dispose();
+				System.IO.Directory.Delete(System.IO.Path.GetDirectoryName(form.Project.FullName), true);
 			}
+			DesignerJobTests.RestoreSettings(settings);
 		}
 	}
 }

@@ -1473,9 +1473,8 @@ namespace ObroVik.Design
 
 		/// <summary>
 		/// Creates a component of the type the pane asked for, inside one undoable transaction,
-		/// adds it to the parent's collection and republishes that collection. An unknown parent id
-		/// does nothing. Type.GetType throws when the type is not found, and that error reaches the
-		/// message box.
+		/// adds it to the parent's collection and republishes that collection. An unknown parent id,
+		/// or a type the designer host does not resolve, does nothing.
 		/// </summary>
 		private void designerPane_OnCreate(string controlType, int parentId, string parentCollectionName)
 		{
@@ -1492,7 +1491,7 @@ namespace ObroVik.Design
 					if (parent.GetHashCode() != parentId)
 						continue;
 
-					Type controlClass = Type.GetType(controlType, true);
+					Type controlClass = designerHost.GetType(controlType);
 					if (controlClass == null)
 						break;
 					string collectionName = "Controls";

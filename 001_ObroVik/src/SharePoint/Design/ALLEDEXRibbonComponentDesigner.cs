@@ -122,6 +122,7 @@ namespace ObroVik.SharePoint.Design {
                 // that is already present makes Add throw instead of replacing the entry.
                 events.Add(eventName, desc);
             }
+            JavaScriptEventPropertyTypeConverter.ExchangeTypeConverter((IDesignerHost)this.GetService(typeof(IDesignerHost)), list);
 		}
 
 		#endregion

@@ -23,8 +23,9 @@ namespace ObroVik.SharePoint.Design {
                         TypeConverter converter = context.PropertyDescriptor.Converter;
                         using (ListBox list = new ListBox()) {
                             list.BorderStyle = BorderStyle.None;
+                            list.FormattingEnabled = true;
                             list.Format += delegate(object sender, ListControlConvertEventArgs e) {
-                                e.Value = converter.ConvertToString(context, e.ListItem);
+                                e.Value = converter.ConvertToString(context, e.ListItem as ALLEDEXRibbonCustomControl);
                             };
                             foreach (object item in converter.GetStandardValues(context)) {
                                 list.Items.Add(item ?? "(none)");

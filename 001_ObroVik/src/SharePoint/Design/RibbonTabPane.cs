@@ -118,6 +118,40 @@ namespace ObroVik.SharePoint.Design
                 item.Enabled = IsControlAllowed(id, command) && !IsExceededControlsCount(id);
         }
 
+        /// <summary>
+        /// A dragged node may be dropped on a control that takes its type and has room (it becomes
+        /// its last child), or on a child of such a control (it takes that child's place).
+        /// </summary>
+        protected override void DragOverCondition(TreeNode dropNode, DragEventArgs e)
+        {
+            if (GetDropParent(dropNode) != null)
+                e.Effect = DragDropEffects.Move;
+        }
+
+        protected override void DragDropCondition(TreeNode dropNode, DragEventArgs e)
+        {
+            TreeNode parent = GetDropParent(dropNode);
+            if (parent == null)
+                return;
+            this.destNode = parent;
+            this.destIndex = parent == dropNode ? dropNode.Nodes.Count : dropNode.Index;
+            ProcessToolClick("DragDrop");
+        }
+
+        private TreeNode GetDropParent(TreeNode dropNode)
+        {
+            string typeName = GetControlTypeName(this.srcNode);
+            foreach (TreeNode node in new TreeNode[] { dropNode, dropNode == null ? null : dropNode.Parent })
+            {
+                if (node == null || node == this.srcNode)
+                    continue;
+                int id = GetControlInfoKey(node);
+                if (IsControlAllowed(id, typeName) && (!IsExceededControlsCount(id) || node == this.srcNode.Parent))
+                    return node;
+            }
+            return null;
+        }
+
         internal override void DoControlSelect(string controlID, string collectionName, int index, SelectionTypes mode)
         {
             SelectiontChanged(Convert.ToInt32(controlID), collectionName, index, mode);

@@ -556,6 +556,7 @@ namespace ObroVik.SharePoint.Design
                 descriptors.Add(jsEventDescriptor);
                 events.Add(jsName, jsEventDescriptor);
             }
+            JavaScriptEventPropertyTypeConverter.ExchangeTypeConverter((IDesignerHost)this.GetService(typeof(IDesignerHost)), descriptors);
         }
 
 		#region IRootDesigner Members
@@ -1608,6 +1609,10 @@ namespace ObroVik.SharePoint.Design
                                                 }                                                
                                             }
                                         }
+                                        // The comment also goes into the handler's empty body once the
+                                        // code document opens (or its window is activated).
+                                        this.newValue = (string)e.NewValue;
+                                        this.InstallDocumentEvents(scriptItem);
                                     }
                                 }
                             }
