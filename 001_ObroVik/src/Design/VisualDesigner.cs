@@ -97,11 +97,6 @@ namespace ObroVik.Design
 					UnhookWindowsHookEx(oldEnvdteHookProc);
 					oldEnvdteHookProc = IntPtr.Zero;
 				}
-				if (keyboardFilter != null)
-				{
-					Application.RemoveMessageFilter(keyboardFilter);
-					keyboardFilter = null;
-				}
 				if (oldKeyboardHookProc != IntPtr.Zero)
 				{
 					UnhookWindowsHookEx(oldKeyboardHookProc);
@@ -184,14 +179,6 @@ namespace ObroVik.Design
 		[DllImport("user32.dll", SetLastError=true, CharSet=CharSet.Auto, CallingConvention=CallingConvention.StdCall)]
 		private static extern IntPtr SetWindowsHookEx(int idHook, KeyboardHookProc lpfn, IntPtr hInstance, int threadId);
 		
-		private class KeyboardFilter : IMessageFilter
-		{
-			public bool PreFilterMessage(ref Message m)
-			{
-				return false;
-			}
-		}
-		private KeyboardFilter keyboardFilter;
 		private KeyboardHookProc keyboardHookProc;					//VS - executes custom keys with keyboard
 		private GCHandle keyboardHookProcHandle;
 		
@@ -852,10 +839,8 @@ namespace ObroVik.Design
 			sendAsyncProc = new SendAsyncProc(SendAsyncProcHandler);
 			sendAsyncProcHandle = GCHandle.Alloc(sendAsyncProc);
 			
-			// Mono has no SetWindowsHookEx: the managed equivalent of the thread's keyboard hook is a
-			// message filter that, like ThreadKeyboardFilterProc, passes every key on.
-			keyboardFilter = new KeyboardFilter();
-			Application.AddMessageFilter(keyboardFilter);
+			// Mono has no SetWindowsHookEx. The thread's keyboard hook (ThreadKeyboardFilterProc) passes
+			// every key on, so it is not installed.
 		}
 		
 		#endregion
