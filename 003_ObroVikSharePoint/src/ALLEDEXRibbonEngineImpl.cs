@@ -197,7 +197,8 @@ namespace ObroVik.SharePoint
 			XElement element = new XElement("Group", new XAttribute("Id", groupId), new XAttribute("Title", group.Title ?? string.Empty));
 			if (!string.IsNullOrEmpty(group.Description))
 				element.Add(new XAttribute("Description", group.Description));
-			element.Add(new XAttribute("Sequence", group.Sequence));
+			if (group.Sequence > 0)
+				element.Add(new XAttribute("Sequence", group.Sequence));
 			if (group.Template != null)
 				element.Add(new XAttribute("Template", group.Template.Id));
 			if (group.Image != null && !string.IsNullOrEmpty(group.Image.Url32))
@@ -215,14 +216,16 @@ namespace ObroVik.SharePoint
 		}
 
 		/// <summary>
-		/// Sets the control's namespace and parent menu before it writes its attributes, then
-		/// writes its menu or its section's controls below it.
+		/// Sets the control's namespace and parent menu, builds its menu (so the items' ids are known)
+		/// before it writes its attributes, then writes its menu or its section's controls below it.
 		/// </summary>
 		private XElement BuildControl(ALLEDEXControlDescriptor controlDesc, string nameSpace, ALLEDEXMenuSectionDescriptor parentMenu)
 		{
 			controlDesc.NameSpace = nameSpace;
 			controlDesc.ParentMenu = parentMenu;
 			XElement element = new XElement(controlDesc.Tag);
+			// A menu's items get their namespaces first: InitialItem is written with the item's FullId.
+			XElement menu = controlDesc is IInnerControlsContainer && controlDesc is IMenuContainer ? BuildMenu(controlDesc) : null;
 			controlDesc.AddAttributes(element);
 			if (controlDesc.Sequence > 0 && element.Attribute("Sequence") == null)
 				element.Add(new XAttribute("Sequence", controlDesc.Sequence));
@@ -243,18 +246,21 @@ namespace ObroVik.SharePoint
 					controls.Add(BuildControl(item, section.FullId, section));
 				element.Add(controls);
 			}
-			else if (controlDesc is IInnerControlsContainer && controlDesc is IMenuContainer)
-			{
-				XElement menu = new XElement("Menu", new XAttribute("Id", controlDesc.FullId + ".Menu"));
-				if (((IMenuContainer)controlDesc).MenuMaxWidth > 0)
-					menu.Add(new XAttribute("MaxWidth", ((IMenuContainer)controlDesc).MenuMaxWidth));
-				IList<ALLEDEXControlDescriptor> items = ((IInnerControlsContainer)controlDesc).Controls;
-				if (items != null)
-					foreach (ALLEDEXControlDescriptor item in items)
-						menu.Add(BuildControl(item, controlDesc.FullId + ".Menu", null));
+			else if (menu != null)
 				element.Add(menu);
-			}
 			return element;
+		}
+
+		private XElement BuildMenu(ALLEDEXControlDescriptor controlDesc)
+		{
+			XElement menu = new XElement("Menu", new XAttribute("Id", controlDesc.FullId + ".Menu"));
+			if (((IMenuContainer)controlDesc).MenuMaxWidth > 0)
+				menu.Add(new XAttribute("MaxWidth", ((IMenuContainer)controlDesc).MenuMaxWidth));
+			IList<ALLEDEXControlDescriptor> items = ((IInnerControlsContainer)controlDesc).Controls;
+			if (items != null)
+				foreach (ALLEDEXControlDescriptor item in items)
+					menu.Add(BuildControl(item, controlDesc.FullId + ".Menu", null));
+			return menu;
 		}
 
 		private void AddControlCommands(ALLEDEXControlDescriptor c)

@@ -27,7 +27,17 @@ namespace ObroVik.SharePoint.Tests
 			AllowPostBacks = PostBacks;
 			new ALLEDEXRibbonContextualGroup(components) { Id = "Ctx1", Caption = "Tools" };
 			var tab = new ALLEDEXRibbonTab(components) { Id = "Tab1", Caption = Caption, ItemType = ItemType };
-			var group = new ALLEDEXRibbonGroup(components) { Id = "Grp1", Caption = "Group" };
+			var group = new ALLEDEXRibbonGroup(components) { Id = "Grp1", Caption = "Group", Sequence = 20 };
+			var pick = new ALLEDEXRibbonGroup(components) { Id = "Pick", Caption = "Pick" };
+			var status = new ALLEDEXRibbonDropDown(components) { Id = "Status", DisplayMode = ALLEDEXControlDisplayMode.CaptionOnly };
+			var size = new ALLEDEXRibbonComboBox(components) { Id = "Size", DisplayMode = ALLEDEXControlDisplayMode.CaptionOnly };
+			status.Controls.Add(States(out var open));
+			status.SelectedItem = open;
+			size.Controls.Add(States(out open));
+			size.SelectedItem = open;
+			pick.Controls.Add(status);
+			pick.Controls.Add(size);
+			tab.Controls.Add(pick);
 			var button = new ALLEDEXRibbonButton(components) { Id = "Btn1", Caption = "Go", DisplayMode = ALLEDEXControlDisplayMode.Image32AndCaption };
 			var toggle = new ALLEDEXRibbonToggleButton(components) { Id = "Tgl1", Caption = "Bold", DisplayMode = ALLEDEXControlDisplayMode.Image16AndCaption };
 			var qat = new ALLEDEXRibbonQuickAccessToolbar(components);
@@ -45,6 +55,14 @@ namespace ObroVik.SharePoint.Tests
 			OnDeploymentAction += (s, e) => Log.Add(e.DeploymentAction.ToString());
 			OnBeforeRibbonLoad += (s, e) => e.Xml = e.Xml.Replace("LabelText=\"Go\"", "LabelText=\"Go!\"");
 			OnBeforeScriptLoad += (s, e) => e.Script = "/*hooked*/" + e.Script;
+		}
+
+		private ALLEDEXRibbonMenuSection States(out ALLEDEXRibbonButton open)
+		{
+			var section = new ALLEDEXRibbonMenuSection(components) { Id = "States", Caption = "States", DisplayMode = ALLEDEXControlDisplayMode.CaptionOnly };
+			section.Controls.Add(open = new ALLEDEXRibbonButton(components) { Id = "Open", Caption = "Open", DisplayMode = ALLEDEXControlDisplayMode.CaptionOnly });
+			section.Controls.Add(new ALLEDEXRibbonButton(components) { Id = "Closed", Caption = "Closed", DisplayMode = ALLEDEXControlDisplayMode.CaptionOnly });
+			return section;
 		}
 
 		public override IContainer GetContainer() { return components; }
@@ -164,6 +182,22 @@ namespace ObroVik.SharePoint.Tests
 			Assert.Contains("Ribbon.ObroVikSharePointTestsTestRibbon_Tab1", ribbon.AvailableTabs);
 			Assert.Contains("/*hooked*/", Html);
 			Assert.Contains("'Ribbon.ObroVikSharePointTestsTestRibbon_Tab1.Grp1.Btn1Command': { control: 'Btn1'", Html);
+		}
+
+		[Fact]
+		public void R4_MenuInitialItemHasItsFullIdAndOnlyASetGroupSequenceIsWritten()
+		{
+			var tab = Request(null).Ribbon.DataExtensions.Single(d => d.Key == "Ribbon.Tabs._children").Value;
+			const string tabId = "Ribbon.ObroVikSharePointTestsTestRibbon_Tab1.", pick = tabId + "Pick.";
+			Assert.Equal("20", tab.SelectSingleNode("Groups/Group[@Id='" + tabId + "Grp1']/@Sequence").Value);
+			var group = tab.SelectSingleNode("Groups/Group[@Id='" + tabId + "Pick']");
+			Assert.Null(group.Attributes["Sequence"]);
+			foreach (string id in new[] { "Status", "Size" })
+			{
+				var control = (System.Xml.XmlElement)group.SelectSingleNode("Controls/*[@Id='" + pick + id + "']");
+				Assert.Equal(pick + id + ".Menu.States.Open", control.GetAttribute("InitialItem"));
+				Assert.NotNull(control.SelectSingleNode(".//Button[@Id='" + pick + id + ".Menu.States.Open']"));
+			}
 		}
 
 		[Fact]
