@@ -41,9 +41,8 @@ namespace WizardHost
                 TemplateEngine.UserAnswers("ALLEDEXNewProjectForm", "http://intranet/sites/dev", true);
                 ProjectStandIn sandboxed = TemplateEngine.NewProject(new OBDELIXSharePoint2010Wizard(), dte, Path.Combine(root, "SandboxProject"), "SandboxProject");
                 TemplateEngine.NewItem(new OBDELIXSharePoint2010Wizard(), dte, sandboxed, "Ribbon1");
-                Console.WriteLine("Item Ribbon1: Ribbon1Files holds " + sandboxed.ProjectItems.Item("Ribbon1Files").ProjectItems.Count +
-                    " files (the wizard skips Elements.xml and OBDELIXRibbonDesignerItem.spdata in a sandboxed project)");
                 Print(dte, service, sandboxed);
+                errors += Compile(sandboxed);
 
                 RunVszWizard(mainWindow, Path.Combine(root, "Vsz"));
                 Console.WriteLine("Projects are in " + root);

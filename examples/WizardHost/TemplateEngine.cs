@@ -40,25 +40,17 @@ namespace WizardHost
                 Pair("SPRibbonFiles/SharePointProjectItem.spdata", string.Format(SpdataFormat, "Module")),
             };
             foreach (var file in files)
-            {
-                if (!wizard.ShouldAddProjectItem(Path.GetFileName(file.Key)))
-                    continue;
-                ProjectItemsStandIn items = project.ProjectItems;
-                string[] parts = file.Key.Split('/');
-                for (int i = 0; i < parts.Length - 1; i++)
-                    items = ((ProjectItemStandIn)(items.Item(parts[i]) ?? items.AddFolder(parts[i], EnvDTE.Constants.vsProjectItemKindPhysicalFolder))).ProjectItems;
-                string path = Path.Combine(folder, file.Key.Replace('/', Path.DirectorySeparatorChar));
-                File.WriteAllText(path, file.Value);
-                items.AddFromFile(path);
-            }
+                if (wizard.ShouldAddProjectItem(Path.GetFileName(file.Key)))
+                    AddFile(project, file);
             wizard.ProjectFinishedGenerating(project);
             wizard.RunFinished();
             return project;
         }
 
         /// <summary>
-        /// The item template on the selected project: the module item "&lt;name&gt;Files" with its
-        /// Elements.xml and OBDELIXRibbonDesignerItem.spdata. Returns false when the wizard cancels.
+        /// The item template on the selected project: the designer item "&lt;name&gt;" (Elements.xml and
+        /// OBDELIXRibbonDesignerItem.spdata) and its module "&lt;name&gt;Files" (Elements.xml and
+        /// SharePointProjectItem.spdata). Returns false when the wizard cancels.
         /// </summary>
         public static bool NewItem(IWizard wizard, DteStandIn dte, ProjectStandIn project, string name)
         {
@@ -72,22 +64,30 @@ namespace WizardHost
             {
                 return false;
             }
-            var folder = (ProjectItemStandIn)project.ProjectItems.AddFolder(name + "Files", EnvDTE.Constants.vsProjectItemKindPhysicalFolder);
             var files = new[]
             {
-                Pair("Elements.xml", ElementsXml),
-                Pair("OBDELIXRibbonDesignerItem.spdata", string.Format(SpdataFormat, "Module")),
+                Pair(name + "/Elements.xml", ElementsXml),
+                Pair(name + "/OBDELIXRibbonDesignerItem.spdata", string.Format(SpdataFormat, "GenericElement")),
+                Pair(name + "Files/Elements.xml", ElementsXml),
+                Pair(name + "Files/SharePointProjectItem.spdata", string.Format(SpdataFormat, "Module")),
             };
             foreach (var file in files)
-            {
-                if (!wizard.ShouldAddProjectItem(file.Key))
-                    continue;
-                string path = Path.Combine(folder.get_FileNames(1), file.Key);
-                File.WriteAllText(path, file.Value);
-                wizard.ProjectItemFinishedGenerating(folder.ProjectItems.AddFromFile(path));
-            }
+                if (wizard.ShouldAddProjectItem(Path.GetFileName(file.Key)))
+                    wizard.ProjectItemFinishedGenerating(AddFile(project, file));
             wizard.RunFinished();
             return true;
+        }
+
+        /// <summary>Writes a template file into the project, adding its folders as they are needed.</summary>
+        private static EnvDTE.ProjectItem AddFile(ProjectStandIn project, KeyValuePair<string, string> file)
+        {
+            ProjectItemsStandIn items = project.ProjectItems;
+            string[] parts = file.Key.Split('/');
+            for (int i = 0; i < parts.Length - 1; i++)
+                items = ((ProjectItemStandIn)(items.Item(parts[i]) ?? items.AddFolder(parts[i], EnvDTE.Constants.vsProjectItemKindPhysicalFolder))).ProjectItems;
+            string path = Path.Combine(Path.GetDirectoryName(project.FullName), file.Key.Replace('/', Path.DirectorySeparatorChar));
+            File.WriteAllText(path, file.Value);
+            return items.AddFromFile(path);
         }
 
         /// <summary>

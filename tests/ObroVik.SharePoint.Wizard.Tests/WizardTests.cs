@@ -71,7 +71,7 @@ namespace ObroVik.SharePoint.Wizard.Tests
 			Assert.True(TemplateEngine.NewItem(new OBDELIXSharePoint2010Wizard(), dte, project, "Ribbon2"));
 			string feature = Path.Combine(root, "P2", "Features", "Ribbon2");
 			Assert.True(File.Exists(Path.Combine(root, "P2", "Ribbon2Files", "Ribbon2.js")));
-			Assert.Equal(3, SharePoint(project).ProjectItems.Single(i => i.Name == "Ribbon2Files").SafeControlEntries.Count);
+			Assert.Equal(3, SharePoint(project).ProjectItems.Single(i => i.Name == "Ribbon2").SafeControlEntries.Count);
 			Assert.Equal(Path.Combine(feature, "Ribbon2.EventReceiver.cs"), dte.OpenedFiles.Last());
 			var parameters = new CompilerParameters { GenerateInMemory = true };
 			parameters.ReferencedAssemblies.AddRange(new[] { "System.dll", "System.Web.dll", typeof(ALLEDEXRibbon).Assembly.Location,
@@ -90,21 +90,24 @@ namespace ObroVik.SharePoint.Wizard.Tests
 			ProjectStandIn project = NewProject("P3", false);
 			TemplateEngine.NewItem(new OBDELIXSharePoint2010Wizard(), dte, project, "Ribbon2");
 			ISharePointProject sp = SharePoint(project);
-			Guid second = sp.ProjectItems.Single(i => i.Name == "Ribbon2Files").Id;
+			Guid second = sp.ProjectItems.Single(i => i.Name == "Ribbon2").Id;
 			Assert.DoesNotContain(sp.Features.Single(f => f.Name == "SPRibbon").Model.ProjectItems, r => r.ItemId == second);
 			Assert.Equal(second, sp.Features.Single(f => f.Name == "Ribbon2").Model.ProjectItems.Single().ItemId);
 			Assert.Equal(1, sp.Package.Model.Assemblies.Count);
 		}
 
 		[Fact]
-		public void SandboxedProjectSkipsElementsAndSpdataAndSafeControls()
+		public void SandboxedItemGetsFeatureClassesAndScriptWithoutElementsSpdataOrSafeControls()
 		{
 			ProjectStandIn project = NewProject("P4", true);
 			Assert.True(SharePoint(project).IsSandboxedSolution);
-			var wizard = new OBDELIXSharePoint2010Wizard();
-			TemplateEngine.NewItem(wizard, dte, project, "Ribbon1");
-			Assert.Equal(0, project.ProjectItems.Item("Ribbon1Files").ProjectItems.Count);
-			Assert.True(wizard.ShouldAddProjectItem("Ribbon1.js"));
+			TemplateEngine.NewItem(new OBDELIXSharePoint2010Wizard(), dte, project, "Ribbon1");
+			Assert.Equal("Ribbon1Files", SharePoint(project).Features.Single(f => f.Name == "Ribbon1").Model.ProjectItems.Cast<ISharePointProjectMemberReference>()
+				.Select(r => SharePoint(project).ProjectItems.Find(r.ItemId).Name).Single());
+			Assert.True(File.Exists(Path.Combine(root, "P4", "Features", "Ribbon1", "Ribbon1.EventReceiver.Designer.cs")));
+			Assert.Equal(new[] { "Ribbon1.js", "SharePointProjectItem.spdata" },
+				project.ProjectItems.Item("Ribbon1Files").ProjectItems.Cast<EnvDTE.ProjectItem>().Select(i => i.Name).OrderBy(n => n, StringComparer.Ordinal));
+			Assert.Null(project.ProjectItems.Item("Ribbon1"));
 			Assert.All(SharePoint(project).ProjectItems, i => Assert.Equal(0, i.SafeControlEntries.Count));
 		}
 
