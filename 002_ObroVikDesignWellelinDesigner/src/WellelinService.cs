@@ -161,11 +161,11 @@ namespace ObroVik.Design.WellelinDesigner
         }
 
         /// <summary>
-        /// True when one of the control's ancestors has a type in the list.
+        /// True when the control itself or one of its ancestors has a type in the list.
         /// </summary>
         internal static bool IsIncludeParentType(WellelinControl control, List<Type> types)
         {
-            return GetChildOfIncludedParent(control, types) != null;
+            return GetFirstIncludeParentType(control, types) != null;
         }
 
         /// <summary>

@@ -22,6 +22,7 @@ namespace ObroVik.Design
         private Control container;
         private RibbonTabView view;
         private bool selecting;
+        private bool removing;
 
         public PresentationLayer(DesignerPaneBase pane, Control container)
         {
@@ -110,10 +111,22 @@ namespace ObroVik.Design
                 this.view.SetParentControl(parentId, controlId, index, collectionName);
         }
 
+        /// <summary>
+        /// A removal the model reports is applied to the view, not asked of the model again.
+        /// </summary>
         public void DeleteControlView(int controlId, int parentId)
         {
-            if (this.view != null)
+            if (this.view == null)
+                return;
+            this.removing = true;
+            try
+            {
                 this.view.DeleteControl(controlId);
+            }
+            finally
+            {
+                this.removing = false;
+            }
         }
 
         /// <summary>
@@ -164,6 +177,8 @@ namespace ObroVik.Design
 
         private void view_WellelinBeforeControlRemoved(object sender, WellelinBeforeControlRemovedEventArgs e)
         {
+            if (this.removing)
+                return;
             e.Cancel = true;
             this.pane.DesignerPane.DoOnRemove(e.ControlID);
         }

@@ -205,6 +205,18 @@ namespace ObroVik.SharePoint.Design.Tests
 			return host.Container.Components.OfType<T>().ToArray();
 		}
 
+		/// <summary>The ids of the controls the drawn tab shows in a group, in their order (a control's id is its hash).</summary>
+		private int[] Drawn(ALLEDEXRibbonGroup group)
+		{
+			var view = Find<ObroVik.Design.WellelinDesigner.RibbonTabView>(form.View);
+			return view.GetControlByID(group.GetHashCode()).LeftControls.Select(c => c.ID).ToArray();
+		}
+
+		private static int[] Held(ALLEDEXRibbonGroup group)
+		{
+			return group.Controls.Cast<object>().Select(c => c.GetHashCode()).ToArray();
+		}
+
 		[Fact]
 		public void D2_TheToolbarAddsATabAndAContextualGroupAndTheQATOnlyOnce()
 		{
@@ -264,10 +276,13 @@ namespace ObroVik.SharePoint.Design.Tests
 			ClickMenu(tree, "Move Up");
 			Assert.Same(added, actions.Controls[1]);
 			Assert.Equal(added.Caption, Node(tree, "Actions").Nodes[1].Text);
+			Assert.Equal(Held(actions), Drawn(actions));
 
 			Drag(tree, Node(tree, added.Caption), Node(tree, "Choices"));
 			Assert.Same(choices, added.Collection.Owner);
 			Assert.Equal(added.Caption, Node(tree, "Choices").Nodes[3].Text);
+			Assert.Equal(Held(actions), Drawn(actions));
+			Assert.Equal(Held(choices), Drawn(choices));
 
 			// Deleting asks first; "Don't ask me again" is kept, and the next delete asks nothing.
 			dontAskAgain = true;
@@ -277,15 +292,17 @@ namespace ObroVik.SharePoint.Design.Tests
 			Assert.Equal(0, Microsoft.Win32.Registry.CurrentUser.OpenSubKey(SettingsKey).GetValue("ShowDeleteMessageBox"));
 			Assert.DoesNotContain(added, host.Container.Components.Cast<IComponent>());
 			Assert.Equal(3, choices.Controls.Count);
+			Assert.Equal(Held(choices), Drawn(choices));
 			tree.SelectedNode = Node(tree, "Choices").Nodes[2];
 			ClickMenu(tree, "Delete");
 			Assert.Single(boxes);
 			Assert.Equal(2, choices.Controls.Count);
 			Assert.Equal(2, Node(tree, "Choices").Nodes.Count);
+			Assert.Equal(Held(choices), Drawn(choices));
 		}
 
 		[Fact]
-		public void D4_RenameCaptionAndSizeChangesInTheGridRedrawThePane()
+		public void D4_RenamesSizeChangesAndRemovalsInTheModelRedrawThePane()
 		{
 			TreeView tree = OpenPane();
 			var view = Find<ObroVik.Design.WellelinDesigner.RibbonTabView>(form.View);
@@ -303,6 +320,15 @@ namespace ObroVik.SharePoint.Design.Tests
 			SetInGrid(added, "Name", "sayGoodbye");
 			Assert.Equal("sayGoodbye", Node(tree, "Actions").Nodes[2].Text);
 			Assert.Equal("sayGoodbye", view.GetControlByID(added.GetHashCode()).Caption);
+
+			// Removed in the model (the host destroys the component): it leaves the tree and the drawn tab.
+			var choices = Component<ALLEDEXRibbonGroup>("Grp2");
+			var toggle = Component<ALLEDEXRibbonToggleButton>("Tgl1");
+			host.DestroyComponent(toggle);
+			Pump(200);
+			Assert.Equal(2, Node(tree, "Choices").Nodes.Count);
+			Assert.Null(view.GetControlByID(toggle.GetHashCode()));
+			Assert.Equal(Held(choices), Drawn(choices));
 		}
 
 		[Fact]
@@ -382,26 +408,26 @@ namespace ObroVik.SharePoint.Design.Tests
 			ToolStripLabel[] links = surface.BottomLayout.HelpToolStrip.Items.OfType<ToolStripLabel>().Where(l => l.IsLink).ToArray();
 			Assert.Equal(new[] { "Getting Started", "Deployment", "Learning Center", "ObroVik Forums" }, links.Select(l => l.Text).ToArray());
 
-			// The system opens a link with what stands at its address; here, a script that notes it.
+			// The desktop opens a link through xdg-open; here, one first on PATH that notes the address.
 			string root = Path.Combine(Path.GetTempPath(), "D6-" + Guid.NewGuid().ToString("N"));
-			string page = Path.Combine(root, "http:", "www.vendor.example", "forum.php?product=rdsp&link=forum");
-			Directory.CreateDirectory(Path.GetDirectoryName(page));
-			File.WriteAllText(page, "#!/bin/sh\necho \"$0\" > '" + root + "/opened'\n");
-			System.Diagnostics.Process.Start("chmod", "+x '" + page + "'").WaitForExit();
-			string directory = Environment.CurrentDirectory;
+			Directory.CreateDirectory(root);
+			File.WriteAllText(Path.Combine(root, "xdg-open"), "#!/bin/sh\necho \"$1\" > '" + root + "/o' && mv '" + root + "/o' '" + root + "/opened'\n");
+			System.Diagnostics.Process.Start("chmod", "+x '" + root + "/xdg-open'").WaitForExit();
+			string path = Environment.GetEnvironmentVariable("PATH");
 			try
 			{
-				Environment.CurrentDirectory = root;
+				Environment.SetEnvironmentVariable("PATH", root + ":" + path);
 				Click(links[3]);
 				for (int i = 0; i < 50 && !File.Exists(Path.Combine(root, "opened")); i++)
 					Pump(100);
 			}
 			finally
 			{
-				Environment.CurrentDirectory = directory;
+				Environment.SetEnvironmentVariable("PATH", path);
 			}
-			Assert.Contains("www.vendor.example/forum.php?product=rdsp&link=forum", File.ReadAllText(Path.Combine(root, "opened")));
+			Assert.Equal("http://www.vendor.example/forum.php?product=rdsp&link=forum\n", File.ReadAllText(Path.Combine(root, "opened")));
 			Directory.Delete(root, true);
+			Assert.True(form.Visible);
 
 			DesignerVerbCollection verbs = host.GetDesigner(host.RootComponent).Verbs;
 			verbs.Cast<DesignerVerb>().Single(v => v.Text == "Help Panel").Invoke();

@@ -81,7 +81,15 @@ namespace ObroVik.Projects.Common
 					"&product=" + Uri.EscapeDataString(product) +
 					"&productVersion=" + Uri.EscapeDataString(dteVersion);
 			}
-			System.Diagnostics.Process.Start(target);
+			try
+			{
+				System.Diagnostics.Process.Start(target);
+			}
+			catch (System.ComponentModel.Win32Exception)
+			{
+				// Mono's Process.Start does not hand an address to the desktop; xdg-open does.
+				System.Diagnostics.Process.Start("xdg-open", "\"" + target + "\"");
+			}
 		}
 
 		/// <summary>
