@@ -11,6 +11,7 @@ using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.ComponentModel.Design.Serialization;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Microsoft.CSharp;
 using WizardHost;
@@ -137,7 +138,7 @@ namespace DesignerHost
 
 		private DesignerSerializationManager CreateSerializationManager()
 		{
-			var manager = new DesignerSerializationManager(Surface) { RecycleInstances = true };
+			var manager = new RecyclingSerializationManager(Surface) { RecycleInstances = true };
 			((IDesignerSerializationManager)manager).AddSerializationProvider(new EventSerializationProvider());
 			// Visual Studio's CodeDom serializers; Mono gives them only to its CodeDom loader, through a private provider.
 			Type codeDomProvider = typeof(CodeDomSerializer).Assembly.GetType("System.ComponentModel.Design.Serialization.CodeDomSerializationProvider");
@@ -146,26 +147,40 @@ namespace DesignerHost
 		}
 
 		/// <summary>
-		/// Reads the saved designer code back: each component's statements go to its designer serializer, which finds
-		/// the component by its name (the manager recycles the instances the module already has).
+		/// Reads the saved designer code back, as Visual Studio's loader does: each component's statements go to its
+		/// designer serializer; the creation statement makes a component the module doesn't have yet (the manager
+		/// recycles the ones it has), and a component named before its own statements (a new group in its tab's
+		/// Controls.Add) is read when the manager asks for its name.
 		/// </summary>
 		private void ReadDesignerCode(IDesignerHost host)
 		{
 			Dictionary<string, CodeStatementCollection> code;
 			if (!savedCode.TryGetValue(Path.GetDirectoryName(Project.FullName), out code))
 				return;
+			var unread = new Dictionary<string, CodeStatementCollection>(code);
 			DesignerSerializationManager manager = CreateSerializationManager();
 			using (manager.CreateSession())
 			{
 				((IDesignerSerializationManager)manager).Context.Push(new RootContext(new CodeThisReferenceExpression(), host.RootComponent));
 				new ModuleClassSerializer().NameFields(manager, host);
-				foreach (KeyValuePair<string, CodeStatementCollection> statements in code)
+				((IDesignerSerializationManager)manager).ResolveName += (s, e) =>
 				{
-					IComponent component = host.Container.Components[statements.Key];
-					var serializer = (CodeDomSerializer)((IDesignerSerializationManager)manager).GetSerializer(component.GetType(), typeof(CodeDomSerializer));
-					serializer.Deserialize((IDesignerSerializationManager)manager, new CodeStatementCollection(statements.Value));
-				}
+					if (unread.ContainsKey(e.Name))
+						e.Value = ReadComponent(manager, unread, e.Name);
+				};
+				while (unread.Count > 0)
+					ReadComponent(manager, unread, unread.Keys.First());
 			}
+		}
+
+		/// <summary>A component's statements, to the serializer of the type its creation statement ("this.x = new T();") names.</summary>
+		private static object ReadComponent(IDesignerSerializationManager manager, Dictionary<string, CodeStatementCollection> unread, string name)
+		{
+			CodeStatementCollection statements = unread[name];
+			unread.Remove(name);
+			Type type = manager.GetType(statements.OfType<CodeAssignStatement>().Select(s => s.Right).OfType<CodeObjectCreateExpression>().First().CreateType.BaseType);
+			var serializer = (CodeDomSerializer)manager.GetSerializer(type, typeof(CodeDomSerializer));
+			return serializer.Deserialize(manager, new CodeStatementCollection(statements));
 		}
 
 		/// <summary>
@@ -187,10 +202,10 @@ namespace DesignerHost
 				{
 					if (component == host.RootComponent)
 						continue;
-					var serializer = (CodeDomSerializer)((IDesignerSerializationManager)manager).GetSerializer(component.GetType(), typeof(CodeDomSerializer));
-					// The ribbon's controls (their designer serializer); Mono can't write an image list's images.
-					if (!(serializer is ObroVik.SharePoint.Design.ScriptEventSerializer))
+					// The ribbon's components; Mono can't write an image list's images.
+					if (!(component is ObroVik.SharePoint.IADXSPRibbonComponent))
 						continue;
+					var serializer = (CodeDomSerializer)((IDesignerSerializationManager)manager).GetSerializer(component.GetType(), typeof(CodeDomSerializer));
 					var statements = serializer.Serialize((IDesignerSerializationManager)manager, component) as CodeStatementCollection;
 					if (statements == null)
 						continue;
@@ -204,6 +219,20 @@ namespace DesignerHost
 			if (ScriptItem.Document != null)
 				ScriptItem.Document.Save(null);
 			return text.ToString();
+		}
+	}
+
+	/// <summary>
+	/// The serialization manager as Visual Studio's recycles: a component the container has by the name is taken as it
+	/// is, where Mono's manager adds it to the container again (a second designer; a second QAT refused).
+	/// </summary>
+	public class RecyclingSerializationManager : DesignerSerializationManager
+	{
+		public RecyclingSerializationManager(IServiceProvider provider) : base(provider) { }
+
+		protected override object CreateInstance(Type type, System.Collections.ICollection arguments, string name, bool addToContainer)
+		{
+			return (name == null ? null : Container.Components[name]) ?? base.CreateInstance(type, arguments, name, addToContainer);
 		}
 	}
 

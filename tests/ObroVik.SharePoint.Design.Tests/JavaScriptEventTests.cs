@@ -162,13 +162,33 @@ namespace ObroVik.SharePoint.Design.Tests
 			}
 		}
 
+		/// <summary>As a user: opens the bottom pane if it is minimized, selects the node in its tree and clicks the item of its context menu.</summary>
+		private static void AddInPane(DesignerForm form, string node, string item)
+		{
+			var pane = (ObroVik.Design.DesignerPaneManager)Find(form.View, "DesignerPaneManager");
+			if (pane.CurrentState != ObroVik.Design.DesignerPaneManager.DPState.Expanded)
+				typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(pane.HeaderPanel.Controls["HeaderImage"], new object[] { EventArgs.Empty });
+			var tree = (TreeView)Find(pane, "TreeView");
+			tree.SelectedNode = tree.Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>().Concat(new[] { n })).First(n => n.Text == node);
+			for (int i = 0; i < 20; i++, System.Threading.Thread.Sleep(10))
+				Application.DoEvents();
+			tree.ContextMenuStrip.Items[item].PerformClick();
+			for (int i = 0; i < 20; i++, System.Threading.Thread.Sleep(10))
+				Application.DoEvents();
+		}
+
 		[Fact]
-		public void D9_SavingAndReloadingTheModuleKeepsTheBinding()
+		public void D9_SavingAndReloadingTheModuleKeepsItsNewComponentsAndBindings()
 		{
 			string folder;
 			using (DesignerForm form = Open())
 			{
-				ALLEDEXRibbonButton button = Button(form);
+				AddInPane(form, "Demo", "ALLEDEXRibbonGroup");
+				var host = (IDesignerHost)form.Surface.GetService(typeof(IDesignerHost));
+				ALLEDEXRibbonGroup group = host.Container.Components.OfType<ALLEDEXRibbonGroup>().Last();
+				AddInPane(form, group.Caption, "ALLEDEXRibbonButton");
+				var button = (ALLEDEXRibbonButton)group.Controls[0];
+				TypeDescriptor.GetProperties(button)["Caption"].SetValue(button, "Export all");
 				form.EventProperty(button, "OnClick").SetValue(button, "SayHello");
 				form.Save();
 				folder = Path.GetDirectoryName(form.Project.FullName);
@@ -176,7 +196,10 @@ namespace ObroVik.SharePoint.Design.Tests
 			}
 			using (DesignerForm form = Open(folder))
 			{
-				ALLEDEXRibbonButton button = Button(form);
+				var host = (IDesignerHost)form.Surface.GetService(typeof(IDesignerHost));
+				ALLEDEXRibbonTab tab = host.Container.Components.OfType<ALLEDEXRibbonTab>().Single();
+				var button = (ALLEDEXRibbonButton)((ALLEDEXRibbonGroup)tab.Controls[2]).Controls[0];
+				Assert.Equal("Export all", button.Caption);
 				Assert.Equal("SayHello", form.EventProperty(button, "OnClick").GetValue(button));
 				Assert.Equal("SayHello", button.OnClick);
 				form.Close();
