@@ -157,6 +157,10 @@ namespace DesignerHost
 			Dictionary<string, CodeStatementCollection> code;
 			if (!savedCode.TryGetValue(Path.GetDirectoryName(Project.FullName), out code))
 				return;
+			// The saved code creates every ribbon component it names; one it doesn't name was deleted before the save.
+			foreach (IComponent component in host.Container.Components.OfType<ObroVik.SharePoint.IADXSPRibbonComponent>().Cast<IComponent>().ToArray())
+				if (!code.ContainsKey(component.Site.Name))
+					host.DestroyComponent(component);
 			var unread = new Dictionary<string, CodeStatementCollection>(code);
 			DesignerSerializationManager manager = CreateSerializationManager();
 			using (manager.CreateSession())
