@@ -157,10 +157,12 @@ namespace DesignerHost
 			Dictionary<string, CodeStatementCollection> code;
 			if (!savedCode.TryGetValue(Path.GetDirectoryName(Project.FullName), out code))
 				return;
-			// The saved code creates every ribbon component it names; one it doesn't name was deleted before the save.
-			foreach (IComponent component in host.Container.Components.OfType<ObroVik.SharePoint.IADXSPRibbonComponent>().Cast<IComponent>().ToArray())
-				if (!code.ContainsKey(component.Site.Name))
-					host.DestroyComponent(component);
+			// The saved code creates every ribbon component it names; one it doesn't name was deleted before the save
+			// (destroying it destroys its controls too, so the container is asked again each time).
+			IComponent deleted;
+			while ((deleted = host.Container.Components.OfType<ObroVik.SharePoint.IADXSPRibbonComponent>().Cast<IComponent>()
+				.FirstOrDefault(c => !code.ContainsKey(c.Site.Name))) != null)
+				host.DestroyComponent(deleted);
 			var unread = new Dictionary<string, CodeStatementCollection>(code);
 			DesignerSerializationManager manager = CreateSerializationManager();
 			using (manager.CreateSession())

@@ -190,7 +190,7 @@ namespace ObroVik.SharePoint.Design.Tests
 				var button = (ALLEDEXRibbonButton)group.Controls[0];
 				TypeDescriptor.GetProperties(button)["Caption"].SetValue(button, "Export all");
 				form.EventProperty(button, "OnClick").SetValue(button, "SayHello");
-				host.DestroyComponent(host.Container.Components.OfType<ALLEDEXRibbonToggleButton>().Single());
+				host.DestroyComponent(host.Container.Components.OfType<ALLEDEXRibbonSplitButton>().Single());
 				form.Save();
 				folder = Path.GetDirectoryName(form.Project.FullName);
 				form.Close();
@@ -203,7 +203,8 @@ namespace ObroVik.SharePoint.Design.Tests
 				Assert.Equal("Export all", button.Caption);
 				Assert.Equal("SayHello", form.EventProperty(button, "OnClick").GetValue(button));
 				Assert.Equal("SayHello", button.OnClick);
-				Assert.Empty(host.Container.Components.OfType<ALLEDEXRibbonToggleButton>());
+				Assert.Empty(host.Container.Components.OfType<ALLEDEXRibbonSplitButton>());
+				Assert.Empty(host.Container.Components.OfType<ALLEDEXRibbonMenuSection>());
 				form.Close();
 			}
 		}
