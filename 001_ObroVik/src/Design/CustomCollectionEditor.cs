@@ -62,20 +62,28 @@ namespace ObroVik.Design
 			string newString;
 			
 			object [] aItems;
+			bool bClash;
 			
-			// The loop ends as soon as GetItems returns an empty array.
+			// The loop ends as soon as no existing column carries the candidate name.
 			do	// collection elements must have unique names
 			{
 				// construct a new column name
 				newString = "Column" + m_nUnique.ToString(); 
 			
 				// test the uniqueness of the current string
-				aItems = GetItems(newString);	
+				aItems = GetItems(Context.PropertyDescriptor.GetValue(Context.Instance));	
+				bClash = false;
+				foreach (object item in aItems)
+				{
+					OBDELIXListViewColumn col = item as OBDELIXListViewColumn;
+					if (col != null && col.Name == newString)
+						bClash = true;
+				}
 				// The counter moves past the name just tried, so the first call yields "Column1"
 				// and leaves 2, and the next yields "Column2".
 				m_nUnique++;
 			}
-			while (aItems.Length != 0);
+			while (bClash);
 
 			// create the instance with the original method, passing only the item type
 			// (to pass the item type is a requirement by the base class and by  the custom designer that we've used)
