@@ -154,12 +154,15 @@ namespace ObroVik.Design
 									{
 										// Choosing the default leaves the startup element in
 										// place, possibly empty.
-										configurationsNode.RemoveChild(suppRuntimeElement);
+										while (suppRuntimeElement != null)
+										{
+											configurationsNode.RemoveChild(suppRuntimeElement);
+											suppRuntimeElement = configurationsNode["supportedRuntime"];
+										}
 									}
 
 									// The file is saved only when something under startup may have
-									// changed; if the default is chosen and supportedRuntime is
-									// absent, a removed requiredRuntime is not written back.
+									// changed.
 									UpdateConfig(configFilePath, doc);
 								}
 								else if (!ObroVik.Projects.Common.Utilities.CompareOBDELIXStrings(configVersion, "DEFAULT"))
@@ -171,6 +174,10 @@ namespace ObroVik.Design
 									
 									supportedRuntimeNode.Attributes.Append(attribute);
 
+									UpdateConfig(configFilePath, doc);
+								}
+								else if (reqRuntimeElement != null)
+								{
 									UpdateConfig(configFilePath, doc);
 								}
 							}
