@@ -129,7 +129,7 @@ namespace ObroVik.Design
 		}
 
 		/// <summary>
-		/// Scans the file's top-level code elements until it finds an import that already contains
+		/// Scans the file's top-level code elements until it finds an import that already names
 		/// the namespace. A new one goes after the last import statement, and nothing is added when
 		/// the file has no imports.
 		/// </summary>
@@ -166,9 +166,11 @@ namespace ObroVik.Design
 						string statement = 
 							statementBegin.GetText(elementEndPoint);
 						
-						// A plain substring test, so an existing import of a longer namespace
-						// starting with the same text counts as present.
-						if (statement.Contains(Import) == true)
+						// A name in the statement must equal the namespace exactly, so an
+						// import of a longer namespace starting with the same text does not count.
+						string[] statementParts = statement.Split(
+							new char[] { ' ', '\t', '\r', '\n', '=', ',', ':', ';' }, StringSplitOptions.RemoveEmptyEntries);
+						if (Array.IndexOf(statementParts, Import) >= 0)
 						{
 							found = true;
 							break;
