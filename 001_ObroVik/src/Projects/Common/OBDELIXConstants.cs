@@ -345,7 +345,7 @@ using System;
     /// Held as text and as static readonly rather than const, so it cannot be used as an attribute
     /// argument, which must be a compile-time constant.
     /// </summary>
-    public static readonly string guidProjectSubtypeCmdSet_s = "{A55011BC-9E8B-479e-ABE6-62E75DC940EB}";
+    public static readonly string guidProjectSubtypeCmdSet_s = "{A748A1DD-833F-4b22-AB12-387255C94E47}";
     public static readonly Guid guidOBDELIXPackagePkg = new Guid("{AB5650F5-43B0-45fb-A9E4-6183C3618939}");
     public static readonly Guid guidOBDELIXPackageCmdSet = new Guid("{A495A3C6-5EB9-45a6-922B-B4420D5AC04E}");
     /// <summary>

@@ -393,11 +393,9 @@ namespace ObroVik.Projects.Common
         public static readonly System.Guid guidProjectSubtypeCmdSet = new System.Guid("{A748A1DD-833F-4b22-AB12-387255C94E47}");
         public static readonly System.Guid guidProjectFactory = new System.Guid("{A8B742B4-B0C1-4d18-B6AF-05C8D041A315}");
         /// <summary>
-        /// This is stored as a string, not a Guid, and its value differs from
-        /// guidProjectSubtypeCmdSet, so the two are not interchangeable. Use new Guid(...) where a
-        /// Guid is required.
+        /// guidProjectSubtypeCmdSet as a string. Use new Guid(...) where a Guid is required.
         /// </summary>
-        public static readonly string guidProjectSubtypeCmdSet_s = "{A55011BC-9E8B-479e-ABE6-62E75DC940EB}";
+        public static readonly string guidProjectSubtypeCmdSet_s = "{A748A1DD-833F-4b22-AB12-387255C94E47}";
 
         /// <summary>
         /// This package and command-set pair holds values separate from the project-subtype pair
