@@ -14,9 +14,9 @@ namespace ObroVik.SharePoint.Design {
 
 		public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType) {
 			if (context != null && value is ALLEDEXControlDisplayMode && destinationType == typeof(string)) {
-                // Assumes the instance is a ribbon component; any other instance throws here.
+                // An instance that is not a ribbon component shows its plain mode text.
                 IADXSPRibbonComponent component = context.Instance as IADXSPRibbonComponent;
-                if (component.Collection != null) {
+                if (component != null && component.Collection != null) {
                     // Inside a menu section, the section's mode is shown when the control supports
                     // it, whatever its own value is.
                     if (component.Collection.Owner is ALLEDEXRibbonMenuSection) {
@@ -70,7 +70,7 @@ namespace ObroVik.SharePoint.Design {
                     IADXSPRibbonComponent component = context.Instance as IADXSPRibbonComponent;
                     // Nothing is offered for children of a menu section, since the section's mode
                     // governs them. Controls with no collection get an empty list too.
-                    if (component.Collection != null && !(component.Collection.Owner is ALLEDEXRibbonMenuSection)) {
+                    if (component != null && component.Collection != null && !(component.Collection.Owner is ALLEDEXRibbonMenuSection)) {
                         if (context.Instance is ALLEDEXRibbonButton) {
                             v.Add(ALLEDEXControlDisplayMode.Image16Only);
                             v.Add(ALLEDEXControlDisplayMode.Image16AndCaption);
