@@ -15,9 +15,8 @@ namespace ObroVik.SharePoint.Design {
 
 		public override object ConvertTo(System.ComponentModel.ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value, System.Type destinationType) {
 			if (destinationType == typeof(string)) {
-				// The displayed value is read back from the property itself, so a null context
-				// throws here.
-				ALLEDEXRibbons r = (ALLEDEXRibbons)context.PropertyDescriptor.GetValue(context.Instance);
+				// The displayed value is the value passed in, so no context is needed.
+				ALLEDEXRibbons r = (ALLEDEXRibbons)value;
 				// Each flag contributes its name plus a separator, e.g. ListView|EditForm gives
 				// "ListView;EditForm;" before the trailing ';' is trimmed.
 				string result = ((int)(r & ALLEDEXRibbons.ListView) == (int)ALLEDEXRibbons.ListView ? "ListView;" : "") +
