@@ -149,12 +149,15 @@ namespace ObroVik.SharePoint.Design
                     // passed to the designer to show its source.
                     PropertyDescriptor prop = realService.GetEventProperty(e);
                     if (prop != null)
+                    {
                         designer.ViewJSSource(component, (string)prop.GetValue(component));
+                        return true;
+                    }
                 }
                 catch (Exception)
                 {
                 }
-                // Returns false even after the source is opened. A script event never falls back
+                // Returns false when the source was not opened. A script event never falls back
                 // to the wrapped service's code view.
                 return false;
             }
