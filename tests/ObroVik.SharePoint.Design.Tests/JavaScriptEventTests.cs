@@ -145,6 +145,23 @@ namespace ObroVik.SharePoint.Design.Tests
 		}
 
 		[Fact]
+		public void D9_ClearingAnIndentedHandlerLeavesTheNextOneWhole()
+		{
+			using (DesignerForm form = Open())
+			{
+				ALLEDEXRibbonButton button = Button(form);
+				PropertyDescriptor onClick = form.EventProperty(button, "OnClick");
+				onClick.SetValue(button, "SayHello");
+				Script(form).EndPoint.CreateEditPoint().Insert("\r\n    DemoRibbon.prototype.A = function (sender) {\r\n    };\r\n    DemoRibbon.prototype.B = function (sender) {\r\n    };\r\n");
+				onClick.SetValue(button, "A");
+				onClick.SetValue(button, null);
+				Assert.DoesNotContain("prototype.A", Script(form).Text);
+				Assert.Contains("\r\n    DemoRibbon.prototype.B = function (sender) {\r\n    };", Script(form).Text);
+				form.Close();
+			}
+		}
+
+		[Fact]
 		public void D9_AnEmptyHandlerNameUnbindsTheEventKeepsTheHandlersCodeAndSavesNoBinding()
 		{
 			using (DesignerForm form = Open())

@@ -1927,6 +1927,10 @@ namespace ObroVik.SharePoint.Design
                 {
                     commentOffset.Add(new Point(s, startPoint.AbsoluteCharOffset));
                 }
+                else
+                {
+                    break;
+                }
             }
 
             // Pattern
@@ -2144,7 +2148,7 @@ namespace ObroVik.SharePoint.Design
                                 // renamed.
                                 if (string.IsNullOrEmpty(lookupTxt))
                                 {
-                                    startPoint.MoveToLineAndOffset(jsHandlerBeginLine, offsetFunction + startPoint.LineCharOffset);
+                                    startPoint.MoveToLineAndOffset(jsHandlerBeginLine, offsetFunction + 1);
                                     // The length counts each CRLF as one character, which matches
                                     // how the EditPoint counts a line break when deleting.
                                     int len = strText.Replace("\r\n", " ").Length;
@@ -2168,6 +2172,10 @@ namespace ObroVik.SharePoint.Design
                                         if (startPoint.FindPattern(@"*/", 0, ref edit, ref tra))
                                         {
                                             commentOffset.Add(new Point(s, startPoint.AbsoluteCharOffset));
+                                        }
+                                        else
+                                        {
+                                            break;
                                         }
                                     }
 
@@ -2297,6 +2305,10 @@ namespace ObroVik.SharePoint.Design
                         if (startPoint.FindPattern(@"*/", 0, ref edit, ref tra))
                         {
                             commentOffset.Add(new Point(s, startPoint.AbsoluteCharOffset));
+                        }
+                        else
+                        {
+                            break;
                         }
                     }
 
