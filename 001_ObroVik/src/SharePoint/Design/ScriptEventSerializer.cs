@@ -254,10 +254,10 @@ namespace ObroVik.SharePoint.Design {
 			// Delegate type key; the alias supplies JSName for the property to assign.
 			TypeAlias ta = (TypeAlias)cas.UserData[typeof(System.Delegate)];
 			CodeDomSerializer s = (CodeDomSerializer)manager.GetSerializer(ta.EnumMember.JSType, typeof(CodeDomSerializer));
-			// For this or variable targets, the property is written straight on "this"; for field
+			// For this or variable targets, the property is written straight on that target; for field
 			// targets, it is written on "this.field".
 			if (targetObject is CodeThisReferenceExpression || targetObject is CodeVariableReferenceExpression) {
-				CodePropertyReferenceExpression property = new CodePropertyReferenceExpression(new CodeThisReferenceExpression(), ta.EnumMember.JSName);
+				CodePropertyReferenceExpression property = new CodePropertyReferenceExpression(targetObject, ta.EnumMember.JSName);
 				CodeAssignStatement assignStatement = new CodeAssignStatement(property,
 					new CodePrimitiveExpression((cas.Listener as CodeDelegateCreateExpression).MethodName.Replace(DummyEventHandlerName, string.Empty)));
 				return assignStatement;
