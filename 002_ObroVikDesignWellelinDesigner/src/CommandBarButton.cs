@@ -117,6 +117,7 @@ namespace ObroVik.Design.WellelinDesigner {
                 this.height = value;
                 this.SetControlMinimumSize();
                 if (this.Parent != null) {
+                    (this.Parent as WellelinControl).SetControlMinimumSize();
                     (this.Parent as WellelinControl).WellelinRecalcControls();
                     if (this.Parent is CommandBarView) {
                         (this.Parent as CommandBarView).RefreshLeftControls();
@@ -473,7 +474,8 @@ namespace ObroVik.Design.WellelinDesigner {
                         }else {
                             // A disabled button draws a grayscale copy of the image instead of the
                             // image itself.
-                            e.Graphics.DrawImage(WellelinService.ConvertToGrayscale(this.image), ImageRectangle);
+                            using (Image grayImage = WellelinService.ConvertToGrayscale(this.image))
+                                e.Graphics.DrawImage(grayImage, ImageRectangle);
                         }
                     }
                 } else if (this.Style == CommandBarButtonStyles.ButtonIconAndCaption){
@@ -488,7 +490,8 @@ namespace ObroVik.Design.WellelinDesigner {
                         if (this.EnabledState) {
                             e.Graphics.DrawImage(image, ImageRectangle);
                         }else {
-                            e.Graphics.DrawImage(WellelinService.ConvertToGrayscale(this.image), ImageRectangle);
+                            using (Image grayImage = WellelinService.ConvertToGrayscale(this.image))
+                                e.Graphics.DrawImage(grayImage, ImageRectangle);
                         }
                     }
                     // CurrFormat is shared with the sizing code and the other styles, which expect
@@ -513,7 +516,8 @@ namespace ObroVik.Design.WellelinDesigner {
                         if (this.EnabledState) {
                             e.Graphics.DrawImage(image, ImageRectangle);
                         }else {
-                            e.Graphics.DrawImage(WellelinService.ConvertToGrayscale(this.image), ImageRectangle);
+                            using (Image grayImage = WellelinService.ConvertToGrayscale(this.image))
+                                e.Graphics.DrawImage(grayImage, ImageRectangle);
                         }
                     }
                     // Same temporary Near alignment as the icon-and-caption branch; it is restored
@@ -538,7 +542,8 @@ namespace ObroVik.Design.WellelinDesigner {
                         if (this.EnabledState) {
                             e.Graphics.DrawImage(image, ImageRectangle);
                         }else {
-                            e.Graphics.DrawImage(WellelinService.ConvertToGrayscale(this.image), ImageRectangle);
+                            using (Image grayImage = WellelinService.ConvertToGrayscale(this.image))
+                                e.Graphics.DrawImage(grayImage, ImageRectangle);
                         }
                     }
                     // The caption starts 1 px below the icon and uses the shared Center format, so
@@ -561,7 +566,8 @@ namespace ObroVik.Design.WellelinDesigner {
                         if (this.EnabledState) {
                             e.Graphics.DrawImage(image, ImageRectangle);
                         }else {
-                            e.Graphics.DrawImage(WellelinService.ConvertToGrayscale(this.image), ImageRectangle);
+                            using (Image grayImage = WellelinService.ConvertToGrayscale(this.image))
+                                e.Graphics.DrawImage(grayImage, ImageRectangle);
                         }
                     }
                     DrawRect = new Rectangle(AllRectangle.X + this.CaptionLeftInterspace, ImageRectangle.Bottom + 1, AllRectangle.Width, AllRectangle.Height - ImageRectangle.Height - 1);
@@ -582,6 +588,7 @@ namespace ObroVik.Design.WellelinDesigner {
                 if (this.State == CommandBarButtonStates.ButtonDown || this.State == CommandBarButtonStates.ButtonMixed) {
                     BRect = new Rectangle(this.DisplayRectangle.X + Convert.ToInt32((ImageRectangleWidth - GetSizeFromDpiInt(20)) / 2), this.DisplayRectangle.Y + GetSizeFromDpiInt(1), GetSizeFromDpiInt(20), GetSizeFromDpiInt(20));
                     // The highlight box is darker while the mouse is over the item.
+                    SemanticsBrush.Dispose();
                     if (this.IsMouseOver) {
                         SemanticsBrush = new SolidBrush(Color.FromArgb(254, 128, 62));
                     } else {
@@ -605,7 +612,8 @@ namespace ObroVik.Design.WellelinDesigner {
                     if (this.EnabledState) {
                         e.Graphics.DrawImage(image, DrawRect);
                     }else {
-                        e.Graphics.DrawImage(WellelinService.ConvertToGrayscale(this.image), DrawRect);
+                        using (Image grayImage = WellelinService.ConvertToGrayscale(this.image))
+                            e.Graphics.DrawImage(grayImage, DrawRect);
                     }
                 } else if (this.State == CommandBarButtonStates.ButtonDown || this.State == CommandBarButtonStates.ButtonMixed) {
                     Assembly CurrAssembly = Assembly.GetExecutingAssembly();
@@ -618,14 +626,17 @@ namespace ObroVik.Design.WellelinDesigner {
                     if (this.EnabledState) {
                         e.Graphics.DrawImage(img, ImageRect);
                     }else {
-                        e.Graphics.DrawImage(WellelinService.ConvertToGrayscale(img), ImageRect);
+                        using (Image grayImage = WellelinService.ConvertToGrayscale(img))
+                            e.Graphics.DrawImage(grayImage, ImageRect);
                     }
                     if (img != null) {
                         img.Dispose();
                     }
+                    imgStream.Dispose();
                 }                
 
             }
+            SemanticsBrush.Dispose();
             base.OnPaint(e);
         }
     }
