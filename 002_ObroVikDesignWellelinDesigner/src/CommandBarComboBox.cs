@@ -192,9 +192,9 @@ namespace ObroVik.Design.WellelinDesigner
 			set
 			{
 				this.items = value;
-				foreach (WellelinControl control in this.ControlsList.LeftControls)
+				foreach (WellelinControl control in this.ControlsList.Items.LeftControls)
 					control.Dispose();
-				this.ControlsList.LeftControls.Clear();
+				this.ControlsList.Items.LeftControls.Clear();
 				
 				foreach (string itemText in this.Items)
 				{
@@ -400,6 +400,7 @@ namespace ObroVik.Design.WellelinDesigner
 		{
 			SolidBrush abr = new SolidBrush(Color.FromArgb(246, 246, 246));
 			e.Graphics.FillRectangle(abr, this.DisplayRectangle);
+			abr.Dispose();
 
 			LinearGradientBrush LinearBrush = null;
 			LinearGradientBrush LinearBrush2 = null;
@@ -609,6 +610,8 @@ namespace ObroVik.Design.WellelinDesigner
 			Rectangle arrowZone = new Rectangle(ButtonBoxRectangle.X + Convert.ToInt32((ButtonBoxRectangle.Width - GetSizeFromDpiInt(bmp.Width)) / 2) + 1, ButtonBoxRectangle.Y + Convert.ToInt32((ButtonBoxRectangle.Height - GetSizeFromDpiInt(bmp.Height)) / 2) + 1, GetSizeFromDpiInt(bmp.Width), GetSizeFromDpiInt(bmp.Height));
 			e.Graphics.DrawImage(bmp, arrowZone);
 			if (bmp != null) bmp.Dispose();
+			if (oStream != null) oStream.Dispose();
+			if (TextBrush != null) TextBrush.Dispose();
 
 			base.OnPaint(e);
 		}
