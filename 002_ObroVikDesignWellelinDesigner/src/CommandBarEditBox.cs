@@ -205,6 +205,7 @@ namespace ObroVik.Design.WellelinDesigner
 
             SolidBrush backColor1 = new SolidBrush(Color.FromArgb(246, 246, 246));
             e.Graphics.FillRectangle(backColor1, DisplayRectangle);
+            backColor1.Dispose();
             if (!IsPopup())
             {
 
@@ -315,6 +316,7 @@ namespace ObroVik.Design.WellelinDesigner
                 Rectangle textRectangle = new Rectangle(EditBoxRectangle.Left + 1, EditBoxRectangle.Top, EditBoxRectangle.Width, EditBoxRectangle.Height);
                 e.Graphics.DrawString(Text, ControlFont, textBrush, textRectangle, CurrFormat);
             }
+            textBrush.Dispose();
             // Hover draws a dark border in both layouts; when not hovered, only the popup layout
             // gets a light border and a toolbar field shows none.
             if (IsMouseOver)
