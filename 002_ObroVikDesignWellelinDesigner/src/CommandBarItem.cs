@@ -56,6 +56,7 @@ namespace ObroVik.Design.WellelinDesigner
             {
                 // Hovered items are drawn as white text on a fixed blue fill, and other items as
                 // black text on white.
+                currBrush.Dispose();
                 currBrush = new SolidBrush(Color.FromArgb(49, 106, 197));
             }
             e.Graphics.TextRenderingHint = System.Drawing.Text.TextRenderingHint.SingleBitPerPixelGridFit;
@@ -63,6 +64,7 @@ namespace ObroVik.Design.WellelinDesigner
 
             // The text rectangle is inset by one pixel on every side.
             Rectangle TXT = new Rectangle(1, 1, this.DisplayRectangle.Width - 2, this.DisplayRectangle.Height - 2);
+            currBrush.Dispose();
 
             if (IsMouseOver)
             {
