@@ -389,6 +389,8 @@ namespace ObroVik.Design.WellelinDesigner {
 					currTextRect, CurrFormat);
 				CurrFormat.Alignment = StringAlignment.Center;
 			}
+			if (ControlBrush != null)
+				ControlBrush.Dispose();
 			System.Reflection.Assembly thisExe = System.Reflection.Assembly.GetExecutingAssembly();
 			System.IO.Stream ImgFile = null;
 
@@ -412,6 +414,8 @@ namespace ObroVik.Design.WellelinDesigner {
 
 			if (bm != null)
 				bm.Dispose();
+			if (ImgFile != null)
+				ImgFile.Dispose();
 			base.OnPaint(e);
 		}
 		internal override void ReOpenMenu() {
