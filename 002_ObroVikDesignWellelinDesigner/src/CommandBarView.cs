@@ -211,7 +211,7 @@ namespace ObroVik.Design.WellelinDesigner
             }
             set
             {
-                if ((updateControlsSizes) || (value == updateControlsSizes)) return;
+                if (value == updateControlsSizes) return;
                     updateControlsSizes = value;
 
                 if (updateControlsSizes)
@@ -535,6 +535,7 @@ namespace ObroVik.Design.WellelinDesigner
             rect.Y = CommandBarRectangle.Y + 1;
             e.Graphics.FillRectangle(brush, rect);
 
+            brush.Dispose();
             brush = new SolidBrush(Color.FromArgb(50, 59, 97, 156));
 
             rect.X = CommandBarRectangle.X + 1;
@@ -552,6 +553,8 @@ namespace ObroVik.Design.WellelinDesigner
             rect.X = CommandBarRectangle.Right - 1;
             rect.Y = CommandBarRectangle.Bottom - 3;
             e.Graphics.FillRectangle(brush, rect);
+
+            brush.Dispose();
 
             Assembly MyAssembly = null;
             Stream myStream = null;
@@ -572,6 +575,10 @@ namespace ObroVik.Design.WellelinDesigner
                 e.Graphics.DrawImage(image, rect);
             }
             image.Dispose();
+            if (myStream != null)
+            {
+                myStream.Dispose();
+            }
 
             bool DrawSep = false;
 
@@ -902,8 +909,6 @@ namespace ObroVik.Design.WellelinDesigner
                             WellelinControl NewParent = NewControl;
                             WellelinControl OldParent = ChangedControl.Parent as WellelinControl;
 
-                            ChangedControl.Parent = NewParent;
-
                             int Index = 0;
 
                             if (EnableIndex)
@@ -938,6 +943,8 @@ namespace ObroVik.Design.WellelinDesigner
                             }
 
                             if (MyArgs.Cancel) return;
+
+                            ChangedControl.Parent = NewParent;
 
                             if (OldParent != null)
                             {
