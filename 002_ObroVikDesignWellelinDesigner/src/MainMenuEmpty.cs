@@ -11,8 +11,8 @@ namespace ObroVik.Design.WellelinDesigner
         public MainMenuEmpty(MainMenuView ParentView)
         {
             this.ParentMainMenuView = ParentView;
-            // The constructor's minimum is DPI-scaled, but SetControlMinimumSize resets it to a
-            // flat 1 by 1.
+            // The constructor's minimum is DPI-scaled, and SetControlMinimumSize resets it to the
+            // same DPI-scaled 1 by 1.
             MinimumSize = new Size(GetSizeFromDpiInt(1), GetSizeFromDpiInt(1));
             HelperTextAllowed = false;
             IsMouseOverInvalidate = false;
@@ -22,7 +22,7 @@ namespace ObroVik.Design.WellelinDesigner
 
         internal override void SetControlMinimumSize()
         {
-            this.MinimumSize = new Size(1, 1);
+            this.MinimumSize = new Size(GetSizeFromDpiInt(1), GetSizeFromDpiInt(1));
         }
         internal override void SetControlSize()
         {
