@@ -350,10 +350,8 @@ namespace ObroVik.Design.WellelinDesigner
             }
             set
             {
-                // Once the flag is true it never changes again, so a BeginUpdate call after
-                // EndUpdate has no effect. Columns are resized only on the first change from false
-                // to true.
-                if (value == this.updateControlsSizes || this.updateControlsSizes)
+                // Columns are resized on each change from false to true.
+                if (value == this.updateControlsSizes)
                     return;
                 this.updateControlsSizes = value;
                 if (this.updateControlsSizes)
@@ -435,9 +433,11 @@ namespace ObroVik.Design.WellelinDesigner
                         old.Invalidate();
                     }
 
-                    // Assigning null here after a non-null value dereferences null and throws,
-                    // once the event has passed.
-                    this.selectedControl.Invalidate();
+                    // Assigning null clears the selection.
+                    if (this.selectedControl != null)
+                    {
+                        this.selectedControl.Invalidate();
+                    }
                 }
             } 
         }
@@ -546,6 +546,7 @@ namespace ObroVik.Design.WellelinDesigner
                 e.Graphics.DrawImage(_bitmap, squarePosition);
             }
             _bitmap.Dispose();
+            _imageStream.Dispose();
           
             //draw begin groups            
             bool doBeginGroup = false;
@@ -647,8 +648,8 @@ namespace ObroVik.Design.WellelinDesigner
         }
 
         /// <summary>
-        /// BeginUpdate and EndUpdate set UpdateControlsSizes. Only the first EndUpdate triggers tab
-        /// column resizing.
+        /// BeginUpdate and EndUpdate set UpdateControlsSizes. Each EndUpdate after a BeginUpdate
+        /// triggers tab column resizing.
         /// </summary>
         public void BeginUpdate() { UpdateControlsSizes = false; }
         public void EndUpdate() { UpdateControlsSizes = true; }
@@ -661,8 +662,7 @@ namespace ObroVik.Design.WellelinDesigner
             coordX = this.DisplayRectangle.X + this.GetSizeFromDpiInt(10);
 
             // Controls are laid out left to right from 10 scaled pixels in and centred vertically.
-            // A group start adds 5 unscaled pixels before the control, but only for buttons and
-            // popups. Edit and combo boxes draw a separator but get no gap.
+            // A group start adds 5 unscaled pixels before the control.
             foreach (WellelinControl control in this.LeftControls)
             {
                 if (this.LeftControls.IndexOf(control) != 0)
@@ -678,6 +678,18 @@ namespace ObroVik.Design.WellelinDesigner
                             if (((CommandBarPopup)control).BeginGroup)
                                 coordX += 5;
                         }
+                        else
+                            if (control is CommandBarEditBox)
+                            {
+                                if (((CommandBarEditBox)control).BeginGroup)
+                                    coordX += 5;
+                            }
+                            else
+                                if (control is CommandBarComboBox)
+                                {
+                                    if (((CommandBarComboBox)control).BeginGroup)
+                                        coordX += 5;
+                                }
                 }
 
                 if (control is CommandBarPopup)
@@ -832,11 +844,7 @@ namespace ObroVik.Design.WellelinDesigner
                         {
                             WellelinControl newParent = NewControl;
                             WellelinControl oldParent = ChangedControl.Parent as WellelinControl;
-                            // The parent is reassigned before the cancelable event is raised. If a
-                            // handler cancels, the control keeps the new Parent but is not added
-                            // to that parent's LeftControls.
-                            ChangedControl.Parent = newParent;
-
+                            // The parent is reassigned only after the cancelable event has passed.
                             int newPosition = 0;
                             if (isOnlyAppend)
                                 newPosition = newIndex;
@@ -863,6 +871,7 @@ namespace ObroVik.Design.WellelinDesigner
 
                             if (this.ParentMainMenuView != null) { this.ParentMainMenuView.RaiseWellelinBeforeControlChangedPosition(e1); }
                             if (e1.Cancel) { return; }
+                            ChangedControl.Parent = newParent;
                             if (oldParent != null)
                             { oldParent.LeftControls.Remove(ChangedControl); }
                             if (newParent != null)
