@@ -205,8 +205,8 @@ namespace ObroVik.Design.WellelinDesigner
                 }
             }
 
-            int maxWidth = Math.Max(Convert.ToInt32(captionSize.Width) + CaptionLeftInterspace + imgWidth, 82);
-            maxWidth = Math.Max(maxWidth, Convert.ToInt32(helperSize.Width) + CaptionLeftInterspace + imgWidth);
+            int maxWidth = Math.Max(Convert.ToInt32(captionSize.Width) + this.GetSizeFromDpiInt(CaptionLeftInterspace) + imgWidth, 82);
+            maxWidth = Math.Max(maxWidth, Convert.ToInt32(helperSize.Width) + this.GetSizeFromDpiInt(CaptionLeftInterspace) + imgWidth);
 
             // The Graphics object comes from CreateGraphics, so it is disposed here once measuring
             // is done.
@@ -260,6 +260,7 @@ namespace ObroVik.Design.WellelinDesigner
 
                 Rectangle gradientRect2 = new Rectangle(this.DisplayRectangle.Left, this.DisplayRectangle.Bottom - bheight, this.DisplayRectangle.Width, bheight);
                 e.Graphics.FillRectangle(gradientBrush, gradientRect2);
+                gradientBrush.Dispose();
 
                 gradientRect = new Rectangle(this.DisplayRectangle.Left, this.DisplayRectangle.Top, this.DisplayRectangle.Width, bheight + 1);
                 gradientBrush = new LinearGradientBrush(gradientRect, Color.FromArgb(254, 240, 185), colorInterior, LinearGradientMode.Vertical);
@@ -285,6 +286,7 @@ namespace ObroVik.Design.WellelinDesigner
 
                 e.Graphics.DrawLines(borderBrush, ptsBorder);
 
+                borderBrush.Dispose();
                 borderBrush = new Pen(colorWhite, 1);
 
                 ptsBorder = new Point[9];
@@ -353,13 +355,13 @@ namespace ObroVik.Design.WellelinDesigner
                 btnSize = "large";
 
                 // Large items push the text 10 more (scaled) to the right. With helper text, the
-                // bold caption sits in a 10-pixel strip at the top and the helper text fills the
+                // bold caption sits in a one-line strip at the top and the helper text fills the
                 // area under it.
                 leftSpace += this.GetSizeFromDpiInt(10);
                 if (this.HelperText != null && this.HelperText != "")
                 {
                     Rectangle captionRect2 = new Rectangle(this.DisplayRectangle.X + leftSpace, this.DisplayRectangle.Y + 5,
-                        this.DisplayRectangle.Width - leftSpace - ImageInterspace * 2, 10);
+                        this.DisplayRectangle.Width - leftSpace - ImageInterspace * 2, this.ControlFontBold.Height);
 
                     e.Graphics.DrawString(this.Caption, this.ControlFontBold, textBrush, captionRect2, CurrFormat);
 
@@ -421,6 +423,8 @@ namespace ObroVik.Design.WellelinDesigner
                 rect = new Rectangle(this.DisplayRectangle.Left + GetSizeFromDpiInt(CheckBoxInterspace), Convert.ToInt32((this.DisplayRectangle.Height - GetSizeFromDpiInt(imgChecked.Height)) / 2), GetSizeFromDpiInt(imgChecked.Width), GetSizeFromDpiInt(imgChecked.Height));
                 e.Graphics.DrawImage(imgChecked, rect);
                 imgChecked.Dispose();
+                if (myStream != null)
+                    myStream.Dispose();
 
                 if (this.image != null)
                 {
@@ -434,7 +438,8 @@ namespace ObroVik.Design.WellelinDesigner
                     }
                     else
                     {
-                        e.Graphics.DrawImage(WellelinService.ConvertToGrayscale(this.image), rect);
+                        using (Image grayImage = WellelinService.ConvertToGrayscale(this.image))
+                            e.Graphics.DrawImage(grayImage, rect);
                     }
                 }
                 else
@@ -448,6 +453,8 @@ namespace ObroVik.Design.WellelinDesigner
                     Rectangle rect2 = new Rectangle(rect.Left + Convert.ToInt32((rect.Width - GetSizeFromDpiInt(imgCheck.Width)) / 2), rect.Top + Convert.ToInt32((rect.Height - GetSizeFromDpiInt(imgCheck.Height)) / 2), GetSizeFromDpiInt(imgCheck.Width), GetSizeFromDpiInt(imgCheck.Height));
                     e.Graphics.DrawImage(imgCheck, rect2);
                     imgCheck.Dispose();
+                    if (myStream != null)
+                        myStream.Dispose();
                 }
             }
             else if (this.image != null)
@@ -462,7 +469,8 @@ namespace ObroVik.Design.WellelinDesigner
                 }
                 else
                 {
-                    e.Graphics.DrawImage(WellelinService.ConvertToGrayscale(this.image), rect);
+                    using (Image grayImage = WellelinService.ConvertToGrayscale(this.image))
+                        e.Graphics.DrawImage(grayImage, rect);
                 }
             }
 
