@@ -125,8 +125,8 @@ namespace ObroVik.Design.WellelinDesigner {
             // The width is at least 82 DPI-scaled pixels; otherwise it is the widest of caption
             // and helper text plus the left interspace and the constant, e.g. a 100-pixel caption
             // gives 100 + 35 + 22 = 157 at 96 DPI.
-            int maxPossibleWidth = Math.Max(Convert.ToInt32(captionSize.Width) + CaptionLeftInterspace + constant, this.GetSizeFromDpiInt(82));
-            maxPossibleWidth = Math.Max(maxPossibleWidth, Convert.ToInt32(helperTextSize.Width) + CaptionLeftInterspace + constant);
+            int maxPossibleWidth = Math.Max(Convert.ToInt32(captionSize.Width) + this.GetSizeFromDpiInt(CaptionLeftInterspace) + constant, this.GetSizeFromDpiInt(82));
+            maxPossibleWidth = Math.Max(maxPossibleWidth, Convert.ToInt32(helperTextSize.Width) + this.GetSizeFromDpiInt(CaptionLeftInterspace) + constant);
             MinimumSize = new Size(maxPossibleWidth, GetHeightFromParent());
             
             grf.Dispose();
@@ -184,6 +184,7 @@ namespace ObroVik.Design.WellelinDesigner {
 
                 //gradient fill top
                 gradRect = new Rectangle(DisplayRectangle.Left, DisplayRectangle.Top, DisplayRectangle.Width, Heigt1Percent + 1);
+                gradBrush.Dispose();
                 gradBrush = new System.Drawing.Drawing2D.LinearGradientBrush(gradRect, Color.FromArgb(254, 240, 185), bgColor, System.Drawing.Drawing2D.LinearGradientMode.Vertical);
                 currRect = new Rectangle(DisplayRectangle.Left, DisplayRectangle.Top, DisplayRectangle.Width, Heigt1Percent);
                 e.Graphics.FillRectangle(gradBrush, currRect);
@@ -203,6 +204,7 @@ namespace ObroVik.Design.WellelinDesigner {
 
                 e.Graphics.DrawLines(p, ps);
 
+                p.Dispose();
                 p = new Pen(bgGrandientColor, 1);
                 ps = new Point[9];
                 ps[0] = new Point(DisplayRectangle.X + 3, DisplayRectangle.Y + 1);
@@ -264,7 +266,7 @@ namespace ObroVik.Design.WellelinDesigner {
                 captionLeft = captionLeft + GetSizeFromDpiInt(10);
 
                 if ((HelperText != null) && (HelperText != "")) {
-                    captionRect = new Rectangle(DisplayRectangle.X + captionLeft, DisplayRectangle.Y + 5, DisplayRectangle.Width - captionLeft - imgSpace * 2, 10);
+                    captionRect = new Rectangle(DisplayRectangle.X + captionLeft, DisplayRectangle.Y + 5, DisplayRectangle.Width - captionLeft - imgSpace * 2, ControlFontBold.Height);
                     e.Graphics.DrawString(Caption, ControlFontBold, capBrush, captionRect, CurrFormat);
 
                     // The helper text starts 3 pixels below the caption and fills the rest of the
@@ -320,6 +322,7 @@ namespace ObroVik.Design.WellelinDesigner {
                 imgRect = new Rectangle(DisplayRectangle.Left + imgRightInterspace, Convert.ToInt32((DisplayRectangle.Height - this.GetSizeFromDpiInt(img.Height)) / 2), this.GetSizeFromDpiInt(img.Width), this.GetSizeFromDpiInt(img.Height));
                 e.Graphics.DrawImage(img, imgRect);
                 img.Dispose();
+                imgStream.Dispose();
 
                 imgStream = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("ObroVik.Design.resources.WellelinMenuCheckBox.checked-" + suffix);
                 img = new Bitmap(imgStream);
@@ -331,6 +334,7 @@ namespace ObroVik.Design.WellelinDesigner {
                 Rectangle destRect = new Rectangle(imgRect.Left + Convert.ToInt32((imgRect.Width - this.GetSizeFromDpiInt(img.Width)) / 2), imgRect.Top + Convert.ToInt32((imgRect.Height - this.GetSizeFromDpiInt(img.Height)) / 2), this.GetSizeFromDpiInt(img.Width), this.GetSizeFromDpiInt(img.Height));
                 e.Graphics.DrawImage(img, destRect);
                 img.Dispose();
+                imgStream.Dispose();
             }
 
             base.OnPaint(e);
