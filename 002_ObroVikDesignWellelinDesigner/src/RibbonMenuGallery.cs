@@ -391,8 +391,8 @@ namespace ObroVik.Design.WellelinDesigner
                 }
             }
 
-            int InitMinWidth = Math.Max(Convert.ToInt32(oneLineCaptionSize.Width) + CaptionLeftInterspace + Asize + 5, GetSizeFromDpiInt(82));
-            InitMinWidth = Math.Max(InitMinWidth, Convert.ToInt32(twoLineCaptionSize.Width) + CaptionLeftInterspace + Asize);
+            int InitMinWidth = Math.Max(Convert.ToInt32(oneLineCaptionSize.Width) + GetSizeFromDpiInt(CaptionLeftInterspace) + Asize + 5, GetSizeFromDpiInt(82));
+            InitMinWidth = Math.Max(InitMinWidth, Convert.ToInt32(twoLineCaptionSize.Width) + GetSizeFromDpiInt(CaptionLeftInterspace) + Asize);
             MinimumSize = new Size(InitMinWidth, GetHeightFromParent());
             Gr.Dispose();
 
@@ -467,6 +467,7 @@ namespace ObroVik.Design.WellelinDesigner
                     GradBrush = new LinearGradientBrush(TempRect, BackColor1, OutlineColor1, LinearGradientMode.Vertical);
                     TempRect = new Rectangle(this.DisplayRectangle.Left, this.DisplayRectangle.Bottom - UpRectangleHeight, this.DisplayRectangle.Width, UpRectangleHeight);
                     e.Graphics.FillRectangle(GradBrush, TempRect);
+                    GradBrush.Dispose();
 
                     //Top
                     TempRect = new Rectangle(this.DisplayRectangle.Left, this.DisplayRectangle.Top, this.DisplayRectangle.Width, UpRectangleHeight + 1);
@@ -492,6 +493,7 @@ namespace ObroVik.Design.WellelinDesigner
                     MyPointArray[7] = new Point(this.DisplayRectangle.X, this.DisplayRectangle.Y + 2);
                     MyPointArray[8] = new Point(this.DisplayRectangle.X + 2, this.DisplayRectangle.Y);
                     e.Graphics.DrawLines(MyPen, MyPointArray);
+                    MyPen.Dispose();
 
                     MyPen = new Pen(OutlineColor1, 1f);
                     MyPointArray = new Point[9];
@@ -536,10 +538,11 @@ namespace ObroVik.Design.WellelinDesigner
                 if (this.EnabledState)
                     e.Graphics.DrawImage(image, NewInnerImageRect);
                 else
-                    e.Graphics.DrawImage(WellelinService.ConvertToGrayscale(image), NewInnerImageRect);
+                    using (Image grayImage = WellelinService.ConvertToGrayscale(image))
+                        e.Graphics.DrawImage(grayImage, NewInnerImageRect);
             }
 
-            // CaptionLeftInterspace is 35 at 96 DPI, scaled here. The same unscaled value is used
+            // CaptionLeftInterspace is 35 at 96 DPI, scaled here. The same scaled value is used
             // in the minimum width calculation.
             int LeftPos = GetSizeFromDpiInt(this.CaptionLeftInterspace);
             Rectangle CurrPaintingCaptionRect = new Rectangle(this.DisplayRectangle.X + LeftPos, this.DisplayRectangle.Y, this.DisplayRectangle.Width - LeftPos - InterspaceSize * 2, GetHeightFromParent());
@@ -576,9 +579,9 @@ namespace ObroVik.Design.WellelinDesigner
                 //Show text
                 if (HelperText != null && HelperText != "")
                 {
-                    // In a large row with helper text, the bold caption sits in a 10 px band 5 px
-                    // from the top. The helper text wraps in the space below it.
-                    CurrPaintingCaptionRect = new Rectangle(this.DisplayRectangle.X + LeftPos, this.DisplayRectangle.Y + 5, this.DisplayRectangle.Width - LeftPos - InterspaceSize * 2, 10);
+                    // In a large row with helper text, the bold caption sits in a band one bold
+                    // line high, 5 px from the top. The helper text wraps in the space below it.
+                    CurrPaintingCaptionRect = new Rectangle(this.DisplayRectangle.X + LeftPos, this.DisplayRectangle.Y + 5, this.DisplayRectangle.Width - LeftPos - InterspaceSize * 2, ControlFontBold.Height);
                     e.Graphics.DrawString(Caption, ControlFontBold, ControlFontBrush, CurrPaintingCaptionRect, CurrFormat);
 
                     Rectangle TwoLineDisplayRectangle = new Rectangle(this.DisplayRectangle.X + LeftPos, this.DisplayRectangle.Y + CurrPaintingCaptionRect.Bottom + 3, this.DisplayRectangle.Width - LeftPos - InterspaceSize * 2, this.Height - CurrPaintingCaptionRect.Height - 3);
@@ -604,6 +607,7 @@ namespace ObroVik.Design.WellelinDesigner
             NewInnerImageRect = new Rectangle(this.DisplayRectangle.Right - 13, Convert.ToInt32((this.DisplayRectangle.Height - MyBitmap.Height) / 2), MyBitmap.Width, MyBitmap.Height);
             e.Graphics.DrawImage(MyBitmap, NewInnerImageRect);
             MyBitmap.Dispose();
+            MyStream.Dispose();
 
             base.OnPaint(e);
         }
