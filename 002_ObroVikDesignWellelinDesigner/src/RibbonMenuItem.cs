@@ -39,9 +39,9 @@ namespace ObroVik.Design.WellelinDesigner
 			int height = 0;
 
 			// Outside a gallery the defaults stay: caption shown and no fixed item width or
-			// height. A parent that is not a RibbonMenuGalleryItemsContainer makes the cast null
-			// and throws here.
-			if (this.Parent != null && (this.Parent as RibbonMenuGalleryItemsContainer).ParentMenu is RibbonMenuGallery) 
+			// height. A parent that is not a RibbonMenuGalleryItemsContainer also keeps the
+			// defaults.
+			if (this.Parent is RibbonMenuGalleryItemsContainer && (this.Parent as RibbonMenuGalleryItemsContainer).ParentMenu is RibbonMenuGallery) 
 			{
 				showCaption = ((this.Parent as RibbonMenuGalleryItemsContainer).ParentMenu as RibbonMenuGallery).ShowItemCaption;
 				width = ((this.Parent as RibbonMenuGalleryItemsContainer).ParentMenu as RibbonMenuGallery).ItemWidth;
@@ -143,6 +143,7 @@ namespace ObroVik.Design.WellelinDesigner
 				// so it stays above the darker outer one.
 				e.Graphics.FillRectangle(CurrItemBrush, r2);
 			
+				CurrItemBrush.Dispose();
 				CurrItemBrush = new SolidBrush(gold);
 				Rectangle r4 = new Rectangle(r2.X + 2, r2.Y + 2,
 					r2.Width - 4, r2.Height - 4);
@@ -159,6 +160,7 @@ namespace ObroVik.Design.WellelinDesigner
 				e.Graphics.FillRectangle(linGrBrush, r6);
 
 				r5 = new Rectangle(r2.Left, r2.Top, r2.Width, bottomHeight + 1);
+				linGrBrush.Dispose();
 				linGrBrush = new LinearGradientBrush(r5, Color.FromArgb(254, 240, 185), gold, LinearGradientMode.Vertical);
 				r6 = new Rectangle(r2.Left, r2.Top, r2.Width, bottomHeight);
 				e.Graphics.FillRectangle(linGrBrush, r6);
@@ -179,6 +181,7 @@ namespace ObroVik.Design.WellelinDesigner
 
 				e.Graphics.DrawLines(p, points);
 
+				p.Dispose();
 				p = new Pen(goldWhite, 1);
 
 				points = new Point[9] {
@@ -199,7 +202,7 @@ namespace ObroVik.Design.WellelinDesigner
 			bool showCaption = true;
 			int width = 0;
 			int height = 0;
-			if (this.Parent != null && (this.Parent as RibbonMenuGalleryItemsContainer).ParentMenu is RibbonMenuGallery) 
+			if (this.Parent is RibbonMenuGalleryItemsContainer && (this.Parent as RibbonMenuGalleryItemsContainer).ParentMenu is RibbonMenuGallery) 
 			{
 				showCaption = ((this.Parent as RibbonMenuGalleryItemsContainer).ParentMenu as RibbonMenuGallery).ShowItemCaption;
 				width = ((this.Parent as RibbonMenuGalleryItemsContainer).ParentMenu as RibbonMenuGallery).ItemWidth;
@@ -248,7 +251,8 @@ namespace ObroVik.Design.WellelinDesigner
 				}
 				else
 				{
-					e.Graphics.DrawImage(WellelinService.ConvertToGrayscale(image), imagePosition);
+					using (Image grayImage = WellelinService.ConvertToGrayscale(image))
+						e.Graphics.DrawImage(grayImage, imagePosition);
 				}
 			}
 
@@ -265,10 +269,12 @@ namespace ObroVik.Design.WellelinDesigner
 
 				if (this.EnabledState)
 				{
+					CurrItemBrush.Dispose();
 					CurrItemBrush = new SolidBrush(System.Drawing.Color.Black);
 				}
 				else
 				{
+					CurrItemBrush.Dispose();
 					CurrItemBrush = new SolidBrush(WellelinService.NotEnabledColor);
 				}
 
@@ -276,7 +282,7 @@ namespace ObroVik.Design.WellelinDesigner
 			}
 		
 			// Only the last brush assigned is disposed here. Brushes that were replaced earlier
-			// are left to the finalizer.
+			// are disposed where they are replaced.
 			if (CurrItemBrush != null) { CurrItemBrush.Dispose(); }
 			if (p != null) { p.Dispose(); }
 			if (linGrBrush != null) { linGrBrush.Dispose(); }
