@@ -76,7 +76,8 @@ namespace ObroVik.Design.WellelinDesigner
 				return;
 			}
 			//If parent menu
-			this.ControlsList.WellelinResetItemSizes();
+			if (this.ControlsList != null)
+				this.ControlsList.WellelinResetItemSizes();
 		}
 		//Fill lists by Default values
 		protected override  void  FillDragAndDropDefaultsLists()
@@ -232,11 +233,11 @@ namespace ObroVik.Design.WellelinDesigner
 					oTextSize = WellelinService.GetStringSizeByHeight(oGFX, this.Caption, this.ControlFont, this.OneLineHeight + 5, this.CurrFormat);
 			}
 			//MinSize
-			int ControlWidth = System.Math.Max(System.Convert.ToInt32(oTextSize.Width) + this.CaptionLeftInterspace + iTextHeight + 5, GetSizeFromDpiInt(82f));
+			int ControlWidth = System.Math.Max(System.Convert.ToInt32(oTextSize.Width) + this.GetSizeFromDpiInt(this.CaptionLeftInterspace) + iTextHeight + 5, GetSizeFromDpiInt(82f));
 			// The control is as wide as the wider of the caption and the helper text. Example: a
 			// 60 px caption with a left gap of 35 and a row height of 22 gives 60+35+22+5 = 122,
 			// which is above the floor of 82.
-			ControlWidth = System.Math.Max(ControlWidth, System.Convert.ToInt32(oHelperTextSize.Width) + this.CaptionLeftInterspace + iTextHeight);
+			ControlWidth = System.Math.Max(ControlWidth, System.Convert.ToInt32(oHelperTextSize.Width) + this.GetSizeFromDpiInt(this.CaptionLeftInterspace) + iTextHeight);
 			this.MinimumSize = new Size(ControlWidth, this.GetHeightFromParent());
 			oGFX.Dispose();
 			SetControlSize();
@@ -351,6 +352,7 @@ namespace ObroVik.Design.WellelinDesigner
 				//Draw line if normal caption
 				if (!this.isLargeSize())
 				{
+					oBorderPen.Dispose();
 					oBorderPen = new Pen(Color.FromArgb(226, 228, 231), 1);
 					e.Graphics.DrawLine(oBorderPen, oLine[0], oLine[1]);
 				}
@@ -390,6 +392,7 @@ namespace ObroVik.Design.WellelinDesigner
 						e.Graphics.FillRectangle(GradientBrush, BottomRect);
 						//Gradient Top
 						gradientRect = new Rectangle(this.DisplayRectangle.Left, this.DisplayRectangle.Top, this.DisplayRectangle.Width, TopOrBottomHeight + 1);
+						GradientBrush.Dispose();
 						GradientBrush = new System.Drawing.Drawing2D.LinearGradientBrush(gradientRect, Color.FromArgb(254, 240, 185), BackColorSel, System.Drawing.Drawing2D.LinearGradientMode.Vertical);
 						Rectangle TopRect = new Rectangle(this.DisplayRectangle.Left, this.DisplayRectangle.Top, this.DisplayRectangle.Width, TopOrBottomHeight);
 						e.Graphics.FillRectangle(GradientBrush, TopRect);
@@ -440,6 +443,8 @@ namespace ObroVik.Design.WellelinDesigner
 							GradientBrush.Dispose();
 						if (Border2Color != null)
 							Border2Color.Dispose();
+						if (Border1Color != null)
+							Border1Color.Dispose();
 					}
 				}
 
@@ -466,7 +471,8 @@ namespace ObroVik.Design.WellelinDesigner
 					if (this.EnabledState)
 						e.Graphics.DrawImage(image, oImageRect);
 					else
-						e.Graphics.DrawImage(WellelinService.ConvertToGrayscale(this.image), oImageRect);
+						using (Image grayImage = WellelinService.ConvertToGrayscale(this.image))
+							e.Graphics.DrawImage(grayImage, oImageRect);
 				}
 				//3.Draw cap
 				int TextLeftInterspace = GetSizeFromDpiInt(this.CaptionLeftInterspace);
@@ -485,9 +491,9 @@ namespace ObroVik.Design.WellelinDesigner
 					TextLeftInterspace += GetSizeFromDpiInt(10f);
 					if (this.HelperText != null && this.HelperText != "")
 					{
-						// With helper text, the bold caption goes in a 10 px band at the top and
+						// With helper text, the bold caption goes in a one-line band at the top and
 						// the helper text fills the rest of the row below it.
-						RectCaption = new Rectangle(this.DisplayRectangle.X + TextLeftInterspace, this.DisplayRectangle.Y + 5, this.DisplayRectangle.Width - TextLeftInterspace - ImageLeftInterspace * 2, 10);
+						RectCaption = new Rectangle(this.DisplayRectangle.X + TextLeftInterspace, this.DisplayRectangle.Y + 5, this.DisplayRectangle.Width - TextLeftInterspace - ImageLeftInterspace * 2, this.ControlFontBold.Height);
 						e.Graphics.DrawString(this.Caption, this.ControlFontBold, textColor, RectCaption, this.CurrFormat);
 						Rectangle RectHelperText = new Rectangle(this.DisplayRectangle.X + TextLeftInterspace, this.DisplayRectangle.Y + RectCaption.Bottom + 3, this.DisplayRectangle.Width - TextLeftInterspace - ImageLeftInterspace * 2, this.Height - RectCaption.Height - 3);
 						this.CurrFormat.LineAlignment = StringAlignment.Near;
@@ -502,7 +508,7 @@ namespace ObroVik.Design.WellelinDesigner
 				else
 				{
 					//Draw line if normal caption
-					if ((!this.IsMouseOver && !this.ControlsList.IsMenuShown) || !this.EnabledState)
+					if ((!this.IsMouseOver && !(this.ControlsList != null && this.ControlsList.IsMenuShown)) || !this.EnabledState)
 					{
 						Pen oPen = new Pen(Color.FromArgb(226, 228, 231), 1);
 						Point[] pLines = new Point[2];
@@ -530,6 +536,7 @@ namespace ObroVik.Design.WellelinDesigner
 				oImageRect = new Rectangle(this.DisplayRectangle.Right - 13, System.Convert.ToInt32((this.DisplayRectangle.Height - oArrowImage.Height) / 2), oArrowImage.Width, oArrowImage.Height);
 				e.Graphics.DrawImage(oArrowImage, oImageRect);
 				oArrowImage.Dispose();
+				s.Dispose();
 			}
 			//Call event
 			base.OnPaint(e);
