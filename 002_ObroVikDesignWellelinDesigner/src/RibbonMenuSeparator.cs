@@ -78,9 +78,9 @@ namespace ObroVik.Design.WellelinDesigner
             Graphics grfx = this.CreateGraphics();
             int ImageWidth = GetSizeFromDpiInt(22);
 
-            // The interspace is added unscaled while the image width is scaled, so at 96 DPI this
-            // gives 35 + 22 = 57.
-            int MinWidth = CaptionLeftInterspace + ImageWidth;
+            // Both the interspace and the image width are scaled, so at 96 DPI this gives 35 + 22
+            // = 57.
+            int MinWidth = GetSizeFromDpiInt(CaptionLeftInterspace) + ImageWidth;
 
             MinimumSize = new Size(MinWidth, GetHeightFromParent());
 
@@ -167,6 +167,7 @@ namespace ObroVik.Design.WellelinDesigner
 
             e.Graphics.DrawLine(bPenGroup, MenuGroupSeparator[0], MenuGroupSeparator[1]);
 
+            bPenGroup.Dispose();
             bPenGroup = new Pen(Color.FromArgb(199, 200, 201), 1);
             float[] b2 = { 2, 2 };
             bPenGroup.DashPattern = b2;
