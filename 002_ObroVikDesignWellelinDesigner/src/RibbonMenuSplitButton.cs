@@ -304,10 +304,10 @@ namespace ObroVik.Design.WellelinDesigner {
             }
             // For example, a small item with a caption 60 wide gives 60 + 35 + 22 + 5 = 122. That
             // is larger than the scaled 82 minimum, so 122 is used.
-            int RealWidth = Math.Max(Convert.ToInt32(StringSize.Width) + CaptionLeftInterspace + IconSize + 5, GetSizeFromDpiInt(82));
+            int RealWidth = Math.Max(Convert.ToInt32(StringSize.Width) + GetSizeFromDpiInt(CaptionLeftInterspace) + IconSize + 5, GetSizeFromDpiInt(82));
             // The description line must fit as well. The wider of the caption width and the
             // description width wins.
-            RealWidth = Math.Max(RealWidth, Convert.ToInt32(StringSize2.Width) + CaptionLeftInterspace + IconSize); 
+            RealWidth = Math.Max(RealWidth, Convert.ToInt32(StringSize2.Width) + GetSizeFromDpiInt(CaptionLeftInterspace) + IconSize); 
 
             MinimumSize = new System.Drawing.Size(RealWidth, GetHeightFromParent());
             
@@ -376,6 +376,7 @@ namespace ObroVik.Design.WellelinDesigner {
                     Rectangle GradientRect = new Rectangle(this.DisplayRectangle.Left, this.DisplayRectangle.Bottom - UpGradientHeight, this.DisplayRectangle.Width, UpGradientHeight);
                     e.Graphics.FillRectangle(Lbrush, GradientRect);
 
+                    Lbrush.Dispose();
                     GradientPotentialRect = new Rectangle(this.DisplayRectangle.Left, this.DisplayRectangle.Top, this.DisplayRectangle.Width, UpGradientHeight + 1);
                     Lbrush = new LinearGradientBrush(GradientPotentialRect, Color.FromArgb(254, 240, 185), FillColor, LinearGradientMode.Vertical);
                     GradientRect = new Rectangle(this.DisplayRectangle.Left, this.DisplayRectangle.Top, this.DisplayRectangle.Width, UpGradientHeight);
@@ -398,6 +399,7 @@ namespace ObroVik.Design.WellelinDesigner {
 
                     e.Graphics.DrawLines(FrameBrush, Points);
 
+                    FrameBrush.Dispose();
                     FrameBrush = new Pen(GradientColor, 1);
 
                     // A white inner outline is drawn 1 px inside the frame.
@@ -467,9 +469,9 @@ namespace ObroVik.Design.WellelinDesigner {
 
                 if (HelperText != null && HelperText != "")
                 {
-                    // The caption gets a 10 px band near the top, and the description fills the
+                    // The caption gets a one-line band near the top, and the description fills the
                     // rest below it.
-                    TextRect = new Rectangle(this.DisplayRectangle.X + LeftPlus, this.DisplayRectangle.Y + 5, this.DisplayRectangle.Width - LeftPlus - IconPos * 2, 10);
+                    TextRect = new Rectangle(this.DisplayRectangle.X + LeftPlus, this.DisplayRectangle.Y + 5, this.DisplayRectangle.Width - LeftPlus - IconPos * 2, ControlFontBold.Height);
                     e.Graphics.DrawString(Caption, ControlFontBold, TextDrawBrush, TextRect, CurrFormat);
 
                     Rectangle TextRect2 = new Rectangle(this.DisplayRectangle.X + LeftPlus, this.DisplayRectangle.Y + TextRect.Bottom + 3, this.DisplayRectangle.Width - LeftPlus - IconPos * 2, this.Height - TextRect.Height - 3);
@@ -533,6 +535,7 @@ namespace ObroVik.Design.WellelinDesigner {
                 Rectangle bouxRect = new Rectangle(this.DisplayRectangle.Left + GetSizeFromDpiInt(IconSizeDecrease), Convert.ToInt32(((this.DisplayRectangle.Height - GetSizeFromDpiInt(box.Height)) / 2)), GetSizeFromDpiInt(box.Width), GetSizeFromDpiInt(box.Height));
                 e.Graphics.DrawImage(box, bouxRect);
                 box.Dispose();
+                CurrStream.Dispose();
 
                 if (image != null)
                 {
@@ -547,7 +550,8 @@ namespace ObroVik.Design.WellelinDesigner {
                     else
                     {
                         // Disabled items show the image in grayscale.
-                        e.Graphics.DrawImage(WellelinService.ConvertToGrayscale(image), bouxRect);
+                        using (Image grayImage = WellelinService.ConvertToGrayscale(image))
+                            e.Graphics.DrawImage(grayImage, bouxRect);
                     }
                 }
                 else
@@ -563,6 +567,7 @@ namespace ObroVik.Design.WellelinDesigner {
                     e.Graphics.DrawImage(check, checkRect);
 
                     check.Dispose();
+                    CurrStream.Dispose();
                 }
             }
             else if (image != null)
@@ -574,7 +579,8 @@ namespace ObroVik.Design.WellelinDesigner {
                 }
                 else
                 {
-                    e.Graphics.DrawImage(WellelinService.ConvertToGrayscale(image), IconRect);
+                    using (Image grayImage = WellelinService.ConvertToGrayscale(image))
+                        e.Graphics.DrawImage(grayImage, IconRect);
                 }
             }
 
@@ -589,6 +595,7 @@ namespace ObroVik.Design.WellelinDesigner {
 
             e.Graphics.DrawImage(arrow, arrowRect);
             arrow.Dispose();
+            CurrStream.Dispose();
 
             // The && binds first, so the grey divider shows when the item is neither hovered nor
             // has its menu open, or whenever the item is disabled.
@@ -615,11 +622,13 @@ namespace ObroVik.Design.WellelinDesigner {
                 LinePoints[1] = new Point(arrowRect.Left - GetSizeFromDpiInt(9), this.DisplayRectangle.Bottom - 1);
                 e.Graphics.DrawLine(LinePen, LinePoints[0], LinePoints[1]);
 
+                LinePen.Dispose();
                 LinePen = new Pen(Color.White, 1);
                 LinePoints[0] = new Point(arrowRect.Left - GetSizeFromDpiInt(9) - 1, this.DisplayRectangle.Y + 1);
                 LinePoints[1] = new Point(arrowRect.Left - GetSizeFromDpiInt(9) - 1, this.DisplayRectangle.Bottom - 1);
                 e.Graphics.DrawLine(LinePen, LinePoints[0], LinePoints[1]);
 
+                LinePen.Dispose();
                 LinePen = new Pen(Color.White, 1);
                 LinePoints[0] = new Point(arrowRect.Left - GetSizeFromDpiInt(9) + 1, this.DisplayRectangle.Y + 1);
                 LinePoints[1] = new Point(arrowRect.Left - GetSizeFromDpiInt(9) + 1, this.DisplayRectangle.Bottom - 1);
