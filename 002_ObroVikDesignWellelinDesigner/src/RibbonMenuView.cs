@@ -819,9 +819,6 @@ namespace ObroVik.Design.WellelinDesigner
                         {
                             WellelinControl WeNeedParent = NewControl;
                             WellelinControl OldParent = ChangedControl.Parent as WellelinControl;
-                            // Parent is reassigned before the cancel check, so a cancelled move
-                            // still leaves the new Parent set.
-                            ChangedControl.Parent = WeNeedParent;
                             int ActualNewControlIndex = 0;
                             // Without an index, the slot follows the drop point's Y: one past the
                             // last child whose bottom lies above the point. Example: bottoms at 20
@@ -851,6 +848,8 @@ namespace ObroVik.Design.WellelinDesigner
                                 ParentRibbonView.RaiseWellelinBeforeControlChangedPosition(eventArgs);
                             if (eventArgs.Cancel)
                                 return;
+
+                            ChangedControl.Parent = WeNeedParent;
 
                             if (OldParent != null)
                                 OldParent.LeftControls.Remove(ChangedControl);
