@@ -202,8 +202,8 @@ namespace ObroVik.Design.WellelinDesigner
             // Width is the widest of caption or helper text, plus the gutter and height as right
             // padding, with an 82-pixel floor. Example: caption 60, gutter 35, height 22 gives
             // max(117, 82) = 117.
-            int width = Math.Max(Convert.ToInt32(r.Width) + CaptionLeftInterspace + height, 82);
-            width = Math.Max(width, Convert.ToInt32(helpR.Width) + CaptionLeftInterspace + height);
+            int width = Math.Max(Convert.ToInt32(r.Width) + GetSizeFromDpiInt(CaptionLeftInterspace) + height, 82);
+            width = Math.Max(width, Convert.ToInt32(helpR.Width) + GetSizeFromDpiInt(CaptionLeftInterspace) + height);
             MinimumSize = new Size(width, GetHeightFromParent());
             MyGraphics.Dispose();
             this.SetControlSize();
@@ -293,8 +293,7 @@ namespace ObroVik.Design.WellelinDesigner
                 offsetImageR = 4;
                 offsetImageL = 2;
             }
-            // The gutter is DPI-scaled here, but SetControlMinimumSize adds it unscaled. At high
-            // DPI the painted caption gets less room than was measured.
+            // The gutter is DPI-scaled here, as it is in SetControlMinimumSize.
             int CaptionOffset = GetSizeFromDpiInt(CaptionLeftInterspace);
             Rectangle CaptionRectangle = new Rectangle(DisplayRectangle.X + CaptionOffset, this.DisplayRectangle.Y, this.DisplayRectangle.Width - CaptionOffset - offsetImageR * 2, GetHeightFromParent());
             if (!EnabledState)
@@ -313,10 +312,10 @@ namespace ObroVik.Design.WellelinDesigner
                 CaptionOffset += GetSizeFromDpiInt(10);
                 if (HelperText != null && HelperText != "" && isFontBold())
                 {
-                    // Bold caption in a fixed 10-pixel strip near the top, with the helper text
+                    // Bold caption in a one-line strip near the top, with the helper text
                     // beneath it top-aligned. This changes the shared CurrFormat, which is reset
                     // to Center on the next paint.
-                    CaptionRectangle = new Rectangle(DisplayRectangle.X + CaptionOffset, this.DisplayRectangle.Y + 5, this.DisplayRectangle.Width - CaptionOffset - offsetImageR * 2, 10);
+                    CaptionRectangle = new Rectangle(DisplayRectangle.X + CaptionOffset, this.DisplayRectangle.Y + 5, this.DisplayRectangle.Width - CaptionOffset - offsetImageR * 2, ControlFontBold.Height);
                     e.Graphics.DrawString(Caption, ControlFontBold, MyBrush, CaptionRectangle, CurrFormat);
                     Rectangle CaptionRectangle2 = new Rectangle(DisplayRectangle.X + CaptionOffset, this.DisplayRectangle.Y + CaptionRectangle.Bottom + 3, this.DisplayRectangle.Width - CaptionOffset - offsetImageR * 2, this.Height - CaptionRectangle.Height - 3);
                     CurrFormat.LineAlignment = StringAlignment.Near;
@@ -383,6 +382,10 @@ namespace ObroVik.Design.WellelinDesigner
                 ImageRectangle = new Rectangle(DisplayRectangle.Left + GetSizeFromDpiInt(offsetImageL), System.Convert.ToInt32((this.DisplayRectangle.Height - GetSizeFromDpiInt(CheckMas.Height)) / 2), GetSizeFromDpiInt(CheckMas.Width), GetSizeFromDpiInt(CheckMas.Height));
                 e.Graphics.DrawImage(CheckMas, ImageRectangle);
                 CheckMas.Dispose();
+                if (myStream != null)
+                {
+                    myStream.Dispose();
+                }
                 if (image != null)
                 {
                     // The icon is centred inside the check box rectangle. Without an icon, a
@@ -394,7 +397,10 @@ namespace ObroVik.Design.WellelinDesigner
                     }
                     else
                     {
-                        e.Graphics.DrawImage(WellelinService.ConvertToGrayscale(image), ImageRectangle);
+                        using (Image grayImage = WellelinService.ConvertToGrayscale(image))
+                        {
+                            e.Graphics.DrawImage(grayImage, ImageRectangle);
+                        }
                     }
                 }
                 else
@@ -406,6 +412,10 @@ namespace ObroVik.Design.WellelinDesigner
                     Rectangle chRectangle = new Rectangle(ImageRectangle.Left + Convert.ToInt32((ImageRectangle.Width - GetSizeFromDpiInt(CheckBoxChecked.Width)) / 2), ImageRectangle.Top + Convert.ToInt32((ImageRectangle.Height - GetSizeFromDpiInt(CheckBoxChecked.Height)) / 2),  GetSizeFromDpiInt(CheckBoxChecked.Width), GetSizeFromDpiInt(CheckBoxChecked.Height));
                     e.Graphics.DrawImage(CheckBoxChecked, chRectangle);
                     CheckBoxChecked.Dispose();
+                    if (myStream != null)
+                    {
+                        myStream.Dispose();
+                    }
                 }
             }
             else
@@ -420,7 +430,10 @@ namespace ObroVik.Design.WellelinDesigner
                     }
                     else
                     {
-                        e.Graphics.DrawImage(WellelinService.ConvertToGrayscale(image), ImageRectangle);
+                        using (Image grayImage = WellelinService.ConvertToGrayscale(image))
+                        {
+                            e.Graphics.DrawImage(grayImage, ImageRectangle);
+                        }
                     }
                 }
             base.OnPaint(e);
