@@ -166,7 +166,7 @@ namespace ObroVik.Design.WellelinDesigner
 
             // This Graphics is used only for measuring and is disposed before SetControlSize runs.
             Graphics g = this.CreateGraphics();
-            // DPI-scaled part of the left offset; the width sums below add it to the unscaled
+            // DPI-scaled part of the left offset; the width sums below add it to the scaled
             // CaptionLeftInterspace.
             int currCaptionLeftInterspace = GetSizeFromDpiInt(22);
             SizeF captionSize = new SizeF();
@@ -208,8 +208,8 @@ namespace ObroVik.Design.WellelinDesigner
             // Width is the wider of caption and helper text plus both left offsets, never below a
             // scaled 82. At a scale that leaves values unchanged, a small item with a 60-wide
             // caption gives 60 + 35 + 22 = 117, above the floor of 82.
-            int widthVal = Math.Max(Convert.ToInt32(captionSize.Width) + CaptionLeftInterspace + currCaptionLeftInterspace, GetSizeFromDpiInt(82f));
-            widthVal = Math.Max(widthVal, Convert.ToInt32(helperTextSize.Width) + CaptionLeftInterspace + currCaptionLeftInterspace);
+            int widthVal = Math.Max(Convert.ToInt32(captionSize.Width) + GetSizeFromDpiInt(CaptionLeftInterspace) + currCaptionLeftInterspace, GetSizeFromDpiInt(82f));
+            widthVal = Math.Max(widthVal, Convert.ToInt32(helperTextSize.Width) + GetSizeFromDpiInt(CaptionLeftInterspace) + currCaptionLeftInterspace);
             // Height comes from GetHeightFromParent, not from the measured text.
             MinimumSize = new System.Drawing.Size(widthVal, GetHeightFromParent());
             g.Dispose();
@@ -346,9 +346,9 @@ namespace ObroVik.Design.WellelinDesigner
 
                     if (HelperText != null && HelperText!="" && isFontBold())
                     {
-                        // Two-line layout: the caption sits in a 10-high band starting 5 below the
+                        // Two-line layout: the caption sits in a one-line band starting 5 below the
                         // top, drawn in the bold font.
-                        currControlRectangle = new Rectangle(DisplayRectangle.X + currCaptionLeftInterspace, DisplayRectangle.Y+5, DisplayRectangle.Width - currCaptionLeftInterspace - RightCaptionInterspace*2, 10);
+                        currControlRectangle = new Rectangle(DisplayRectangle.X + currCaptionLeftInterspace, DisplayRectangle.Y+5, DisplayRectangle.Width - currCaptionLeftInterspace - RightCaptionInterspace*2, ControlFontBold.Height);
 
                         e.Graphics.DrawString(Caption, ControlFontBold, currCaptionBrush, currControlRectangle, CurrFormat);
 
@@ -436,6 +436,10 @@ namespace ObroVik.Design.WellelinDesigner
                     checkBoxRectangle = new Rectangle(DisplayRectangle.Left + RightCheckBoxInterspace, Convert.ToInt32((DisplayRectangle.Height - GetSizeFromDpiInt(itemBox.Height)) / 2), GetSizeFromDpiInt(itemBox.Width), GetSizeFromDpiInt(itemBox.Height));
                     e.Graphics.DrawImage(itemBox, checkBoxRectangle);
                     itemBox.Dispose();
+                    if (currStream != null)
+                    {
+                        currStream.Dispose();
+                    }
 
                     currAssembly = Assembly.GetExecutingAssembly();
                     currStream = currAssembly.GetManifestResourceStream("ObroVik.Design.resources.OfficeMenuCheckBox.checked-" + lastPart);
@@ -446,6 +450,10 @@ namespace ObroVik.Design.WellelinDesigner
                     Rectangle righCurrectDataRectangle = new Rectangle(checkBoxRectangle.Left + Convert.ToInt32((checkBoxRectangle.Width - GetSizeFromDpiInt(itemCheck.Width)) / 2), checkBoxRectangle.Top + Convert.ToInt32((checkBoxRectangle.Height - GetSizeFromDpiInt(itemCheck.Height)) / 2), GetSizeFromDpiInt(itemCheck.Width), GetSizeFromDpiInt(itemCheck.Height));
                     e.Graphics.DrawImage(itemCheck, righCurrectDataRectangle);
                     itemCheck.Dispose();
+                    if (currStream != null)
+                    {
+                        currStream.Dispose();
+                    }
                 }
 
 
