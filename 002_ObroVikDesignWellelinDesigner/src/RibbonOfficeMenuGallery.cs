@@ -341,8 +341,8 @@ namespace ObroVik.Design.WellelinDesigner
             // Width is the widest of caption plus icon space, helper text plus icon space, and a
             // floor of 82 px scaled by DPI. With caption 60, CaptionLeftInterspace 35 and
             // imageSize 22: 60 + 35 + 27 = 122.
-            int neededWidth = Math.Max((Convert.ToInt32(captionSizeF.Width) + this.CaptionLeftInterspace) + (imageSize + 5), this.GetSizeFromDpiInt(82f));
-            neededWidth = Math.Max(neededWidth, (Convert.ToInt32(helperSizeF.Width) + this.CaptionLeftInterspace) + imageSize);
+            int neededWidth = Math.Max((Convert.ToInt32(captionSizeF.Width) + this.GetSizeFromDpiInt(this.CaptionLeftInterspace)) + (imageSize + 5), this.GetSizeFromDpiInt(82f));
+            neededWidth = Math.Max(neededWidth, (Convert.ToInt32(helperSizeF.Width) + this.GetSizeFromDpiInt(this.CaptionLeftInterspace)) + imageSize);
             base.MinimumSize = new Size(neededWidth, this.GetHeightFromParent());
             g.Dispose();
             this.SetControlSize();
@@ -430,13 +430,14 @@ namespace ObroVik.Design.WellelinDesigner
                 if (this.EnabledState) {
                     e.Graphics.DrawImage(this.image, imageRectangle);
                 } else {
-                    e.Graphics.DrawImage(WellelinService.ConvertToGrayscale(this.image), imageRectangle);
+                    using (Image grayImage = WellelinService.ConvertToGrayscale(this.image)) {
+                        e.Graphics.DrawImage(grayImage, imageRectangle);
+                    }
                 }
             }
 
             SolidBrush brushText;
-            // The caption offset is scaled here, while SetControlMinimumSize adds it unscaled, so
-            // at DPI above 96 the painted layout can run slightly wider than the measured one.
+            // The caption offset is scaled here, as it is in SetControlMinimumSize.
             int displayLeft = this.GetSizeFromDpiInt(this.CaptionLeftInterspace);
             Rectangle displayCaptionRectangle = new Rectangle(this.DisplayRectangle.X + displayLeft, this.DisplayRectangle.Y, this.DisplayRectangle.Width - displayLeft - (imageLeft * 2), this.GetHeightFromParent());
             if (!this.EnabledState) {
@@ -508,6 +509,9 @@ namespace ObroVik.Design.WellelinDesigner
             imageRectangle = new Rectangle(this.DisplayRectangle.Right - 13, Convert.ToInt32((this.DisplayRectangle.Height - bitmapArrow.Height) / 2), bitmapArrow.Width, bitmapArrow.Height);
             e.Graphics.DrawImage(bitmapArrow, imageRectangle);
             bitmapArrow.Dispose();
+            if (resArrow != null) {
+                resArrow.Dispose();
+            }
 
             base.OnPaint(e);
         }
