@@ -164,8 +164,8 @@ namespace ObroVik.Design.WellelinDesigner
                     else if (se.Type == ScrollEventType.SmallDecrement)
                         CurrentCombontrolIndex = CurrentCombontrolIndex - ColumnsCount;
 
-                    // Scrolling above the first item keeps the old position.
-                    if (CurrentCombontrolIndex < 0)
+                    // Scrolling above the first or below the last item keeps the old position.
+                    if (CurrentCombontrolIndex < 0 || CurrentCombontrolIndex >= LeftControls.Count)
                     {
                         se.NewValue = se.OldValue;
                         this.VerticalScroll.Value = se.NewValue;

@@ -190,8 +190,8 @@ namespace ObroVik.Design.WellelinDesigner
                 else if (se.Type == ScrollEventType.SmallDecrement)
                     controlIndex -= columns;
 
-                // Scrolling up past the first row keeps the old position.
-                if (controlIndex < 0)
+                // Scrolling past the first or the last row keeps the old position.
+                if (controlIndex < 0 || controlIndex >= this.LeftControls.Count)
                 {
                     se.NewValue = se.OldValue;
                     this.VerticalScroll.Value = se.NewValue;
