@@ -44,10 +44,9 @@ namespace ObroVik.Design.WellelinDesigner
             bool ShowItemCaption = true;
             int ItemWidth = 0;
             int ItemHeight = 0;
-            // The 'as' casts give null when Parent is not a gallery items container, and
-            // ParentMenu is then read through that null. The defaults (caption on, no fixed size)
-            // apply only when the grand-parent is a gallery.
-            if (Parent != null && (Parent as RibbonOfficeMenuGalleryItemsContainer).ParentMenu is RibbonOfficeMenuGallery)
+            // The gallery settings are read only when Parent is a gallery items container whose
+            // ParentMenu is a gallery. Otherwise the defaults apply (caption on, no fixed size).
+            if (Parent is RibbonOfficeMenuGalleryItemsContainer && (Parent as RibbonOfficeMenuGalleryItemsContainer).ParentMenu is RibbonOfficeMenuGallery)
             {
                 ShowItemCaption = ((Parent as RibbonOfficeMenuGalleryItemsContainer).ParentMenu as RibbonOfficeMenuGallery).ShowItemCaption;
                 ItemWidth = ((Parent as RibbonOfficeMenuGalleryItemsContainer).ParentMenu as RibbonOfficeMenuGallery).ItemWidth;
@@ -193,7 +192,7 @@ namespace ObroVik.Design.WellelinDesigner
             bool ShowItemCaption = true;
             int ItemWidth = 0;
             int ItemHeight = 0;
-            if (Parent != null && (Parent as RibbonOfficeMenuGalleryItemsContainer).ParentMenu is RibbonOfficeMenuGallery)
+            if (Parent is RibbonOfficeMenuGalleryItemsContainer && (Parent as RibbonOfficeMenuGalleryItemsContainer).ParentMenu is RibbonOfficeMenuGallery)
             {
                 ShowItemCaption = ((Parent as RibbonOfficeMenuGalleryItemsContainer).ParentMenu as RibbonOfficeMenuGallery).ShowItemCaption;
                 ItemWidth = ((Parent as RibbonOfficeMenuGalleryItemsContainer).ParentMenu as RibbonOfficeMenuGallery).ItemWidth;
@@ -232,7 +231,10 @@ namespace ObroVik.Design.WellelinDesigner
                 }
                 else
                 {
-                    e.Graphics.DrawImage(WellelinService.ConvertToGrayscale(image), ImageRectangle);
+                    using (Image grayImage = WellelinService.ConvertToGrayscale(image))
+                    {
+                        e.Graphics.DrawImage(grayImage, ImageRectangle);
+                    }
                 }
             }
             if (ShowItemCaption)
@@ -245,10 +247,11 @@ namespace ObroVik.Design.WellelinDesigner
                 // This changes the shared StringFormat from the Center set in the constructor.
                 // Every paint after the first draws with Near alignment.
                 CurrFormat.Alignment = StringAlignment.Near;
+                myBrush.Dispose();
                 if (EnabledState)
                 {
-                    // The brush built for the background is replaced here without being disposed.
-                    // Only the caption brush reaches the Dispose call below.
+                    // The background brush is disposed above and replaced here by the caption
+                    // brush, which the Dispose call below releases.
                     myBrush = new SolidBrush(Color.FromArgb(0, 21, 110));
                 }
                 else
