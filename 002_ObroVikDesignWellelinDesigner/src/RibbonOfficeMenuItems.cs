@@ -31,8 +31,8 @@ namespace ObroVik.Design.WellelinDesigner {
             }
         }
         /// <summary>
-        /// On an entry (ParentMenu null), the call is forwarded to its popup list, so ControlsList
-        /// must not be null at that point. On a list, every child is re-measured first, then the
+        /// On an entry (ParentMenu null), the call is forwarded to its popup list when one is
+        /// assigned. On a list, every child is re-measured first, then the
         /// children are restacked, and then the containing list is restacked so it picks up the new
         /// heights.
         /// </summary>
@@ -45,7 +45,7 @@ namespace ObroVik.Design.WellelinDesigner {
                     (this.Parent as WellelinControl).WellelinRecalcControls();
                 this.Invalidate();
             }
-            else
+            else if (this.ControlsList != null)
                 this.ControlsList.WellelinResetItemSizes();
         }
 
@@ -81,7 +81,7 @@ namespace ObroVik.Design.WellelinDesigner {
             this.HelperTextAllowed = false;
             // The field starts at its default value, Normal, so this assignment returns early in
             // the setter and does not reach WellelinResetItemSizes. That matters here, because
-            // ControlsList is still null and the entry branch of that method would dereference it.
+            // ControlsList is still null at this point.
             this.ItemSize = ItemSizesEnum.Normal;
             this.IsMouseOverInvalidate = false;
             this.IsDragAndDropAllowed = false;
@@ -217,8 +217,8 @@ namespace ObroVik.Design.WellelinDesigner {
                 }
                 // Worked example: a 60-pixel caption gives 60 + 35 + 22 + 5 = 122, which is above
                 // 82 at 96 DPI, so 122 is used.
-                int neededWidth = Math.Max(Convert.ToInt32(captionSize.Width) + CaptionLeftInterspace + minWidth + 5, GetSizeFromDpiInt(82));
-                neededWidth = Math.Max(neededWidth, Convert.ToInt32(helperTextSize.Width) + CaptionLeftInterspace + minWidth);
+                int neededWidth = Math.Max(Convert.ToInt32(captionSize.Width) + GetSizeFromDpiInt(CaptionLeftInterspace) + minWidth + 5, GetSizeFromDpiInt(82));
+                neededWidth = Math.Max(neededWidth, Convert.ToInt32(helperTextSize.Width) + GetSizeFromDpiInt(CaptionLeftInterspace) + minWidth);
                 this.MinimumSize = new Size(neededWidth, GetHeightFromParent());
                 graphics.Dispose();
                 this.SetControlSize();
@@ -291,8 +291,9 @@ namespace ObroVik.Design.WellelinDesigner {
                             points[0] = new Point(CaptionRectangle.Left, CaptionRectangle.Bottom - 1);
                             points[1] = new Point(CaptionRectangle.Right, CaptionRectangle.Bottom - 1);
                             e.Graphics.DrawLine(pen, points[0], points[1]);
-                            // This replaces the gray pen without disposing it. Only the white pen
+                            // The gray pen is disposed before it is replaced. The white pen
                             // reaches the disposal below.
+                            pen.Dispose();
                             pen = new Pen(Color.White, 1);
                             points = new Point[2];
                             points[0] = new Point(CaptionRectangle.Left, CaptionRectangle.Top+1);
@@ -458,7 +459,9 @@ namespace ObroVik.Design.WellelinDesigner {
                         e.Graphics.DrawImage(this.image, imageRectangle);
                     }
                     else {
-                        e.Graphics.DrawImage(WellelinService.ConvertToGrayscale(this.image), imageRectangle);
+                        using (Image grayImage = WellelinService.ConvertToGrayscale(this.image)) {
+                            e.Graphics.DrawImage(grayImage, imageRectangle);
+                        }
                     }
                 }
                 int captionLeft = GetSizeFromDpiInt(this.CaptionLeftInterspace);
@@ -476,10 +479,10 @@ namespace ObroVik.Design.WellelinDesigner {
                 if (this.isLargeSize()) {
                     captionLeft += GetSizeFromDpiInt(10);
                     if (this.HelperText != null && this.HelperText != "") {
-                        // With helper text, the caption is drawn in a 10-pixel band near the top.
+                        // With helper text, the caption is drawn in a band of the bold font's height near the top.
                         // The helper text starts 3 pixels below it, top-aligned, in the remaining
                         // height.
-                        captionRectangle = new Rectangle(this.DisplayRectangle.X + captionLeft, this.DisplayRectangle.Y + 5, this.DisplayRectangle.Width - captionLeft - (imageInterspace * 2), 10);
+                        captionRectangle = new Rectangle(this.DisplayRectangle.X + captionLeft, this.DisplayRectangle.Y + 5, this.DisplayRectangle.Width - captionLeft - (imageInterspace * 2), ControlFontBold.Height);
                         e.Graphics.DrawString(this.Caption, this.ControlFontBold, captionBrush, captionRectangle, this.CurrFormat);
 
                         Rectangle helperTextRectangle = new Rectangle(this.DisplayRectangle.X + captionLeft, this.DisplayRectangle.Y + captionRectangle.Bottom + 3, this.DisplayRectangle.Width - captionLeft - (imageInterspace * 2), this.Height - captionRectangle.Height - 3);
@@ -497,10 +500,10 @@ namespace ObroVik.Design.WellelinDesigner {
                     }
                 }
                 else {
-                    // ControlsList is dereferenced without a null check here, unlike the
-                    // IsMouseOver test at the start of this branch, so an entry painted at normal
-                    // size must already have its popup list assigned.
-                    if ((!this.IsMouseOver && !this.ControlsList.IsMenuShown) || !this.EnabledState) {
+                    // ControlsList is null-checked here, as in the IsMouseOver test at the start
+                    // of this branch, so an entry without a popup list can be painted at normal
+                    // size.
+                    if ((!this.IsMouseOver && (this.ControlsList == null || !this.ControlsList.IsMenuShown)) || !this.EnabledState) {
                         Pen pen = new Pen(Color.FromArgb(197, 197, 197), 1);
                         Point[] points;
                         points = new Point[2];
@@ -532,6 +535,9 @@ namespace ObroVik.Design.WellelinDesigner {
                 imageRectangle = new Rectangle(this.DisplayRectangle.Right - 13, Convert.ToInt32((this.DisplayRectangle.Height - image.Height) / 2), image.Width, image.Height);
                 e.Graphics.DrawImage(image, imageRectangle);
                 image.Dispose();
+                if (imageStream != null) {
+                    imageStream.Dispose();
+                }
 
             }
             base.OnPaint(e);
