@@ -68,9 +68,9 @@ namespace ObroVik.Design.WellelinDesigner {
             Graphics g = this.CreateGraphics();
             int iconAreaWidht = GetSizeFromDpiInt(22);
 
-            // Without a caption the width is CaptionLeftInterspace plus a scaled 22 for the icon
-            // column. Note that CaptionLeftInterspace itself is not scaled here.
-            int wight = this.CaptionLeftInterspace + iconAreaWidht;
+            // Without a caption the width is CaptionLeftInterspace plus 22 for the icon column,
+            // both scaled.
+            int wight = GetSizeFromDpiInt(this.CaptionLeftInterspace) + iconAreaWidht;
             if (Caption != null && Caption != "") {
                 SizeF captionSize = new SizeF(0, 0);
                 int captionInterspace = GetSizeFromDpiInt(7);
@@ -160,14 +160,16 @@ namespace ObroVik.Design.WellelinDesigner {
                     new Point(this.DisplayRectangle.Right, this.DisplayRectangle.Bottom - 1));
 
                 // Replaces the grey pen after both grey borders are drawn. The white line sits one
-                // pixel below the top border as a highlight. The grey pen is not disposed; only
-                // this white pen reaches the final Dispose.
+                // pixel below the top border as a highlight. The grey pen is disposed here; the
+                // white pen reaches the final Dispose.
+                linePen.Dispose();
                 linePen = new Pen(Color.White, 1.0f);
                 e.Graphics.DrawLine(linePen,
                     new Point(this.DisplayRectangle.Left, this.DisplayRectangle.Top + 1), 
                     new Point(this.DisplayRectangle.Right, this.DisplayRectangle.Top + 1));
 
                 textRectangle = new Rectangle(this.DisplayRectangle.X + GetSizeFromDpiInt(7), this.DisplayRectangle.Y, this.DisplayRectangle.Width - GetSizeFromDpiInt(7), GetHeightFromParent());
+                textBrush.Dispose();
                 if (!EnabledState) {
                     textBrush = new SolidBrush(WellelinService.NotEnabledColor);
                 }
