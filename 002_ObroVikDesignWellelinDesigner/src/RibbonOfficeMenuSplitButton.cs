@@ -262,8 +262,8 @@ namespace ObroVik.Design.WellelinDesigner
                     TextMSize = WellelinService.GetStringSizeByHeight(grapch, this.Caption, ControlFont, OneLineHeight + 5, CurrFormat);
                 }
 			}
-            int c_MinimumSizeWidth = Math.Max(Convert.ToInt32(TextMSize.Width) + CaptionLeftInterspace + imgHeight + 5, GetSizeFromDpiInt(82));
-            c_MinimumSizeWidth = Math.Max(c_MinimumSizeWidth, Convert.ToInt32(HelperSize.Width) + CaptionLeftInterspace + imgHeight);
+            int c_MinimumSizeWidth = Math.Max(Convert.ToInt32(TextMSize.Width) + GetSizeFromDpiInt(CaptionLeftInterspace) + imgHeight + 5, GetSizeFromDpiInt(82));
+            c_MinimumSizeWidth = Math.Max(c_MinimumSizeWidth, Convert.ToInt32(HelperSize.Width) + GetSizeFromDpiInt(CaptionLeftInterspace) + imgHeight);
 			MinimumSize = new Size(c_MinimumSizeWidth, GetHeightFromParent());
             // SetControlSize must run after MinimumSize is set, because it reads it.
             grapch.Dispose();
@@ -435,9 +435,9 @@ namespace ObroVik.Design.WellelinDesigner
                 CaptionLeftOffset = CaptionLeftOffset + GetSizeFromDpiInt(10);
                 if(this.HelperText != null && this.HelperText != "" && isFontBold())
                 {
-                    // The caption gets a fixed 10 px band at the top. The helper text starts 3 px
+                    // The caption gets a band of the bold font's height at the top. The helper text starts 3 px
                     // below it and takes the rest of the height.
-                    TextRect = new Rectangle(this.DisplayRectangle.X + CaptionLeftOffset, this.DisplayRectangle.Y + 5, this.DisplayRectangle.Width - CaptionLeftOffset - rtrim * 2, 10);
+                    TextRect = new Rectangle(this.DisplayRectangle.X + CaptionLeftOffset, this.DisplayRectangle.Y + 5, this.DisplayRectangle.Width - CaptionLeftOffset - rtrim * 2, ControlFontBold.Height);
                     e.Graphics.DrawString(Caption, ControlFontBold, SB, TextRect, CurrFormat);
                     Rectangle TextRect2 = new Rectangle(this.DisplayRectangle.X + CaptionLeftOffset, this.DisplayRectangle.Y + TextRect.Bottom + 3, this.DisplayRectangle.Width - CaptionLeftOffset - rtrim * 2, this.Height - TextRect.Height - 3);
                     CurrFormat.LineAlignment = StringAlignment.Near;
@@ -504,6 +504,8 @@ namespace ObroVik.Design.WellelinDesigner
                 imgRect = new Rectangle(this.DisplayRectangle.Left + GetSizeFromDpiInt(imgOffset), Convert.ToInt32((this.DisplayRectangle.Height - GetSizeFromDpiInt(cmdBitmap.Height)) / 2), GetSizeFromDpiInt(cmdBitmap.Width), GetSizeFromDpiInt(cmdBitmap.Height));
 				e.Graphics.DrawImage(cmdBitmap, imgRect);
 				cmdBitmap.Dispose();
+				if (cmdStm != null)
+					cmdStm.Dispose();
                 if (image != null)
                 {
                     // The icon is centered in the check frame. For a 24 px frame and a 16 px icon,
@@ -512,7 +514,8 @@ namespace ObroVik.Design.WellelinDesigner
                     if (EnabledState)
                         e.Graphics.DrawImage(image, imgRect);
                     else
-                        e.Graphics.DrawImage(WellelinService.ConvertToGrayscale(image), imgRect);
+                        using (Image grayImage = WellelinService.ConvertToGrayscale(image))
+                            e.Graphics.DrawImage(grayImage, imgRect);
                 }
                 else
                 {
@@ -523,6 +526,8 @@ namespace ObroVik.Design.WellelinDesigner
                     imgRect = new Rectangle(imgRect.Left + Convert.ToInt32((imgRect.Width - GetSizeFromDpiInt(cmdBitmap1.Width)) / 2), imgRect.Top + Convert.ToInt32((imgRect.Height - GetSizeFromDpiInt(cmdBitmap1.Height)) / 2), GetSizeFromDpiInt(cmdBitmap1.Width), GetSizeFromDpiInt(cmdBitmap1.Height));
                     e.Graphics.DrawImage(cmdBitmap1, imgRect);
                     cmdBitmap1.Dispose();
+                    if (cmdStm != null)
+                        cmdStm.Dispose();
                 }
 			}
             else if (image != null)
@@ -533,7 +538,8 @@ namespace ObroVik.Design.WellelinDesigner
                 if (EnabledState)
                     e.Graphics.DrawImage(image, imgRect);
                 else
-                    e.Graphics.DrawImage(WellelinService.ConvertToGrayscale(image), imgRect);
+                    using (Image grayImage = WellelinService.ConvertToGrayscale(image))
+                        e.Graphics.DrawImage(grayImage, imgRect);
 			}
 
             System.Reflection.Assembly asm = System.Reflection.Assembly.GetExecutingAssembly();
@@ -545,6 +551,8 @@ namespace ObroVik.Design.WellelinDesigner
             imgRect = new Rectangle(this.DisplayRectangle.Right - 13, Convert.ToInt32((this.DisplayRectangle.Height - bmp.Height) / 2), bmp.Width, bmp.Height);
             e.Graphics.DrawImage(bmp, imgRect);
             bmp.Dispose();
+            if (stream != null)
+                stream.Dispose();
             // In normal size, a divider separates the button part from the arrow, 9 scaled pixels
             // left of the arrow. It is gray when idle, and gold with white edges while
             // highlighted.
