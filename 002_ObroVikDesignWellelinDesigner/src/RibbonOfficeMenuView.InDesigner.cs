@@ -191,9 +191,7 @@ namespace ObroVik.Design.WellelinDesigner
 			}
 			set
 			{
-				// Only a change from false to true is applied. Once the flag is true, every later
-				// assignment returns here, so the flag stays true from then on.
-				if (value == this.updateControlsSizes || this.updateControlsSizes)
+				if (value == this.updateControlsSizes)
 				{
 					return;
 				}
@@ -506,6 +504,7 @@ namespace ObroVik.Design.WellelinDesigner
 				GetSizeFromDpiInt(bmpTopLeft.Size.Height));
 			e.Graphics.DrawImage(bmpTopLeft, rectangleTopLeft);
 			bmpTopLeft.Dispose();
+			bmpTopLeftStream.Dispose();
 
 			// MainItems is kept at least 10 scaled pixels wider than the top-left corner. This
 			// prevents the top-center strip from being narrower than that corner.
@@ -524,6 +523,7 @@ namespace ObroVik.Design.WellelinDesigner
 				GetSizeFromDpiInt(bmpTopCenter.Size.Height));
 			e.Graphics.DrawImage(bmpTopCenter, rectangleTopCenter);
 			bmpTopCenter.Dispose();
+			bmpTopCenterStream.Dispose();
 
 			resources = Assembly.GetExecutingAssembly();
 			Stream bmpTopCenterRightStream = resources.GetManifestResourceStream(
@@ -538,6 +538,7 @@ namespace ObroVik.Design.WellelinDesigner
 				GetSizeFromDpiInt(bmpTopCenterRight.Size.Height));
 			e.Graphics.DrawImage(bmpTopCenterRight, rectangleTopCenterRight);
 			bmpTopCenterRight.Dispose();
+			bmpTopCenterRightStream.Dispose();
 
 			// The top-right strip fills whatever width is left. It is skipped when the frame
 			// already reaches or passes the display edge.
@@ -555,6 +556,7 @@ namespace ObroVik.Design.WellelinDesigner
 					GetSizeFromDpiInt(bmpTopRight.Size.Height));
 				e.Graphics.DrawImage(bmpTopRight, rectangleTopRight);
 				bmpTopRight.Dispose();
+				bmpTopRightStream.Dispose();
 			}
 
 			// The left column is at least as tall as MainItems, with a floor of 150 scaled pixels
@@ -573,6 +575,7 @@ namespace ObroVik.Design.WellelinDesigner
 				centerLeftHeight);
 			e.Graphics.DrawImage(bmpCenterLeft, rectangleCenterLeft);
 			bmpCenterLeft.Dispose();
+			bmpCenterLeftStream.Dispose();
 
 			resources = Assembly.GetExecutingAssembly();
 			Stream bmpCenterCenterStream = resources.GetManifestResourceStream(
@@ -590,6 +593,7 @@ namespace ObroVik.Design.WellelinDesigner
 				centerCenterHeight);
 			e.Graphics.DrawImage(bmpCenterCenter, rectangleCenterCenter);
 			bmpCenterCenter.Dispose();
+			bmpCenterCenterStream.Dispose();
 
 			// The popup area is the center-center column shifted one pixel right. It is stretched
 			// back up so it starts at the bottom of the top-center strip rather than of the
@@ -611,6 +615,7 @@ namespace ObroVik.Design.WellelinDesigner
 				GetSizeFromDpiInt(bmpBottomLeft.Size.Height));
 			e.Graphics.DrawImage(bmpBottomLeft, rectangleBottomLeft);
 			bmpBottomLeft.Dispose();
+			bmpBottomLeftStream.Dispose();
 
 			resources = Assembly.GetExecutingAssembly();
 			Stream bmpBottomRightStream = resources.GetManifestResourceStream(
@@ -624,6 +629,7 @@ namespace ObroVik.Design.WellelinDesigner
 				GetSizeFromDpiInt(bmpBottomRight.Size.Height));
 			e.Graphics.DrawImage(bmpBottomRight, rectangleBottomRight);
 			bmpBottomRight.Dispose();
+			bmpBottomRightStream.Dispose();
 
 			resources = Assembly.GetExecutingAssembly();
 			Stream bmpBottomCenterStream = resources.GetManifestResourceStream(
@@ -637,6 +643,7 @@ namespace ObroVik.Design.WellelinDesigner
 				GetSizeFromDpiInt(bmpBottomCenter.Size.Height));
 			e.Graphics.DrawImage(bmpBottomCenter, rectangleBottomCenter);
 			bmpBottomCenter.Dispose();
+			bmpBottomCenterStream.Dispose();
 			
 			// MainItems is placed and grown during painting, inside the frame just drawn. Its size
 			// never shrinks here; it only grows to the left column height and to the inner width
