@@ -107,6 +107,7 @@ namespace ObroVik.Design.WellelinDesigner
             }
 
             ButtonBackground.Dispose();
+            file.Dispose();
 
             // One-pixel light line along the top edge and a darker one along the bottom edge.
             texture = new System.Drawing.Pen(Color.FromArgb(186, 204, 226), 1);
@@ -142,6 +143,8 @@ namespace ObroVik.Design.WellelinDesigner
                 }
 
                 ButtonOver.Dispose();
+                file.Dispose();
+                texture.Dispose();
                 texture = new System.Drawing.Pen(outcolor, 1);
                 // Nine points close an outline with its corners cut 2 pixels diagonally; the
                 // second outline sits one pixel inside, in the lighter colour, giving a two-tone
@@ -157,6 +160,7 @@ namespace ObroVik.Design.WellelinDesigner
                 mylinePoint[7] = new System.Drawing.Point(RectClient.X, RectClient.Y + 2);
                 mylinePoint[8] = new System.Drawing.Point(RectClient.X + 2, RectClient.Y);
                 e.Graphics.DrawLines(texture, mylinePoint);
+                texture.Dispose();
                 texture = new System.Drawing.Pen(incolor, 1);
                 mylinePoint = new System.Drawing.Point[9];
                 mylinePoint[0] = new System.Drawing.Point(RectClient.X + 3, RectClient.Y + 1);
@@ -197,7 +201,10 @@ namespace ObroVik.Design.WellelinDesigner
                 }
                 else
                 {
-                    e.Graphics.DrawImage(WellelinService.ConvertToGrayscale(image), rectDest);
+                    using (var grayImage = WellelinService.ConvertToGrayscale(image))
+                    {
+                        e.Graphics.DrawImage(grayImage, rectDest);
+                    }
                 }
             }
             else
@@ -227,9 +234,13 @@ namespace ObroVik.Design.WellelinDesigner
                 }
                 else
                 {
-                    e.Graphics.DrawImage(WellelinService.ConvertToGrayscale(DefaultIcon), rectDest);
+                    using (var grayIcon = WellelinService.ConvertToGrayscale(DefaultIcon))
+                    {
+                        e.Graphics.DrawImage(grayIcon, rectDest);
+                    }
                 }
                 DefaultIcon.Dispose();
+                file.Dispose();
             }
 
             if (Texture != null)
