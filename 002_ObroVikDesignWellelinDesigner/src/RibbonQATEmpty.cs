@@ -41,6 +41,7 @@ namespace ObroVik.Design.WellelinDesigner {
             // The bitmap height is DPI-scaled again; the width stays at one scaled pixel.
             this.MinimumSize = new Size(base.GetSizeFromDpiInt(1), base.GetSizeFromDpiInt(newImage.Height));
             newImage.Dispose();
+            myStream.Dispose();
         }
         #endregion
 
@@ -74,6 +75,7 @@ namespace ObroVik.Design.WellelinDesigner {
             if (this.EnabledState)
                 e.Graphics.DrawImage(newImage, this.DisplayRectangle);
             newImage.Dispose();
+            myStream.Dispose();
         }
         #endregion
     }
