@@ -122,9 +122,8 @@ namespace ObroVik.Design.WellelinDesigner
             set
             {
 
-                // Once set to true the flag stays true, so any later BeginUpdate has no effect.
-                // The first EndUpdate resizes the columns of every WellelinTab child.
-                if ((value == updateControlsSizes) || (updateControlsSizes))
+                // EndUpdate resizes the columns of every WellelinTab child.
+                if (value == updateControlsSizes)
                     return;
                 updateControlsSizes = value;
 

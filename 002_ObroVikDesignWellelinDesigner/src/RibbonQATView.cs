@@ -175,11 +175,6 @@ namespace ObroVik.Design.WellelinDesigner
                 if (value == updateControlsSizes)
                     return;
 
-                // Once the flag is true, later assignments are ignored, so it stays true.
-                // BeginUpdate cannot set it back to false after EndUpdate has run.
-                if (updateControlsSizes)
-                    return;
-
                 // Tab columns are resized only on the false-to-true change.
                 updateControlsSizes = value;
                 if (updateControlsSizes)
@@ -322,6 +317,7 @@ namespace ObroVik.Design.WellelinDesigner
             Rectangle leftRect = new Rectangle(this.DisplayRectangle.Left, this.DisplayRectangle.Top, GetSizeFromDpiInt(bmpleft.Size.Width), GetSizeFromDpiInt(bmpleft.Size.Height));
             e.Graphics.DrawImage(bmpleft, leftRect);
             bmpleft.Dispose();
+            stream.Dispose();
 
             // load and draw the center background
             asm = Assembly.GetExecutingAssembly();
@@ -331,6 +327,7 @@ namespace ObroVik.Design.WellelinDesigner
             Rectangle centerRect = new Rectangle(leftRect.Right, this.DisplayRectangle.Top, QATWidht, GetSizeFromDpiInt(bmpcenter.Size.Height));
             e.Graphics.DrawImage(bmpcenter, centerRect);
             bmpcenter.Dispose();
+            stream.Dispose();
 
             // load and draw the right circle
 
@@ -343,6 +340,7 @@ namespace ObroVik.Design.WellelinDesigner
             Rectangle circleRect = new Rectangle(centerRect.Right - 1, this.DisplayRectangle.Top, GetSizeFromDpiInt(bmpcircle.Size.Width), GetSizeFromDpiInt(bmpcircle.Size.Height));
             e.Graphics.DrawImage(bmpcircle, circleRect);
             bmpcircle.Dispose();
+            stream.Dispose();
 
             // load and draw the right background
 
@@ -354,6 +352,7 @@ namespace ObroVik.Design.WellelinDesigner
             Rectangle rightRect = new Rectangle(circleRect.Right - 1, this.DisplayRectangle.Top, this.DisplayRectangle.Width - circleRect.Right, GetSizeFromDpiInt(bmpright.Size.Height));
             e.Graphics.DrawImage(bmpright, rightRect);
             bmpright.Dispose();
+            stream.Dispose();
 
             // create rectangle
             QATRectangle = new Rectangle(centerRect.X, centerRect.Y + GetSizeFromDpiInt(6), centerRect.Width, GetSizeFromDpiInt(22));
@@ -383,24 +382,28 @@ namespace ObroVik.Design.WellelinDesigner
             Bitmap bmpleft = new Bitmap(stream);
             Rectangle leftRect = new Rectangle(this.DisplayRectangle.Left, this.DisplayRectangle.Top, GetSizeFromDpiInt(bmpleft.Size.Width), GetSizeFromDpiInt(bmpleft.Size.Height));
             bmpleft.Dispose();
+            stream.Dispose();
 
             asm = Assembly.GetExecutingAssembly();
             stream = asm.GetManifestResourceStream("ObroVik.Design.resources.QAT.center-background.bmp");
             Bitmap bmpcenter = new Bitmap(stream);
             Rectangle centerRect = new Rectangle(leftRect.Right, this.DisplayRectangle.Top, QATWidht, GetSizeFromDpiInt(bmpcenter.Size.Height));
             bmpcenter.Dispose();
+            stream.Dispose();
 
             asm = Assembly.GetExecutingAssembly();
             stream = asm.GetManifestResourceStream("ObroVik.Design.resources.QAT.right-circle.bmp");
             Bitmap bmpcircle = new Bitmap(stream);
             Rectangle circleRect = new Rectangle(centerRect.Right - 1, this.DisplayRectangle.Top, GetSizeFromDpiInt(bmpcircle.Size.Width), GetSizeFromDpiInt(bmpcircle.Size.Height));
             bmpcircle.Dispose();
+            stream.Dispose();
 
             asm = Assembly.GetExecutingAssembly();
             stream = asm.GetManifestResourceStream("ObroVik.Design.resources.QAT.right-background.bmp");
             Bitmap bmpright = new Bitmap(stream);
             Rectangle rightRect = new Rectangle(circleRect.Right - 1, this.DisplayRectangle.Top, this.DisplayRectangle.Width - circleRect.Right, GetSizeFromDpiInt(bmpright.Size.Height));
             bmpright.Dispose();
+            stream.Dispose();
 
             // create rectangle
             QATRectangle = new Rectangle(centerRect.X, centerRect.Y + GetSizeFromDpiInt(6), centerRect.Width, GetSizeFromDpiInt(22));
