@@ -143,7 +143,7 @@ namespace ObroVik.Design.WellelinDesigner {
                     lbrush = null;
                 }
             Rectangle CheckBoxRect = new Rectangle(this.DisplayRectangle.X,
-                this.DisplayRectangle.Y + Convert.ToInt32((this.DisplayRectangle.Height - ImageSize) / 2),
+                this.DisplayRectangle.Y + Convert.ToInt32((this.DisplayRectangle.Height - base.GetSizeFromDpiInt(ImageSize)) / 2),
                 base.GetSizeFromDpiInt(ImageSize),
                 base.GetSizeFromDpiInt(ImageSize));
             string assemblyName = "ObroVik.SharePoint.Design.";
@@ -162,6 +162,7 @@ namespace ObroVik.Design.WellelinDesigner {
             Bitmap newImage = new Bitmap(myStream);
             e.Graphics.DrawImage(newImage, CheckBoxRect);
             newImage.Dispose();
+            myStream.Dispose();
             if (this.DisplayMode == RibbonTabDisplayMode.Image16AndCaption) {
                 Rectangle CaptionRect = new Rectangle(CheckBoxRect.Right + base.GetSizeFromDpiInt(CaptionInterspace),
                     this.DisplayRectangle.Y,
