@@ -158,14 +158,14 @@ namespace ObroVik.Design.WellelinDesigner
                         }
                         else
                         {
-                            tempPropLeftInt = Convert.ToInt32(this.GetSizeFromDpiInt(borders) / 2) + 1;
-                            tempPropTopInt = ParentControl.DisplayRectangle.Y + this.GetSizeFromDpiInt(borders);
+                            tempPropLeftInt = Convert.ToInt32(borders / 2) + 1;
+                            tempPropTopInt = ParentControl.DisplayRectangle.Y + borders;
                         }
                         this.SetWidthToControl(ParentControl, ctrl);
                     }
                     else
                     {
-                        tempPropLeftInt = ctrl.Left - Convert.ToInt32(this.GetSizeFromDpiInt(borders) / 2) - 1;
+                        tempPropLeftInt = ctrl.Left - Convert.ToInt32(borders / 2) - 1;
                         tempPropTopInt = ctrl.Top;
                         this.SetWidthToControl(ParentControl, inPointControl);
                     }
