@@ -135,7 +135,7 @@ namespace ObroVik.Design.WellelinDesigner
             // Each cell is ElementSize.Width plus BorderWidth, with ControlsIndent between cells
             // and BordersIndent on both sides, all scaled for DPI. At a scale of 1 with three
             // children: (16+10)*3 + 4*2 + 3*2 = 92.
-            int current_width = ((this.GetSizeFromDpiInt((this.ElementSize.Width + this.GetSizeFromDpiInt(BorderWidth))) * x) + (this.GetSizeFromDpiInt(ControlsIndent) * (x - 1)) + (this.GetSizeFromDpiInt(this.BordersIndent) * 2));
+            int current_width = ((this.GetSizeFromDpiInt((this.ElementSize.Width + BorderWidth)) * x) + (this.GetSizeFromDpiInt(ControlsIndent) * (x - 1)) + (this.GetSizeFromDpiInt(this.BordersIndent) * 2));
             int width = Math.Max(this.GetSizeFromDpiInt(MinimumWidth), current_width);
 
             MinimumSize = new Size(width, this.GetSizeFromDpiInt(MinimumHeight));
