@@ -180,7 +180,13 @@ namespace ObroVik.Design.WellelinDesigner
             if (CountInCurrentColumn == 0 || this.LeftControls.Count == 0)
                 return;
 
-            this.ResizeAllMenusInCurrentColumn(this.LeftControls[this.LeftControls.Count - 1], CountInCurrentColumn, MaxWidthInColumn);
+            int lastVisible = this.LeftControls.Count - 1;
+            while (lastVisible > 0 && !this.LeftControls[lastVisible].Visible)
+            {
+                lastVisible--;
+            }
+
+            this.ResizeAllMenusInCurrentColumn(this.LeftControls[lastVisible], CountInCurrentColumn, MaxWidthInColumn);
         }
         /// <summary>
         /// Walks back from CurrControl over the column's items, giving each button the column's
