@@ -58,10 +58,10 @@ namespace ObroVik.Design.WellelinDesigner {
         }
 
         internal override void SetControlMinimumSize() {
-            // At 96 DPI this is 2×12 + 10×14 = 164; the result is then passed through
-            // GetSizeFromDpiInt again for both sides.
+            // At 96 DPI this is 2×12 + 10×14 = 164; the result is then used
+            // for both sides.
             int HalfSize = GetSizeFromDpiInt(BorderSize) * (SquaresCount + 2) + SquaresCount * GetSizeFromDpiInt(SquareSize);
-            MinimumSize = new Size(GetSizeFromDpiInt(HalfSize), GetSizeFromDpiInt(HalfSize));
+            MinimumSize = new Size(HalfSize, HalfSize);
             SetControlSize();
             WellelinResetControlsWidth();
         }
@@ -138,7 +138,7 @@ namespace ObroVik.Design.WellelinDesigner {
                     // Cells above and to the left of the hovered cell, inclusive, are highlighted
                     // with an inner and an outer outline.
                     if (row < SelectedCount.Width && cnt < SelectedCount.Height) {
-                        BorderRect = new Rectangle(curX - 1, curY - 1, GetSizeFromDpiInt(SquareSize) + 1, GetSizeFromDpiInt(SquareSize) + 1);
+                        BorderRect = new Rectangle(curX - 1, curY - 1, GetSizeFromDpiInt(SquareSize) + 2, GetSizeFromDpiInt(SquareSize) + 2);
                         e.Graphics.DrawRectangle(SelectedPen, SquareRect);
                         e.Graphics.DrawRectangle(BorderPen, BorderRect);
                     } else {
