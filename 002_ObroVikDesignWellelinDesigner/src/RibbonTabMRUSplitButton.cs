@@ -480,7 +480,7 @@ namespace ObroVik.Design.WellelinDesigner
                     e.Graphics.DrawImageUnscaledAndClipped(SelectedImage, ButtonImageRectangle);
                 }
 
-				Rectangle RectForCaption = new Rectangle(DisplayRectangle.X, ButtonRectangle.Y + GetSizeFromDpiInt(IntImageS)
+				Rectangle RectForCaption = new Rectangle(DisplayRectangle.X, ButtonRectangle.Y + IntImageS
                     + GetSizeFromDpiInt(5) + GetSizeFromDpiInt(CaptionIndentLarge), DisplayRectangle.Width, ButtonRectangle.Height);
 				SolidBrush textBrush = new SolidBrush(Color.FromArgb(35, 39, 44));
 				e.Graphics.TextRenderingHint = System.Drawing.Text.TextRenderingHint.ClearTypeGridFit;
