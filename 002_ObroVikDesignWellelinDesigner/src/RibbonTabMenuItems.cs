@@ -237,7 +237,7 @@ namespace ObroVik.Design.WellelinDesigner {
                 else
                     this.Location = this.ParentRibbonTabView.PointToClient(ParentMenu.PointToScreen(new Point(this.ParentMenu.Width + 2, 0)));
             }
-            else this.Location = this.ParentRibbonTabView.PointToClient(ParentMenu.PointToScreen(new Point(this.ParentMenu.Right, 0)));
+            else this.Location = this.ParentRibbonTabView.PointToClient(ParentMenu.PointToScreen(new Point(this.ParentMenu.Width, 0)));
         }
         #endregion
 
