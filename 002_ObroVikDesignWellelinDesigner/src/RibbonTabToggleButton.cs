@@ -185,10 +185,10 @@ namespace ObroVik.Design.WellelinDesigner
                         HelperTextSize = g.MeasureString(this.HelperText, this.ControlFont, MinWidth, this.CurrFormat);
                     TextSize = g.MeasureString(this.Caption, this.ControlFontBold, MinWidth, this.CurrFormat);
                     int Height = Convert.ToInt32(HelperTextSize.Height + TextSize.Height + 2) + GetSizeFromDpiInt(6) + GetSizeFromDpiInt(4);
-                    // The floor here is the raw HeightPopupMenu32 constant, while SetControlSize
-                    // uses the DPI-scaled value; so at higher DPI the minimum can be below the
-                    // height the control is later given.
-                    int MinHeight = Math.Max(HeightPopupMenu32, Height);
+                    // The floor here is the DPI-scaled HeightPopupMenu32 value, the same one
+                    // SetControlSize uses, so the minimum matches the height the control is
+                    // later given.
+                    int MinHeight = Math.Max(GetSizeFromDpiInt(HeightPopupMenu32), Height);
                     int width = MinWidth + 1 + GetSizeFromDpiInt(CaptionIndentPopupMenu32) + GetSizeFromDpiInt(CaptionRightIndentMenu) + GetSizeFromDpiInt(ImageSizeMenu32); ;
 
                     this.MinimumSize = new Size(width, MinHeight);
