@@ -170,10 +170,8 @@ namespace ObroVik.Design.WellelinDesigner
             get { return updateControlsSizes; }
             set
             {
-                // Once the flag is true it stays true, because any later assignment returns here;
-                // only the false-to-true step resizes the tab columns. So BeginUpdate after
-                // EndUpdate has no effect.
-                if (value == updateControlsSizes || updateControlsSizes)
+                // Only the false-to-true step resizes the tab columns.
+                if (value == updateControlsSizes)
                 {
                     return;
                 }
@@ -436,6 +434,7 @@ namespace ObroVik.Design.WellelinDesigner
             {
                 Graphics gr = this.CreateGraphics();
                 SizeF s = gr.MeasureString(Caption, ControlFont);
+                gr.Dispose();
                 // The width is the measured caption plus padding of CaptionInterspace on each
                 // side; with no caption a fixed scaled width of 35 is used.
                 captionWith = System.Convert.ToInt32(s.Width + 1) + GetSizeFromDpiInt(CaptionInterspace) * 2;
@@ -1086,7 +1085,7 @@ namespace ObroVik.Design.WellelinDesigner
                                         bool GoToNextColumn = (newDropPosition as RibbonTabGroup).ShouldMoveToNextColumn(child, groupColumns);
                                         if (GoToNextColumn)
                                         {
-                                            if (Control.MousePosition.X >= child.Left && childPoint.X <= child.Right && childPoint.Y > child.Bottom)
+                                            if (childPoint.X >= child.Left && childPoint.X <= child.Right && childPoint.Y > child.Bottom)
                                             {
                                                 int next = newDropPosition.LeftControls.IndexOf(child) + 1;
                                                 if (newDropPosition == changedParent && next - newDropPosition.LeftControls.IndexOf(ChangedControl) == 1)
@@ -1268,9 +1267,9 @@ namespace ObroVik.Design.WellelinDesigner
                         {
                             oldPosition = oldDropParent.LeftControls.IndexOf(ChangedControl);
                         }
-                        // An index one past the old one in the same order means the control would
+                        // An index one past the old one in the same container means the control would
                         // end up where it already is.
-                        if (newPosition - oldPosition == 1)
+                        if (newDropPosition == oldDropParent && newPosition - oldPosition == 1)
                         {
                             return;
                         }
