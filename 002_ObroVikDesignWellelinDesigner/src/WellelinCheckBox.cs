@@ -78,18 +78,20 @@ namespace ObroVik.Design.WellelinDesigner
 			// the Bitmap cannot be built from the stream.
 			Stream myStream = myAssembly.GetManifestResourceStream(ImgStringName);
 			Bitmap newBmp = new Bitmap(myStream);
-			myStream = myAssembly.GetManifestResourceStream("ObroVik.Design.resources.WellelinCheckBox.I.bmp");
-			Bitmap newBmpI = new Bitmap(myStream);
+			Stream myStreamI = myAssembly.GetManifestResourceStream("ObroVik.Design.resources.WellelinCheckBox.I.bmp");
+			Bitmap newBmpI = new Bitmap(myStreamI);
 			newBmpI.MakeTransparent(Color.Magenta);
 
 			e.Graphics.DrawImage(newBmp, controlRect);
 			newBmp.Dispose();
 			newBmpI.Dispose();
+			if (myStreamI != null) myStreamI.Dispose();
 
 			Rectangle tmpRect;
             tmpRect = new Rectangle();
             // The caption starts 17 units from the left, to the right of the 13-unit box.
             tmpRect = new Rectangle(GetSizeFromDpiInt(17), 0, this.DisplayRectangle.Width - GetSizeFromDpiInt(15), this.DisplayRectangle.Height);
+			drawBrush.Dispose();
 			if (EnabledState)
 			{
 				drawBrush = new SolidBrush(Color.Black);
