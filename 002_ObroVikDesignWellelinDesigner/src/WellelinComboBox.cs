@@ -304,6 +304,7 @@ namespace ObroVik.Design.WellelinDesigner
       // This brush is replaced by the text brush; the text brush is reused later for Text.
       SolidBrush backgroundBrush = new SolidBrush(this.GetBackgroundColor());
       e.Graphics.FillRectangle(backgroundBrush, this.DisplayRectangle);
+      backgroundBrush.Dispose();
       if (this.EnabledState)
         backgroundBrush = new SolidBrush(Color.Black);
       else
@@ -367,9 +368,9 @@ namespace ObroVik.Design.WellelinDesigner
 	  }  
 	    
       Assembly assembly = Assembly.GetExecutingAssembly();
-	  Stream stream   = assembly.GetManifestResourceStream(LeftBorderStateFilename);
-      Bitmap LeftBorder  = new Bitmap(stream);
-      stream   = assembly.GetManifestResourceStream(ButtonStateFilename);
+	  Stream leftBorderStream = assembly.GetManifestResourceStream(LeftBorderStateFilename);
+      Bitmap LeftBorder  = new Bitmap(leftBorderStream);
+      Stream stream   = assembly.GetManifestResourceStream(ButtonStateFilename);
       Bitmap BtnL        = new Bitmap(stream);
       LeftBorder.MakeTransparent(Color.Magenta);
       BtnL.MakeTransparent(Color.Magenta);
@@ -407,13 +408,15 @@ namespace ObroVik.Design.WellelinDesigner
        
 		// Top border and bottom inner shadow lines connect the left border to the button.
 		e.Graphics.DrawLine(pen, bLeft.Right, bLeft.Top, this.ButtonBoxRectangle.Left, this.ButtonBoxRectangle.Top);
-		// This replaces the border pen; only the last pen is disposed.
+		// This replaces the border pen once it is disposed.
+		pen.Dispose();
 		pen = new Pen(innerShadowColor);
        
 		e.Graphics.DrawLine(pen, bLeft.Right, bLeft.Bottom - 1, this.ButtonBoxRectangle.Left, this.ButtonBoxRectangle.Bottom - 1);
        
      
 		LeftBorder.Dispose();
+		leftBorderStream.Dispose();
 		BtnL.Dispose();
 
 
@@ -436,11 +439,11 @@ namespace ObroVik.Design.WellelinDesigner
 
     public WellelinControl AddWellelinItem(string newCaption)
     {
-      // With an items list present, the item is added with an empty caption and the resizing below
-      // is skipped.
+      // With an items list present, the item is added with its caption and the control is resized.
+      WellelinControl newItem = null;
       if (this.ControlsList != null)
       {
-				return this.ControlsList.AddWellelinItem("");
+				newItem = this.ControlsList.AddWellelinItem(newCaption);
       }
       
       this.SetControlMinimumSize();
@@ -449,7 +452,7 @@ namespace ObroVik.Design.WellelinDesigner
         this.SetControlSize();
       }
       
-      return null;
+      return newItem;
     }
   }
   // End of ComboBox class
