@@ -1897,6 +1897,10 @@ namespace ObroVik.Design.WellelinDesigner
             {
                 this.ParentRibbonView.RaiseWellelinBeforeControlRemoved(args);
             }
+            else if (this.ParentOfficeMenuView != null)
+            {
+                this.ParentOfficeMenuView.RaiseWellelinBeforeControlRemoved(args);
+            }
             else if (this.ParentRibbonQATView != null)
             {
                 this.ParentRibbonQATView.RaiseWellelinBeforeControlRemoved(args);
@@ -3065,6 +3069,10 @@ namespace ObroVik.Design.WellelinDesigner
                 {
                     this.ParentContextMenuView.RaiseWellelinBeforeControlAdded(args);
                 }
+                else if (this.ParentRibbonTabView != null)
+                {
+                    this.ParentRibbonTabView.RaiseWellelinBeforeControlAdded(args);
+                }
                 if (args.Cancel)
                 {
                     return (WellelinResult.Cancelled);
@@ -3175,6 +3183,10 @@ namespace ObroVik.Design.WellelinDesigner
                 else if (this.ParentCommandBarView != null)
                 {
                     this.ParentCommandBarView.RaiseWellelinAfterControlAdded(args);
+                }
+                else if (this.ParentMainMenuView != null)
+                {
+                    this.ParentMainMenuView.RaiseWellelinAfterControlAdded(args);
                 }
                 else if (this.ParentContextMenuView != null)
                 {
@@ -3400,6 +3412,7 @@ namespace ObroVik.Design.WellelinDesigner
                     ItemsToRemove.Clear();
                 }
                 catch { }
+                return (WellelinResult.OK);
             }
             else if (propName.Trim() == "AddItem")
             {
@@ -3407,11 +3420,11 @@ namespace ObroVik.Design.WellelinDesigner
                 // type takes generic items.
                 if (control is WellelinRadioGroup)
                 {
-                    this.AddControl(WellelinControlsTypes.RadioGroupItem, Convert.ToInt32(value), control.ID);
+                    return (this.AddControl(WellelinControlsTypes.RadioGroupItem, Convert.ToInt32(value), control.ID));
                 }
                 else
                 {
-                    this.AddControl(WellelinControlsTypes.Item, Convert.ToInt32(value), control.ID);
+                    return (this.AddControl(WellelinControlsTypes.Item, Convert.ToInt32(value), control.ID));
                 }
             }
             else if (propName.Trim() == "DefaultUnit")
