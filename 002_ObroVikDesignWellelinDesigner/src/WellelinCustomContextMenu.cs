@@ -156,13 +156,19 @@ namespace ObroVik.Design.WellelinDesigner
             HideAllItems();
             if (CurrentControl == null)
                 return;
-            // Delete and the move items show the trimmed caption in quotes. Their text is only
-            // rewritten when the caption is non-empty.
+            // Delete and the move items show the trimmed caption in quotes. Without a caption
+            // they show their plain text.
             if (CurrentControl.Caption != "" && CurrentControl.Caption != null)
             {
                 CustomContextMenu.Items[32].Text = "Delete \"" + CurrentControl.Caption.Trim() + "\"";
                 CustomContextMenu.Items[34].Text = "Move Up \"" + CurrentControl.Caption.Trim() + "\"";
                 CustomContextMenu.Items[35].Text = "Move Down \"" + CurrentControl.Caption.Trim() + "\"";
+            }
+            else
+            {
+                CustomContextMenu.Items[32].Text = "Delete";
+                CustomContextMenu.Items[34].Text = "Move Up";
+                CustomContextMenu.Items[35].Text = "Move Down";
             }
             bool deleteNeeded = false;
 
@@ -257,6 +263,7 @@ namespace ObroVik.Design.WellelinDesigner
             else if (CurrentControl is WellelinRegularButton)
             {
                 CustomContextMenu.Items[31].Visible = true;
+                CustomContextMenu.Items[32].Visible = true;
                 return;
             }
             
