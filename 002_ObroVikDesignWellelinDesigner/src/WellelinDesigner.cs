@@ -71,6 +71,16 @@ namespace ObroVik.Design.WellelinDesigner
                     menuMinWidth = (ParentMenu as WellelinDropDown).EditBoxRectangle.Width;
                 }
             }
+            // The height covers the visible items stacked from TopControlsInterspace plus the 1 px bottom border.
+            int itemsHeight = TopControlsInterspace + 1;
+            foreach (WellelinControl CurrChildControl in LeftControls)
+            {
+                if (CurrChildControl.Visible)
+                {
+                    itemsHeight += CurrChildControl.Size.Height;
+                }
+            }
+            menuMinHeight = Math.Max(menuMinHeight, itemsHeight);
             MinimumSize = new Size(menuMinWidth, menuMinHeight);
             SetControlSize();
             // Child widths are reset after the size is set, so items see the new
@@ -859,9 +869,13 @@ namespace ObroVik.Design.WellelinDesigner
                 CurrLinePen = new Pen(borderColor, 1);
                 e.Graphics.DrawLine(CurrLinePen, curvedPoints[1], curvedPoints[2]);
                 // The side borders fade from the border color at the top to white at the bottom.
+                CurrLinePen.Dispose();
+                gradientBrush.Dispose();
                 gradientBrush = new LinearGradientBrush(DisplayRectangle, borderColor, Color.White, LinearGradientMode.Vertical);
                 CurrLinePen = new Pen(gradientBrush, 1);
                 e.Graphics.DrawLine(CurrLinePen, curvedPoints[1], curvedPoints[0]);
+                CurrLinePen.Dispose();
+                gradientBrush.Dispose();
                 gradientBrush = new LinearGradientBrush(DisplayRectangle, borderColor, Color.White, LinearGradientMode.Vertical);
                 CurrLinePen = new Pen(gradientBrush, 1);
                 e.Graphics.DrawLine(CurrLinePen, curvedPoints[2], curvedPoints[3]);
@@ -869,15 +883,19 @@ namespace ObroVik.Design.WellelinDesigner
                 // thicker top bar.
                 if (Style == GroupStyles.Error)
                 {
+                    CurrLinePen.Dispose();
                     CurrLinePen = new Pen(borderColor, 1);
                     e.Graphics.DrawLine(CurrLinePen, DisplayRectangle.Left, DisplayRectangle.Top + 4, DisplayRectangle.Right - 1, DisplayRectangle.Top + 4);
 
+                    CurrLinePen.Dispose();
                     CurrLinePen = new Pen(Color.FromArgb(209,31,31), 1);
                     e.Graphics.DrawLine(CurrLinePen, DisplayRectangle.Left, DisplayRectangle.Top + 3, DisplayRectangle.Right - 1, DisplayRectangle.Top + 3);
 
+                    CurrLinePen.Dispose();
                     CurrLinePen = new Pen(Color.FromArgb(227, 49, 49), 1);
                     e.Graphics.DrawLine(CurrLinePen, DisplayRectangle.Left, DisplayRectangle.Top + 2, DisplayRectangle.Right - 1, DisplayRectangle.Top + 2);
 
+                    CurrLinePen.Dispose();
                     CurrLinePen = new Pen(Color.FromArgb(237, 59, 59), 1);
                     e.Graphics.DrawLine(CurrLinePen, DisplayRectangle.Left, DisplayRectangle.Top + 1, DisplayRectangle.Right - 1, DisplayRectangle.Top + 1);
                     e.Graphics.DrawLine(CurrLinePen, DisplayRectangle.Left, DisplayRectangle.Top, DisplayRectangle.Right - 1, DisplayRectangle.Top);
@@ -888,14 +906,17 @@ namespace ObroVik.Design.WellelinDesigner
             {
                 if (Style == GroupStyles.Normal)
                 {
+                    CurrBrush.Dispose();
                     CurrBrush = new SolidBrush(Color.FromArgb(94, 94, 94));
                 }
                 else if (Style == GroupStyles.Warning)
                 {
+                    CurrBrush.Dispose();
                     CurrBrush = new SolidBrush(Color.FromArgb(235, 109, 0));
                 }
                 else if (Style == GroupStyles.Error)
                 {
+                    CurrBrush.Dispose();
                     CurrBrush = new SolidBrush(Color.FromArgb(190, 12, 12));
                 }
 
@@ -915,6 +936,7 @@ namespace ObroVik.Design.WellelinDesigner
             // the height to 15.
             if (!HelperTextSize.IsEmpty)
             {
+                CurrBrush.Dispose();
                 CurrBrush = new SolidBrush(Color.Black);
                 e.Graphics.DrawString(HelperText, HelperTextFont, CurrBrush, HelperTextRectangle, ControlStringFormat);
             }
