@@ -281,10 +281,11 @@ namespace ObroVik.Design.WellelinDesigner
 		// *****************************************************************
 		protected override void OnPaint(PaintEventArgs e)
 		{
-			// This brush is replaced below by the text brush; only that last brush is disposed
-			// here.
+			// This brush is disposed after filling and then replaced below by the text brush,
+			// which is disposed at the end.
 			SolidBrush backgroundBrush = new SolidBrush(this.GetBackgroundColor());
 			e.Graphics.FillRectangle(backgroundBrush, this.DisplayRectangle);
+			backgroundBrush.Dispose();
 			if (this.EnabledState)
 				backgroundBrush = new SolidBrush(Color.Black);
 			else
@@ -335,10 +336,10 @@ namespace ObroVik.Design.WellelinDesigner
 			Assembly assembly = Assembly.GetExecutingAssembly();
 			Stream stream   = assembly.GetManifestResourceStream(LeftBorderStateFilename);
 			Bitmap LeftBorder  = new Bitmap(stream);
-			stream   = assembly.GetManifestResourceStream(ButtonStateFilename);
-			Bitmap BtnL        = new Bitmap(stream);
-			stream   = assembly.GetManifestResourceStream(CenterStateFilename);
-			Bitmap LBorderC        = new Bitmap(stream);
+			Stream buttonStream   = assembly.GetManifestResourceStream(ButtonStateFilename);
+			Bitmap BtnL        = new Bitmap(buttonStream);
+			Stream centerStream   = assembly.GetManifestResourceStream(CenterStateFilename);
+			Bitmap LBorderC        = new Bitmap(centerStream);
 
 			// Magenta pixels in the bitmaps act as the transparency key.
 			LeftBorder.MakeTransparent(Color.Magenta);
@@ -368,9 +369,13 @@ namespace ObroVik.Design.WellelinDesigner
 			LeftBorder.Dispose();
 			BtnL.Dispose();
 			LBorderC.Dispose();
-			// Only the last stream is disposed here; the earlier two streams are left open.
+			// The streams are disposed after the bitmaps that were read from them.
 			if (stream  != null)
 				stream.Dispose();
+			if (buttonStream != null)
+				buttonStream.Dispose();
+			if (centerStream != null)
+				centerStream.Dispose();
 
 			if (backgroundBrush != null)
 				backgroundBrush.Dispose();
@@ -379,11 +384,12 @@ namespace ObroVik.Design.WellelinDesigner
 
 		public WellelinControl AddWellelinItem(string newCaption)
 		{
-			// With an items list present, the item is added with an empty caption and the method
-			// returns at once, so the resizing below does not run.
+			// With an items list present, the item is added with the given caption and the
+			// control is resized below.
+			WellelinControl newItem = null;
 			if (this.ControlsList != null)
 			{
-				return this.ControlsList.AddWellelinItem("");
+				newItem = this.ControlsList.AddWellelinItem(newCaption);
 			}
 
 			this.SetControlMinimumSize();
@@ -392,7 +398,7 @@ namespace ObroVik.Design.WellelinDesigner
 				this.SetControlSize();
 			}
 
-			return null;
+			return newItem;
 		}
 	}
 	// End of DropDown class
