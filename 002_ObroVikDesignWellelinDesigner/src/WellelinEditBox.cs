@@ -140,6 +140,7 @@ namespace ObroVik.Design.WellelinDesigner
 			SolidBrush bgBrush = new SolidBrush(GetBackgroundColor());
 			// clear window
 			e.Graphics.FillRectangle(bgBrush, DisplayRectangle);
+			bgBrush.Dispose();
 
 			if (EnabledState)
 				bgBrush = new SolidBrush(Color.Black);
@@ -179,6 +180,7 @@ namespace ObroVik.Design.WellelinDesigner
 			Assembly assemb = Assembly.GetExecutingAssembly();
 			Stream imgStream = assemb.GetManifestResourceStream(grBorderImageLeft);
 			Bitmap imgLeftBorder = new Bitmap(imgStream);
+			Stream leftStream = imgStream;
 			imgStream = assemb.GetManifestResourceStream(grBorderImageRight);
 			Bitmap imgRightBorder = new Bitmap(imgStream);
 			// Magenta pixels in the border bitmaps count as transparent.
@@ -193,6 +195,7 @@ namespace ObroVik.Design.WellelinDesigner
 
 			Pen topBorderLine = new Pen(colLeftBorder);
 			e.Graphics.DrawLine(topBorderLine, LeftBorder.Right, LeftBorder.Top, RightBorder.Left, RightBorder.Top);
+			topBorderLine.Dispose();
 
 			Pen bottomBorderLine = new Pen(colRightBorder);
 			e.Graphics.DrawLine(bottomBorderLine, LeftBorder.Right, LeftBorder.Bottom - 1, RightBorder.Left, RightBorder.Bottom - 1);
@@ -203,6 +206,7 @@ namespace ObroVik.Design.WellelinDesigner
 			e.Graphics.FillRectangle(whiteBrush, EditRectangle);
 			whiteBrush.Dispose();
 			imgLeftBorder.Dispose();
+			leftStream.Dispose();
 			imgRightBorder.Dispose();
 			if (Text != null)
 			{
