@@ -80,6 +80,7 @@ namespace ObroVik.Design.WellelinDesigner
 				//fill
 				if (ParentWellelinView.OfficeStyle != WellelinOfficeThemeStyleEnum.Themed || ParentWellelinView.OfficeApplication != WellelinOfficeApplicationStyleEnum.None)
 				{
+					sbr.Dispose();
 					sbr = new SolidBrush(Color.FromArgb(this.ParentWellelinView.GetApacityValueForMouseOver(), this.ParentWellelinView.GetMouseOverBorederColorFromCurrentOfficeStyle()));
 					// Hover fill leaves a 7 pixel inset on the left and 6 on the right.
 					Rectangle frect = new Rectangle(7, 0, this.Width - 13, this.Height);
@@ -87,7 +88,8 @@ namespace ObroVik.Design.WellelinDesigner
 				}
 				
 				//border  
-				p = new Pen(new SolidBrush(ParentWellelinView.GetMouseOverBorederColorFromCurrentOfficeStyle()));
+				p.Dispose();
+				p = new Pen(ParentWellelinView.GetMouseOverBorederColorFromCurrentOfficeStyle());
 				g.DrawLine(p, 7, 0, this.Width - 7, 0);
 				g.DrawLine(p, 7, this.Height - 1, this.Width - 7, this.Height - 1);
 				g.DrawLine(p, 6, 1, 6, this.Height - 2);
@@ -96,7 +98,8 @@ namespace ObroVik.Design.WellelinDesigner
 				if (ParentWellelinView.OfficeStyle != WellelinOfficeThemeStyleEnum.Black)
 				{
 					//light border
-					p = new Pen(new SolidBrush(Color.FromArgb(95, 255, 255, 255)));
+					p.Dispose();
+					p = new Pen(Color.FromArgb(95, 255, 255, 255));
 					g.DrawLine(p, 7, 1, this.Width - 7, 1);
 					g.DrawLine(p, 7, this.Height - 2, this.Width - 7, this.Height - 2);
 					g.DrawLine(p, 7, 1, 7, this.Height - 2);
@@ -126,7 +129,10 @@ namespace ObroVik.Design.WellelinDesigner
 				}
 				else
 				{
-					g.DrawImage(WellelinService.ConvertToGrayscale(this.image), new Rectangle(18, 5, GetSizeFromDpiInt(16), GetSizeFromDpiInt(16)));
+					using (Image grayImage = WellelinService.ConvertToGrayscale(this.image))
+					{
+						g.DrawImage(grayImage, new Rectangle(18, 5, GetSizeFromDpiInt(16), GetSizeFromDpiInt(16)));
+					}
 				}
 			}
 			
