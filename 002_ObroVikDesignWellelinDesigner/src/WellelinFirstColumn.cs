@@ -39,7 +39,7 @@ namespace ObroVik.Design.WellelinDesigner
         }
         protected override void OnPaint(PaintEventArgs e)
         {
-            e.Graphics.FillRectangle(new SolidBrush(Color.White), this.DisplayRectangle);
+            e.Graphics.FillRectangle(Brushes.White, this.DisplayRectangle);
 
             Rectangle r;
             LinearGradientBrush brush = null;
@@ -58,12 +58,13 @@ namespace ObroVik.Design.WellelinDesigner
                 // fades back to white. In between it is plain grey.
                 r = new Rectangle(this.DisplayRectangle.Left,this.DisplayRectangle.Top, this.DisplayRectangle.Right, this.DisplayRectangle.Top + 55);
                 brush = new LinearGradientBrush(r, Color.FromArgb(255, 255, 255), Color.FromArgb(215, 215, 215), LinearGradientMode.Vertical);
-                e.Graphics.DrawLine(new Pen(brush), this.DisplayRectangle.Right -1, this.DisplayRectangle.Top, this.DisplayRectangle.Right -1, this.DisplayRectangle.Top + 50);
-                e.Graphics.DrawLine(new Pen(new SolidBrush(Color.FromArgb(215, 215, 215))), this.DisplayRectangle.Right -1 , this.DisplayRectangle.Top + 50, this.DisplayRectangle.Right -1, this.DisplayRectangle.Bottom - 50);
+                using (Pen p = new Pen(brush)) e.Graphics.DrawLine(p, this.DisplayRectangle.Right -1, this.DisplayRectangle.Top, this.DisplayRectangle.Right -1, this.DisplayRectangle.Top + 50);
+                using (Pen p = new Pen(Color.FromArgb(215, 215, 215))) e.Graphics.DrawLine(p, this.DisplayRectangle.Right -1 , this.DisplayRectangle.Top + 50, this.DisplayRectangle.Right -1, this.DisplayRectangle.Bottom - 50);
 
                 r = new Rectangle(this.DisplayRectangle.Left, this.DisplayRectangle.Bottom - 55, this.DisplayRectangle.Right, 55);
+                brush.Dispose();
                 brush = new LinearGradientBrush(r, Color.FromArgb(215, 215, 215), Color.FromArgb(255, 255, 255), LinearGradientMode.Vertical);
-                e.Graphics.DrawLine(new Pen(brush), this.DisplayRectangle.Right -1, this.DisplayRectangle.Bottom - 50, this.DisplayRectangle.Right -1, this.DisplayRectangle.Bottom - 5);
+                using (Pen p = new Pen(brush)) e.Graphics.DrawLine(p, this.DisplayRectangle.Right -1, this.DisplayRectangle.Bottom - 50, this.DisplayRectangle.Right -1, this.DisplayRectangle.Bottom - 5);
 
             }
 
