@@ -26,8 +26,8 @@ namespace ObroVik.Design.WellelinDesigner
 
         protected override void OnPaint(PaintEventArgs e)
         {
-            SolidBrush bush = new SolidBrush(GetBackgroundColor());
-            e.Graphics.FillRectangle(bush, this.DisplayRectangle);
+            using (SolidBrush bush = new SolidBrush(GetBackgroundColor()))
+                e.Graphics.FillRectangle(bush, this.DisplayRectangle);
 
             base.OnPaint(e);
         }
