@@ -182,6 +182,7 @@ namespace ObroVik.Design.WellelinDesigner
             {
                 texturecaption.Dispose();
             }
+            texturebackground.Dispose();
             base.OnPaint(e);
         }
 
