@@ -245,6 +245,7 @@ namespace ObroVik.Design.WellelinDesigner {
                     points[3] = new Point(ClientRect.Right - 1, ClientRect.Y + 2);
                 e.Graphics.DrawLines(DrawPen, points);
 
+                DrawPen.Dispose();
                 DrawPen = new Pen(Col2, 1);
                 points = new Point[4];
                     points[0] = new Point(ClientRect.Right - 1, ClientRect.Bottom - 3);
@@ -255,6 +256,8 @@ namespace ObroVik.Design.WellelinDesigner {
 
                 // The side edges are shaded from the top-edge colour down to the bottom-edge
                 // colour, so they join both horizontal lines smoothly.
+                gBrush.Dispose();
+                DrawPen.Dispose();
                 gBrush = new System.Drawing.Drawing2D.LinearGradientBrush(ClientRect, Col3, Col2, System.Drawing.Drawing2D.LinearGradientMode.Vertical);
                 DrawPen = new Pen(gBrush, 1);
                 points = new Point[2];
@@ -273,6 +276,7 @@ namespace ObroVik.Design.WellelinDesigner {
                 Col3 = Color.FromArgb(254, 247, 224);
                 e.Graphics.FillRectangle(brush, ClientRect);
 
+                brush.Dispose();
                 brush = new SolidBrush(Col1);
                 Rectangle SmallRectInside = new Rectangle(ClientRect.X + 2, ClientRect.Y + 2, ClientRect.Width - 4, ClientRect.Height - 4);
                 e.Graphics.FillRectangle(brush, SmallRectInside);
@@ -290,6 +294,7 @@ namespace ObroVik.Design.WellelinDesigner {
                 e.Graphics.FillRectangle(gBrush, PaintRect);
 
                 SmallRect = new Rectangle(ClientRect.Left, ClientRect.Top, ClientRect.Width, SmallRectHeight + 1);
+                gBrush.Dispose();
                 gBrush = new System.Drawing.Drawing2D.LinearGradientBrush(SmallRect, Color.FromArgb(254, 240, 185), Col1, System.Drawing.Drawing2D.LinearGradientMode.Vertical);
 
                 PaintRect = new Rectangle(ClientRect.Left, ClientRect.Top, ClientRect.Width, SmallRectHeight);
@@ -310,6 +315,7 @@ namespace ObroVik.Design.WellelinDesigner {
                     points[8] = new Point(ClientRect.X + 2, ClientRect.Y);
                 e.Graphics.DrawLines(DrawPen, points);
                                 
+                DrawPen.Dispose();
                 DrawPen = new Pen(Col3, 1);
                 points = new Point[9];
                     points[0] = new Point(ClientRect.X + 3, ClientRect.Y + 1);
@@ -325,6 +331,8 @@ namespace ObroVik.Design.WellelinDesigner {
             }
             if (Style == WellelinGroupButtonStyles.Large) {
                 if (EnabledState) {
+                    brush.Dispose();
+                    if (DrawPen != null) { DrawPen.Dispose(); }
                     brush = new SolidBrush(Color.FromArgb(225, 226, 226));
                     DrawPen = new Pen(brush, 1); 
                     points = new Point[2];
@@ -332,6 +340,8 @@ namespace ObroVik.Design.WellelinDesigner {
                     points[1] = new Point(this.DisplayRectangle.Right - 2, this.DisplayRectangle.Bottom - 4);
                     e.Graphics.DrawLine(DrawPen, points[0], points[1]);
                     
+                    brush.Dispose();
+                    DrawPen.Dispose();
                     brush = new SolidBrush(Color.FromArgb(243, 243, 244));
                     DrawPen = new Pen(brush, 1);
                     points = new Point[2];
@@ -368,7 +378,9 @@ namespace ObroVik.Design.WellelinDesigner {
                     e.Graphics.DrawImage(this.image, ImageRect);
                 } else {
                     // Disabled buttons draw a grayscale copy of the image.
-                    e.Graphics.DrawImage(WellelinService.ConvertToGrayscale(this.image), ImageRect);
+                    using (Image grayImage = WellelinService.ConvertToGrayscale(this.image)) {
+                        e.Graphics.DrawImage(grayImage, ImageRect);
+                    }
                 }
             }
 
@@ -391,14 +403,15 @@ namespace ObroVik.Design.WellelinDesigner {
                 TextRect = new Rectangle(IconRect.Left + ImageRect.Width + d5, 0, ClientRect.Width - 15, this.Height);
                 CurrFormat.Alignment = StringAlignment.Near;
             }
+            brush.Dispose();
             if (EnabledState) {
                 brush = new SolidBrush(Color.Black);
             } else {
                 brush = new SolidBrush(WellelinService.NotEnabledColor);
             }
             e.Graphics.DrawString(this.Caption, this.ControlFont, brush, TextRect, CurrFormat);
-            // Only the last brush, pen and gradient are disposed; earlier instances that were
-            // overwritten are left to finalization.
+            // Earlier instances are disposed before being replaced; the last brush, pen and
+            // gradient are disposed here.
             if (brush != null) { brush.Dispose(); }
             if (DrawPen != null) { DrawPen.Dispose(); }
             if (gBrush != null) { gBrush.Dispose(); }
