@@ -31,9 +31,10 @@ namespace ObroVik.Design.WellelinDesigner
 
 		protected override void OnPaint(PaintEventArgs e)
 		{
-			SolidBrush drawBrush = new SolidBrush(GetBackgroundColor());
-
-			e.Graphics.FillRectangle(drawBrush, this.DisplayRectangle);
+			using (SolidBrush drawBrush = new SolidBrush(GetBackgroundColor()))
+			{
+				e.Graphics.FillRectangle(drawBrush, this.DisplayRectangle);
+			}
 			base.OnPaint(e);
 		}
 
