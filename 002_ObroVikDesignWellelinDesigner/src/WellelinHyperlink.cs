@@ -63,6 +63,7 @@ namespace ObroVik.Design.WellelinDesigner
             e.Graphics.FillRectangle(myBrush, DisplayRectangle);
             if (image == null)
             {
+                myBrush.Dispose();
                 // Disabled takes priority over hover, so a disabled link never shows the hover
                 // color.
                 if (!EnabledState)
@@ -92,10 +93,14 @@ namespace ObroVik.Design.WellelinDesigner
                     }
 
                     if (!EnabledState)
+                    {
+                        myBrush.Dispose();
                         myBrush = new SolidBrush(Color.FromArgb(250, 250, 250));
+                    }
                     e.Graphics.FillRectangle(myBrush, activeRectangle);
                     if (EnabledState) 
                     { 
+                        myBrush.Dispose();
                         myBrush = new SolidBrush(baseColor);
                         Rectangle baseRectangle = new Rectangle(activeRectangle.X + 2, activeRectangle.Y + 2, activeRectangle.Width - 4, activeRectangle.Height - 4);
                         e.Graphics.FillRectangle(myBrush, baseRectangle);
@@ -113,6 +118,7 @@ namespace ObroVik.Design.WellelinDesigner
                         // The top band fades from a lighter tone into the base color; the bottom
                         // band fades from the base color into lowColor.
                         lowInRectangle = new Rectangle(activeRectangle.Left, activeRectangle.Top, activeRectangle.Width, addH + 1);
+                        gradBrush.Dispose();
                         gradBrush = new System.Drawing.Drawing2D.LinearGradientBrush(lowInRectangle, Color.FromArgb(0xFE, 0xF0, 0xB9), baseColor, System.Drawing.Drawing2D.LinearGradientMode.Vertical);
                         lowRectangle = new Rectangle(activeRectangle.Left, activeRectangle.Top, activeRectangle.Width, addH);
                         e.Graphics.FillRectangle(gradBrush, lowRectangle);
@@ -136,6 +142,7 @@ namespace ObroVik.Design.WellelinDesigner
 
                     // The second outline is inset 1 px in lowColor, which gives the frame an inner
                     // highlight.
+                    myPen.Dispose();
                     myPen = new Pen(lowColor, 1);
                     points = new Point[9];
                     points[0] = new Point(activeRectangle.X + 3, activeRectangle.Y + 1);
@@ -154,6 +161,8 @@ namespace ObroVik.Design.WellelinDesigner
                     // state.
                     if (EnabledState)
                     {
+                        myBrush.Dispose();
+                        myPen.Dispose();
                         myBrush = new SolidBrush(Color.FromArgb(0xE1, 0xE2, 0xE2));
                         myPen = new Pen(myBrush, 1);
                         points = new Point[2];
@@ -161,6 +170,8 @@ namespace ObroVik.Design.WellelinDesigner
                         points[1] = new Point(DisplayRectangle.Right - 2, DisplayRectangle.Bottom - 4);
                         e.Graphics.DrawLine(myPen, points[0], points[1]);
 
+                        myBrush.Dispose();
+                        myPen.Dispose();
                         myBrush = new SolidBrush(Color.FromArgb(0xF3, 0xF3, 0xF4));
                         myPen = new Pen(myBrush, 1);
                         points = new Point[2];
@@ -176,7 +187,8 @@ namespace ObroVik.Design.WellelinDesigner
                 if (EnabledState)
                     e.Graphics.DrawImage(image, destRectangle);
                 else
-                    e.Graphics.DrawImage(WellelinService.ConvertToGrayscale(image), destRectangle);
+                    using (Image grayImage = WellelinService.ConvertToGrayscale(image))
+                        e.Graphics.DrawImage(grayImage, destRectangle);
             }
             if (myBrush != null)
                 myBrush.Dispose();
@@ -198,7 +210,7 @@ namespace ObroVik.Design.WellelinDesigner
         protected override void OnMouseLeave(EventArgs e)
         {
             base.OnMouseLeave(e);
-            if (EnabledState)
+            if (EnabledState || this.Cursor == Cursors.Hand)
                 this.Cursor = Cursors.Arrow;
         }
     }
