@@ -52,7 +52,10 @@ namespace ObroVik.Design.WellelinDesigner
                 else
                 {
                     // A grayscale copy is made on every paint while the control is disabled.
-                    e.Graphics.DrawImage(WellelinService.ConvertToGrayscale(image), this.DisplayRectangle);
+                    using (Image grayImage = WellelinService.ConvertToGrayscale(image))
+                    {
+                        e.Graphics.DrawImage(grayImage, this.DisplayRectangle);
+                    }
                 }
             }
             if (bg != null) { bg.Dispose(); }
