@@ -56,9 +56,11 @@ namespace ObroVik.Design.WellelinDesigner
             SolidBrush myBrush = new SolidBrush(Color.White);
             if (IsMouseOver)
             {
+                myBrush.Dispose();
                 myBrush = new SolidBrush(Color.FromArgb(0x33, 0x99, 0xFF));
             }
             e.Graphics.FillRectangle(myBrush, DisplayRectangle);
+            myBrush.Dispose();
 
             // The 5 px left inset matches the extra width reserved in SetControlMinimumSize.
             Rectangle textRect = new Rectangle(5, 2, DisplayRectangle.Width - 2, DisplayRectangle.Height - 2);
@@ -77,7 +79,7 @@ namespace ObroVik.Design.WellelinDesigner
         /// </summary>
         protected override void OnClientSizeChanged(EventArgs e)
         {
-            base.OnSizeChanged(e);
+            base.OnClientSizeChanged(e);
             if (this.Parent != null)
                 (this.Parent as WellelinControl).SetControlMinimumSize();
         }
