@@ -52,6 +52,7 @@ namespace ObroVik.Design.WellelinDesigner
 		{
 			SolidBrush colText = new SolidBrush(this.GetBackgroundColor());
 			e.Graphics.FillRectangle(colText, this.DisplayRectangle);
+			colText.Dispose();
 			
 			colText = new SolidBrush(Color.Black);
 			e.Graphics.DrawString(this.Caption, this.ControlFont, colText, this.DisplayRectangle, this.CurrFormat);
