@@ -78,8 +78,10 @@ namespace ObroVik.Design.WellelinDesigner
 
         protected override void OnPaint(PaintEventArgs e)
         {
-            SolidBrush whiteBrush = new SolidBrush(GetBackgroundColor());
-            e.Graphics.FillRectangle(whiteBrush, this.DisplayRectangle);
+            using (SolidBrush whiteBrush = new SolidBrush(GetBackgroundColor()))
+            {
+                e.Graphics.FillRectangle(whiteBrush, this.DisplayRectangle);
+            }
             base.OnPaint(e);
         }
         public override Size MinimumSize
