@@ -201,6 +201,7 @@ namespace ObroVik.Design.WellelinDesigner
                 e.Graphics.FillRectangle(MyGr2, GrBG22);
 
                 GrBG2 = new Rectangle(this.DisplayRectangle.Left, this.DisplayRectangle.Top, this.DisplayRectangle.Width, IGr2 + 1);
+                MyGr2.Dispose();
                 MyGr2 = new LinearGradientBrush(GrBG2, Color.FromArgb(254, 240, 185), BackColor2, LinearGradientMode.Vertical);
                 GrBG22 = new Rectangle(this.DisplayRectangle.Left, this.DisplayRectangle.Top, this.DisplayRectangle.Width, IGr2);
                 e.Graphics.FillRectangle(MyGr2, GrBG22);
@@ -223,6 +224,7 @@ namespace ObroVik.Design.WellelinDesigner
                 e.Graphics.DrawLines(BroderPen, RectBorder);
 
                 // A white inner outline, 1 pixel inside the outer one, gives the raised look.
+                BroderPen.Dispose();
                 BroderPen = new Pen(ColorGradient, 1);
                 RectBorder = new Point[9];
                 RectBorder[0] = new Point(this.DisplayRectangle.X + 3, this.DisplayRectangle.Y + 1);
@@ -274,7 +276,10 @@ namespace ObroVik.Design.WellelinDesigner
                 }
                 else
                 {
-                    e.Graphics.DrawImage(WellelinService.ConvertToGrayscale(image), ImageRectangle);
+                    using (Image grayImage = WellelinService.ConvertToGrayscale(image))
+                    {
+                        e.Graphics.DrawImage(grayImage, ImageRectangle);
+                    }
                 }
             }
 
@@ -297,7 +302,7 @@ namespace ObroVik.Design.WellelinDesigner
                 Shift = Shift + GetSizeFromDpiInt(10);
                 if (HelperText != null && HelperText != "")
                 {
-                    TextRect = new Rectangle(this.DisplayRectangle.X + Shift, this.DisplayRectangle.Y + 5, this.DisplayRectangle.Width - Shift - leftShift * 2, 10);
+                    TextRect = new Rectangle(this.DisplayRectangle.X + Shift, this.DisplayRectangle.Y + 5, this.DisplayRectangle.Width - Shift - leftShift * 2, ControlFontBold.Height);
                     e.Graphics.DrawString(Caption, ControlFontBold, ForeBrush, TextRect, CurrFormat);
 
                     // TextRect.Bottom already includes DisplayRectangle.Y, so this adds the Y
