@@ -134,8 +134,8 @@ namespace ObroVik.Design.WellelinDesigner
 
             // Width is text width plus the left gap plus the height, but never below 82 DPI units.
             // For example, 60 px text + 35 + 22 gives 117.
-            int w = Math.Max(Convert.ToInt32(szCap.Width) + this.CaptionLeftInterspace + iHeightInt, GetSizeFromDpiInt(82));
-            w = Math.Max(w, Convert.ToInt32(szHelp.Width) + this.CaptionLeftInterspace + iHeightInt);
+            int w = Math.Max(Convert.ToInt32(szCap.Width) + this.GetSizeFromDpiInt(this.CaptionLeftInterspace) + iHeightInt, GetSizeFromDpiInt(82));
+            w = Math.Max(w, Convert.ToInt32(szHelp.Width) + this.GetSizeFromDpiInt(this.CaptionLeftInterspace) + iHeightInt);
 
             this.MinimumSize = new Size(w, this.GetHeightFromParent());
 
@@ -190,6 +190,7 @@ namespace ObroVik.Design.WellelinDesigner
                 e.Graphics.FillRectangle(lgb, r2);
 
                 LowRectangle = new Rectangle(this.DisplayRectangle.Left, this.DisplayRectangle.Top, this.DisplayRectangle.Width, l + 1);
+                lgb.Dispose();
                 lgb = new LinearGradientBrush(LowRectangle, Color.FromArgb(254, 240, 185), c1, LinearGradientMode.Vertical);
                 r2 = new Rectangle(this.DisplayRectangle.Left, this.DisplayRectangle.Top, this.DisplayRectangle.Width, l);
                 e.Graphics.FillRectangle(lgb, r2);
@@ -211,7 +212,8 @@ namespace ObroVik.Design.WellelinDesigner
                 e.Graphics.DrawLines(pp, pnts);
 
                 // An inner white outline one pixel inside the gold one gives the hover a bevel.
-                // The gold pen made earlier is not disposed here.
+                // The gold pen made earlier is disposed here.
+                pp.Dispose();
                 pp = new Pen(c3, 1);
                 pnts = new Point[9];
                 pnts[0] = new Point(this.DisplayRectangle.X + 3, this.DisplayRectangle.Y + 1);
@@ -247,8 +249,7 @@ namespace ObroVik.Design.WellelinDesigner
                 iCap = 1;
             }
 
-            // CaptionLeftInterspace is DPI-scaled here but used unscaled when the minimum width is
-            // worked out.
+            // CaptionLeftInterspace is DPI-scaled here, as when the minimum width is worked out.
             int iTextRectX = this.GetSizeFromDpiInt(this.CaptionLeftInterspace);
             Rectangle rr = new Rectangle(this.DisplayRectangle.X + iTextRectX, this.DisplayRectangle.Y, this.DisplayRectangle.Width - iTextRectX - iSize * 2, this.GetHeightFromParent());
             if (!EnabledState)
@@ -269,9 +270,9 @@ namespace ObroVik.Design.WellelinDesigner
                 iTextRectX += GetSizeFromDpiInt(10);
                 if (this.HelperText != null && this.HelperText != "")
                 {
-                    // The caption takes a fixed 10 px band at the top; the helper text starts 3 px
-                    // below it and fills the rest of the height.
-                    rr = new Rectangle(this.DisplayRectangle.X + iTextRectX, this.DisplayRectangle.Y + 5, this.DisplayRectangle.Width - iTextRectX - iSize * 2, 10);
+                    // The caption takes a band one bold line high at the top; the helper text starts
+                    // 3 px below it and fills the rest of the height.
+                    rr = new Rectangle(this.DisplayRectangle.X + iTextRectX, this.DisplayRectangle.Y + 5, this.DisplayRectangle.Width - iTextRectX - iSize * 2, this.ControlFontBold.Height);
                     e.Graphics.DrawString(this.Caption, this.ControlFontBold, brush, rr, CurrFormat);
 
                     rr = new Rectangle(this.DisplayRectangle.X + iTextRectX, this.DisplayRectangle.Y + rr.Bottom + 3, this.DisplayRectangle.Width - iTextRectX - iSize * 2, this.Height - rr.Height - 3);
@@ -322,6 +323,7 @@ namespace ObroVik.Design.WellelinDesigner
                 Rectangle rb = new Rectangle(this.DisplayRectangle.Left + iCap, Convert.ToInt32((this.DisplayRectangle.Height - GetSizeFromDpiInt(bm.Height)) / 2), GetSizeFromDpiInt(bm.Width), GetSizeFromDpiInt(bm.Height));
                 e.Graphics.DrawImage(bm, rb);
                 bm.Dispose();
+                resFilestream.Dispose();
 
                 assembly = Assembly.GetExecutingAssembly();
                 resFilestream = assembly.GetManifestResourceStream("ObroVik.Design.resources.WellelinMenuCheckBox.checked-" + sSize);
@@ -332,6 +334,7 @@ namespace ObroVik.Design.WellelinDesigner
                 Rectangle rb1 = new Rectangle(rb.Left + Convert.ToInt32((rb.Width - GetSizeFromDpiInt(bm2.Width)) / 2), rb.Top + Convert.ToInt32((rb.Height - GetSizeFromDpiInt(bm2.Height)) / 2), GetSizeFromDpiInt(bm2.Width), GetSizeFromDpiInt(bm2.Height));
                 e.Graphics.DrawImage(bm2, rb1);
                 bm2.Dispose();
+                resFilestream.Dispose();
             }
 
             base.OnPaint(e);
