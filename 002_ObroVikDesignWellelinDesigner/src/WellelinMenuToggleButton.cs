@@ -123,8 +123,8 @@ namespace ObroVik.Design.WellelinDesigner
             // Width is the wider of caption and helper text plus the left indent and the gap, but
             // never less than 82 scaled pixels. Example at 96 DPI: a 60-pixel caption gives 60 +
             // 35 + 22 = 117.
-            int currW = Math.Max(Convert.ToInt32(size1.Width) + this.CaptionLeftInterspace + intervalW, this.GetSizeFromDpiInt(82));
-            currW = Math.Max(currW, Convert.ToInt32(size2.Width) + this.CaptionLeftInterspace + intervalW);
+            int currW = Math.Max(Convert.ToInt32(size1.Width) + this.GetSizeFromDpiInt(this.CaptionLeftInterspace) + intervalW, this.GetSizeFromDpiInt(82));
+            currW = Math.Max(currW, Convert.ToInt32(size2.Width) + this.GetSizeFromDpiInt(this.CaptionLeftInterspace) + intervalW);
             
 			this.MinimumSize = new Size(currW, this.GetHeightFromParent());
 			currGr.Dispose();
@@ -182,6 +182,7 @@ namespace ObroVik.Design.WellelinDesigner
                 e.Graphics.FillRectangle(borderBrush, recBorder2);
 
                 recBorder = new Rectangle(this.DisplayRectangle.Left, this.DisplayRectangle.Top, this.DisplayRectangle.Width, gradHeight + 1);
+                borderBrush.Dispose();
                 borderBrush = new System.Drawing.Drawing2D.LinearGradientBrush(recBorder, Color.FromArgb(254, 240, 185), col1, System.Drawing.Drawing2D.LinearGradientMode.Vertical);
                 Rectangle recBorder3 = new Rectangle(this.DisplayRectangle.Left, this.DisplayRectangle.Top, this.DisplayRectangle.Width, gradHeight);
                 e.Graphics.FillRectangle(borderBrush, recBorder3);
@@ -201,6 +202,7 @@ namespace ObroVik.Design.WellelinDesigner
                 pointsBackgroundBorder1[8] = new Point(this.DisplayRectangle.X + 2, this.DisplayRectangle.Y);
                 e.Graphics.DrawLines(colPenStyle, pointsBackgroundBorder1);
 
+                colPenStyle.Dispose();
                 colPenStyle = new Pen(colBorder2, 1);
                 Point[] pointsBackgroundBorder2 = new Point[9];
                 pointsBackgroundBorder2[0] = new Point(this.DisplayRectangle.X + 3, this.DisplayRectangle.Y + 1);
@@ -238,8 +240,8 @@ namespace ObroVik.Design.WellelinDesigner
 				imageBorderW = 1;
 			}
 
-            // CaptionLeftInterspace is stored unscaled and scaled here. SetControlMinimumSize adds
-            // it unscaled.
+            // CaptionLeftInterspace is stored unscaled and scaled here, as in
+            // SetControlMinimumSize.
             intervalW = this.GetSizeFromDpiInt(this.CaptionLeftInterspace);
 
             recText = new Rectangle(this.DisplayRectangle.X + intervalW, this.DisplayRectangle.Y, this.DisplayRectangle.Width - intervalW - (currImageH * 2), this.GetHeightFromParent());
@@ -266,10 +268,10 @@ namespace ObroVik.Design.WellelinDesigner
 
 				if ((this.HelperText != null) && (this.HelperText != ""))
 				{
-					// The caption goes in a fixed 10-pixel-high band starting 5 pixels down. The
+					// The caption goes in a band one bold line high starting 5 pixels down. The
 					// helper text begins 3 pixels below that band and fills the rest of the
 					// height.
-					recText = new Rectangle(this.DisplayRectangle.X + intervalW, this.DisplayRectangle.Y + 5, this.DisplayRectangle.Width - intervalW - (currImageH * 2), 10);
+					recText = new Rectangle(this.DisplayRectangle.X + intervalW, this.DisplayRectangle.Y + 5, this.DisplayRectangle.Width - intervalW - (currImageH * 2), this.ControlFontBold.Height);
 					e.Graphics.DrawString(this.Caption, this.ControlFontBold, colText, recText, this.CurrFormat);
 
 					recText = new Rectangle(this.DisplayRectangle.X + intervalW, this.DisplayRectangle.Y + recText.Bottom + 3, this.DisplayRectangle.Width - intervalW - (currImageH * 2), this.Height - recText.Height - 3);
@@ -320,6 +322,7 @@ namespace ObroVik.Design.WellelinDesigner
                 recImageBorder = new Rectangle(this.DisplayRectangle.Left + this.GetSizeFromDpiInt(imageBorderW), Convert.ToInt32((this.DisplayRectangle.Height - this.GetSizeFromDpiInt(backImg.Height)) / 2), this.GetSizeFromDpiInt(backImg.Width), this.GetSizeFromDpiInt(backImg.Height));
                 e.Graphics.DrawImage(backImg, recImageBorder);
                 backImg.Dispose();
+                resStreamImgBack.Dispose();
 
                 if (image != null)
                 {
@@ -336,7 +339,8 @@ namespace ObroVik.Design.WellelinDesigner
                     }
                     else
                     {
-                        e.Graphics.DrawImage(WellelinService.ConvertToGrayscale(image), recImageBorder);
+                        using (Image grayImage = WellelinService.ConvertToGrayscale(image))
+                            e.Graphics.DrawImage(grayImage, recImageBorder);
                     }
                 }
                 else
@@ -347,6 +351,7 @@ namespace ObroVik.Design.WellelinDesigner
                     Rectangle recImageChecked = new Rectangle(recImageBorder.Left + Convert.ToInt32((recImageBorder.Width - this.GetSizeFromDpiInt(checkImg.Width)) / 2), recImageBorder.Top + Convert.ToInt32((recImageBorder.Height - this.GetSizeFromDpiInt(checkImg.Height)) / 2), this.GetSizeFromDpiInt(checkImg.Width), this.GetSizeFromDpiInt(checkImg.Height));
                     e.Graphics.DrawImage(checkImg, recImageChecked);
                     if (checkImg != null) checkImg.Dispose();
+                    resStreamImgBack.Dispose();
                 }
 			}
 			else
@@ -363,7 +368,8 @@ namespace ObroVik.Design.WellelinDesigner
                     }
                     else
                     {
-                        e.Graphics.DrawImage(WellelinService.ConvertToGrayscale(image), recImageBorder);
+                        using (Image grayImage = WellelinService.ConvertToGrayscale(image))
+                            e.Graphics.DrawImage(grayImage, recImageBorder);
                     }
                 }
 			}
