@@ -220,6 +220,7 @@ namespace ObroVik.Design.WellelinDesigner
 				pt[3] = new Point(rect.Right - 1, rect.Y + 2);
 				e.Graphics.DrawLines(pn, pt);
 				
+				pn.Dispose();
 				pn = new Pen(stmain2, 1);
 				pt = new Point[4];
 				pt[0] = new Point(rect.Right - 1, rect.Bottom - 3);
@@ -228,7 +229,9 @@ namespace ObroVik.Design.WellelinDesigner
 				pt[3] = new Point(rect.X, rect.Bottom - 3);
 				e.Graphics.DrawLines(pn, pt);
 
+				gb.Dispose();
 				gb = new LinearGradientBrush(rect, circle, stmain2, LinearGradientMode.Vertical);
+				pn.Dispose();
 				pn = new Pen(gb, 1);
 				pt = new Point[2];
 				pt[0] = new Point(rect.X, rect.Y + 2);
@@ -259,6 +262,7 @@ namespace ObroVik.Design.WellelinDesigner
 				//clear
 				e.Graphics.FillRectangle(br, rect);
 				
+				br.Dispose();
 				br = new SolidBrush(stmain1);
 				
 				//fill
@@ -276,6 +280,7 @@ namespace ObroVik.Design.WellelinDesigner
 				e.Graphics.FillRectangle(gb, rect3);
 				
 				rect2 = new Rectangle(rect.Left, rect.Top, rect.Width, step + 1);
+				gb.Dispose();
 				gb = new LinearGradientBrush(rect2, Color.FromArgb(254, 240, 185), stmain1, LinearGradientMode.Vertical);
 				
 				rect3 = new Rectangle(rect.Left, rect.Top, rect.Width, step);
@@ -299,6 +304,7 @@ namespace ObroVik.Design.WellelinDesigner
 				// open menu shows just the darker outer border.
 				if (!ControlsList.IsMenuShown)
 				{
+					pn.Dispose();
 					pn = new Pen(circle, 1);
 					pt = new Point[9];
 				
@@ -318,14 +324,18 @@ namespace ObroVik.Design.WellelinDesigner
 			//shadow
 			if (this.EnabledState)
 			{
+				br.Dispose();
 				br = new SolidBrush(Color.FromArgb(225, 226, 226));
+				pn.Dispose();
 				pn = new Pen(br, 1);
 				pt = new Point[2];
 				pt[0] = new Point(this.DisplayRectangle.X + 2, this.DisplayRectangle.Bottom - 4);
 				pt[1] = new Point(this.DisplayRectangle.Right - 2, this.DisplayRectangle.Bottom - 4);
 				e.Graphics.DrawLine(pn, pt[0], pt[1]);
 
+				br.Dispose();
 				br = new SolidBrush(Color.FromArgb(243, 243, 244));
+				pn.Dispose();
 				pn = new Pen(br, 1);
 				pt = new Point[2];
 				pt[0] = new Point(this.DisplayRectangle.X + 3, this.DisplayRectangle.Bottom - 3);
@@ -347,7 +357,8 @@ namespace ObroVik.Design.WellelinDesigner
 				}
 				else
 				{
-					e.Graphics.DrawImage(WellelinService.ConvertToGrayscale(this.image), ImgRect);
+					using (Image grayImage = WellelinService.ConvertToGrayscale(this.image))
+						e.Graphics.DrawImage(grayImage, ImgRect);
 				}
 			}
 			
@@ -373,6 +384,7 @@ namespace ObroVik.Design.WellelinDesigner
 			// beside it.
 			if (isTwoStr) capt = capt + "  ";
 
+			br.Dispose();
 			if (EnabledState)
 			{
 				br = new SolidBrush(Color.Black);
@@ -420,6 +432,7 @@ namespace ObroVik.Design.WellelinDesigner
 					{
 						lastWord = lastWord + " " + words[i];
 					}
+					if (lastWord.Trim() == "") lastWord = checkStr;
 					
 					SizeF width = e.Graphics.MeasureString(lastWord, this.ControlFont);
 					// Arrow starts 3 pixels right of the last line, assuming that line is centred
@@ -445,8 +458,8 @@ namespace ObroVik.Design.WellelinDesigner
 				}
 			}
 			
-			// Only the latest brush, pen and gradient are disposed here; earlier ones created
-			// during painting are simply replaced.
+			// The latest brush, pen and gradient are disposed here; earlier ones created
+			// during painting are disposed as they are replaced.
 			if (br != null)
 			{
 				br.Dispose();
