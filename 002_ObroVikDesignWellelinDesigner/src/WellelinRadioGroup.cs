@@ -68,6 +68,7 @@ namespace ObroVik.Design.WellelinDesigner
 			SolidBrush bgBrush = new SolidBrush(GetBackgroundColor());
 			// clear window
 			e.Graphics.FillRectangle(bgBrush, DisplayRectangle);
+			bgBrush.Dispose();
 			Rectangle titleRect = new Rectangle(0, 0, DisplayRectangle.Width, GetSizeFromDpiInt(20));
 			if (EnabledState)
 				bgBrush = new SolidBrush(Color.Black);
@@ -100,7 +101,7 @@ namespace ObroVik.Design.WellelinDesigner
 
 			// The parent is re-laid out after this group, because the group's height may have
 			// changed.
-			if (this.Parent != null)
+			if (this.Parent is WellelinControl)
 				(this.Parent as WellelinControl).WellelinRecalcControls();
 		}
 
