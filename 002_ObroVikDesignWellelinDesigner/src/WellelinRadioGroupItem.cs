@@ -74,6 +74,7 @@ namespace ObroVik.Design.WellelinDesigner
             // back
             SolidBrush BackBrush = new SolidBrush(GetBackgroundColor());
             e.Graphics.FillRectangle(BackBrush, this.DisplayRectangle);
+            BackBrush.Dispose();
 
             // The 12x12 glyph is centred vertically, and its size is not scaled for DPI.
             Rectangle ImageRectangle = new Rectangle(0, Convert.ToInt32((this.Height - 12) / 2), 12, 12);
@@ -130,9 +131,8 @@ namespace ObroVik.Design.WellelinDesigner
 
         protected override void OnClientSizeChanged(EventArgs e)
         {
-            // This handler raises SizeChanged instead of ClientSizeChanged, then asks the parent
-            // to re-measure so the group resizes to fit its items.
-            base.OnSizeChanged(e);
+            // Asks the parent to re-measure so the group resizes to fit its items.
+            base.OnClientSizeChanged(e);
             if (this.Parent != null)
             {
                 (this.Parent as WellelinControl).SetControlMinimumSize();
