@@ -162,6 +162,7 @@ namespace ObroVik.Design.WellelinDesigner
 
                 e.Graphics.DrawLines(myPen, MyPoints);
 
+                myPen.Dispose();
                 myPen = new Pen(BorderColor, 1);
 
                 MyPoints = new Point[4];
@@ -174,7 +175,9 @@ namespace ObroVik.Design.WellelinDesigner
 
                 // Side edges use a vertical gradient from the glow colour to the border colour so
                 // they join both horizontal edges smoothly.
+                myLinearBrush.Dispose();
                 myLinearBrush = new LinearGradientBrush(ButtonRectangle, GlowColor, BorderColor, LinearGradientMode.Vertical);
+                myPen.Dispose();
                 myPen = new Pen(myLinearBrush, 1);
 
                 MyPoints = new Point[2];
@@ -197,6 +200,7 @@ namespace ObroVik.Design.WellelinDesigner
                 e.Graphics.FillRectangle(myBrush, ButtonRectangle);
 
 
+                myBrush.Dispose();
                 myBrush = new SolidBrush(ButtonColor);
                 Rectangle rect = new Rectangle(ButtonRectangle.X + 2, ButtonRectangle.Y + 2, ButtonRectangle.Width - 4, ButtonRectangle.Height - 4);
                 e.Graphics.FillRectangle(myBrush, rect);
@@ -215,6 +219,7 @@ namespace ObroVik.Design.WellelinDesigner
                 e.Graphics.FillRectangle(myLinearBrush, app);
 
                 LinearRect = new Rectangle(ButtonRectangle.Left, ButtonRectangle.Top, ButtonRectangle.Width, YPosition + 1);
+                myLinearBrush.Dispose();
                 myLinearBrush = new LinearGradientBrush(LinearRect, Color.FromArgb(254, 240, 185), ButtonColor, LinearGradientMode.Vertical);
 
                 app = new Rectangle(ButtonRectangle.Left, ButtonRectangle.Top, ButtonRectangle.Width, YPosition);
@@ -236,6 +241,7 @@ namespace ObroVik.Design.WellelinDesigner
 
                 e.Graphics.DrawLines(myPen, MyPoints);
 
+                myPen.Dispose();
                 myPen = new Pen(GlowColor, 1);
 
                 // Inner highlight outline inset by one pixel inside the outer border.
@@ -255,14 +261,18 @@ namespace ObroVik.Design.WellelinDesigner
 
             if (EnabledState)
             {
+                myBrush.Dispose();
                 myBrush = new SolidBrush(Color.FromArgb(225, 226, 226));
+                myPen.Dispose();
                 myPen = new Pen(myBrush, 1);
                 MyPoints = new Point[2];
                 MyPoints[0] = new Point(this.DisplayRectangle.X + 2, this.DisplayRectangle.Bottom - 4);
                 MyPoints[1] = new Point(this.DisplayRectangle.Right - 2, this.DisplayRectangle.Bottom - 4);
                 e.Graphics.DrawLine(myPen, MyPoints[0], MyPoints[1]);
 
+                myBrush.Dispose();
                 myBrush = new SolidBrush(Color.FromArgb(243, 243, 244));
+                myPen.Dispose();
                 myPen = new Pen(myBrush, 1);
                 MyPoints = new Point[2];
                 MyPoints[0] = new Point(this.DisplayRectangle.X + 3, this.DisplayRectangle.Bottom - 3);
@@ -284,7 +294,8 @@ namespace ObroVik.Design.WellelinDesigner
                 if (EnabledState)
                     e.Graphics.DrawImage(image, ImgRectangle);
                 else
-                    e.Graphics.DrawImage(WellelinService.ConvertToGrayscale(image), ImgRectangle);
+                    using (Image grayImage = WellelinService.ConvertToGrayscale(image))
+                        e.Graphics.DrawImage(grayImage, ImgRectangle);
             }
 
 
@@ -301,6 +312,7 @@ namespace ObroVik.Design.WellelinDesigner
                 TextRectangle = new Rectangle(5, 10, ButtonRectangle.Width - 10, ButtonRectangle.Height - 20);
             }
 
+            myBrush.Dispose();
             if (EnabledState)
                 myBrush = new SolidBrush(Color.Black);
             else
@@ -309,8 +321,8 @@ namespace ObroVik.Design.WellelinDesigner
             e.Graphics.DrawString(this.Caption, this.ControlFont, myBrush, TextRectangle, CurrFormat);
 
             myBrush.Dispose();
-            // Only the last brush and pen objects are disposed here; the earlier ones are simply
-            // replaced.
+            // The last brush and pen objects are disposed here; the earlier ones are disposed
+            // before being replaced.
             myPen.Dispose();
             myLinearBrush.Dispose();
             base.OnPaint(e);
