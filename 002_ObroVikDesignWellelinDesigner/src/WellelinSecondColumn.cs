@@ -31,7 +31,10 @@ namespace ObroVik.Design.WellelinDesigner
 
         protected override void OnPaint(PaintEventArgs e)
         {
-            e.Graphics.FillRectangle(new SolidBrush(Color.White), this.ClientRectangle);
+            using (SolidBrush whiteBrush = new SolidBrush(Color.White))
+            {
+                e.Graphics.FillRectangle(whiteBrush, this.ClientRectangle);
+            }
             base.OnPaint(e);
         }
 
