@@ -50,8 +50,8 @@ namespace ObroVik.Design.WellelinDesigner
 
             this.MinimumSize = new Size(0, 0);
 
-            // Left offset of the caption, leaving room for the icon column. OnPaint passes it
-            // through GetSizeFromDpiInt, but SetControlMinimumSize adds it unscaled.
+            // Left offset of the caption, leaving room for the icon column. OnPaint and
+            // SetControlMinimumSize both pass it through GetSizeFromDpiInt.
             CaptionLeftInterspace = 35;
 
             ControlFont = new Font("Segoe UI", GetFontSizeFromDpi(8.5F));
@@ -233,9 +233,9 @@ namespace ObroVik.Design.WellelinDesigner
 
             // Example: a caption 60 wide gives 60 + 35 + 22 = 117, which is above the floor of
             // GetSizeFromDpiInt(82). The helper-text width can only raise this further.
-            int calcMinWidth = Math.Max(Convert.ToInt32(captionSize.Width) + CaptionLeftInterspace + addIndent, 
+            int calcMinWidth = Math.Max(Convert.ToInt32(captionSize.Width) + GetSizeFromDpiInt(CaptionLeftInterspace) + addIndent, 
                                                                         GetSizeFromDpiInt(82));
-            calcMinWidth = Math.Max(calcMinWidth, Convert.ToInt32(helperSize.Width) + CaptionLeftInterspace + addIndent);
+            calcMinWidth = Math.Max(calcMinWidth, Convert.ToInt32(helperSize.Width) + GetSizeFromDpiInt(CaptionLeftInterspace) + addIndent);
 
             MinimumSize = new Size(calcMinWidth, GetHeightFromParent());
 
@@ -307,6 +307,7 @@ namespace ObroVik.Design.WellelinDesigner
                     Rectangle r3 = new Rectangle(this.DisplayRectangle.Left, this.DisplayRectangle.Bottom - Gradinent1Height, this.DisplayRectangle.Width, Gradinent1Height);
                     e.Graphics.FillRectangle(gbush1, r3);
 
+                    gbush1.Dispose();
                     r2 = new Rectangle(this.DisplayRectangle.Left, this.DisplayRectangle.Top, this.DisplayRectangle.Width, Gradinent1Height + 1);
                     gbush1 = new LinearGradientBrush(r2, Color.FromArgb(254, 240, 185), Light, LinearGradientMode.Vertical);
                     r3 = new Rectangle(this.DisplayRectangle.Left, this.DisplayRectangle.Top, this.DisplayRectangle.Width, Gradinent1Height);
@@ -327,8 +328,9 @@ namespace ObroVik.Design.WellelinDesigner
                     BorderPoints[8] = new Point(this.DisplayRectangle.X + 2, this.DisplayRectangle.Y);
                     e.Graphics.DrawLines(bPen, BorderPoints);
 
-                    // This replaces the border pen and gradient brush without disposing the first
-                    // instances. Only the last ones are disposed below.
+                    // This replaces the border pen. The first pen and gradient brush are disposed
+                    // before being replaced, and the last ones below.
+                    bPen.Dispose();
                     bPen = new Pen(White, 1F);
                     BorderPoints = new Point[9];
                     BorderPoints[0] = new Point(this.DisplayRectangle.X + 3, this.DisplayRectangle.Y + 1);
@@ -375,7 +377,8 @@ namespace ObroVik.Design.WellelinDesigner
                 if (EnabledState)
                     e.Graphics.DrawImage(image, imgRect);
                 else
-                    e.Graphics.DrawImage(WellelinService.ConvertToGrayscale(image), imgRect);
+                    using (Image grayImage = WellelinService.ConvertToGrayscale(image))
+                        e.Graphics.DrawImage(grayImage, imgRect);
             }
             
             int textLeftIndent = GetSizeFromDpiInt(CaptionLeftInterspace);
@@ -400,7 +403,7 @@ namespace ObroVik.Design.WellelinDesigner
                 {
                     r4 = new Rectangle( this.DisplayRectangle.X + textLeftIndent,
                                         this.DisplayRectangle.Y + 5, 
-                                        this.DisplayRectangle.Width - textLeftIndent - (imgLeftIndent * 2), 10);
+                                        this.DisplayRectangle.Width - textLeftIndent - (imgLeftIndent * 2), ControlFontBold.Height);
                     e.Graphics.DrawString(Caption, ControlFontBold, textBush, r4, CurrFormat);
 
                     Rectangle r5 = new Rectangle(this.DisplayRectangle.X + textLeftIndent,
@@ -452,6 +455,7 @@ namespace ObroVik.Design.WellelinDesigner
             e.Graphics.DrawImage(arrowMenu, imgRect);
 
             arrowMenu.Dispose();
+            stream.Dispose();
             base.OnPaint(e);
         }
         #endregion
