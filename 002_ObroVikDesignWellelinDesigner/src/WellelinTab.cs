@@ -820,19 +820,26 @@ namespace ObroVik.Design.WellelinDesigner
 
                 pen = new Pen(this.GetCheckedColor("TopBorder-1"));
                 g.DrawLine(pen, 0, 0, this.Width, 0);
+                pen.Dispose();
                 pen = new Pen(this.GetCheckedColor("TopBorder-2"));
                 g.DrawLine(pen, 0, 1, this.Width, 1);
+                pen.Dispose();
                 pen = new Pen(this.GetCheckedColor("TopBorder-3"));
                 g.DrawLine(pen, 0, 2, this.Width, 2);
+                pen.Dispose();
                 pen = new Pen(this.GetCheckedColor("TopBorder-4"));
                 g.DrawLine(pen, 0, 3, this.Width, 3);
+                pen.Dispose();
 
                 pen = new Pen(this.GetCheckedColor("BottomBorder-1"));
                 g.DrawLine(pen, 0, this.Height - 1, this.Width, this.Height - 1);
+                pen.Dispose();
                 pen = new Pen(this.GetCheckedColor("BottomBorder-2"));
                 g.DrawLine(pen, 0, this.Height - 2, this.Width, this.Height - 2);
+                pen.Dispose();
                 pen = new Pen(this.GetCheckedColor("BottomBorder-3"));
                 g.DrawLine(pen, 0, this.Height - 3, this.Width, this.Height - 3);
+                pen.Dispose();
                 pen = new Pen(this.GetCheckedColor("BottomBorder-4"));
                 g.DrawLine(pen, 0, this.Height - 4, this.Width, this.Height - 4);
 
@@ -845,6 +852,7 @@ namespace ObroVik.Design.WellelinDesigner
                 Rectangle shadowRect = new Rectangle(this.DisplayRectangle.Left, this.DisplayRectangle.Top, desWidth, this.DisplayRectangle.Height);
                 lgb = new LinearGradientBrush(shadowRect, this.GetCheckedColor("Shadow"), Color.FromArgb(0, 255, 255, 255), LinearGradientMode.Horizontal);
                 g.FillRectangle(lgb, shadowRect);
+                lgb.Dispose();
 
                 Rectangle borderRect = new Rectangle(this.DisplayRectangle.Right - desWidth, this.DisplayRectangle.Top, desWidth, this.DisplayRectangle.Height);
                 Rectangle borderGradRect = new Rectangle(this.DisplayRectangle.Right - desWidth - 5, this.DisplayRectangle.Top, desWidth + 5, this.DisplayRectangle.Height);
@@ -867,12 +875,15 @@ namespace ObroVik.Design.WellelinDesigner
             {
                 // In the unselected look, the view colour is filled first. A faint 10 pixel shade
                 // and a one-pixel border line mark the right edge.
-                g.FillRectangle(new SolidBrush(ParentWellelinView.GetMainColorFromCurrentOfficeStyle()), ClientRectangle);
+                using (SolidBrush fillBrush = new SolidBrush(ParentWellelinView.GetMainColorFromCurrentOfficeStyle()))
+                {
+                    g.FillRectangle(fillBrush, ClientRectangle);
+                }
                 Rectangle borderRect = new Rectangle(this.DisplayRectangle.Right - 10, this.DisplayRectangle.Top, 10, this.DisplayRectangle.Height);
                 lgb = new LinearGradientBrush(borderRect, Color.FromArgb(0, 255, 255, 255), Color.FromArgb(15, 0, 0, 0), LinearGradientMode.Horizontal);
                 g.FillRectangle(lgb, borderRect);
 
-                pen = new Pen(new SolidBrush(ParentWellelinView.GetBorderColorFromCurrentOfficeStyle()), 1);
+                pen = new Pen(ParentWellelinView.GetBorderColorFromCurrentOfficeStyle(), 1);
                 g.DrawLine(pen, ClientRectangle.Right - 1, 0, DisplayRectangle.Right - 1, DisplayRectangle.Bottom);
 
                 if (IsMouseOver)
@@ -886,12 +897,14 @@ namespace ObroVik.Design.WellelinDesigner
                         g.FillRectangle(sb, DisplayRectangle);
                     }
 
-                    pen = new Pen(new SolidBrush(ParentWellelinView.GetMouseOverBorederColorFromCurrentOfficeStyle()));
+                    pen.Dispose();
+                    pen = new Pen(ParentWellelinView.GetMouseOverBorederColorFromCurrentOfficeStyle());
                     g.DrawLine(pen, 0, 0, Width, 0);
                     g.DrawLine(pen, 0, this.Height - 1, Width, this.Height - 1);
                     if (ParentWellelinView.OfficeStyle != WellelinOfficeThemeStyleEnum.Black)
                     {
-                        pen = new Pen(new SolidBrush(Color.FromArgb(67, 255, 255, 255)));
+                        pen.Dispose();
+                        pen = new Pen(Color.FromArgb(67, 255, 255, 255));
                         g.DrawLine(pen, 0, 1, Width, 1);
                         g.DrawLine(pen, 0, this.Height - 2, Width, this.Height - 2);
                     }
