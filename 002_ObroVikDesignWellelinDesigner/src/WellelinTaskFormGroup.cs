@@ -239,6 +239,7 @@ namespace ObroVik.Design.WellelinDesigner
 			// Draw the header string
 			if (this.ShowCaption)
 			{
+				drawBrush.Dispose();
 				drawBrush = new SolidBrush(Color.FromArgb(94, 94, 94));
 				e.Graphics.DrawString(Caption, ControlFont,
 					drawBrush, this.CaptionRectangle, drawFormat);
@@ -249,11 +250,13 @@ namespace ObroVik.Design.WellelinDesigner
 				e.Graphics.DrawLine(BorderPen,
 				  this.CaptionRectangle.Left, CaptionRectangle.Bottom + 2,
 					this.CaptionRectangle.Right - 7, this.CaptionRectangle.Bottom + 2);
+				BorderPen.Dispose();
 			}
 
 			// Draw the helper string
 			if (this.HelperText != null && this.HelperText != "")
 			{
+				drawBrush.Dispose();
 				drawBrush = new SolidBrush(Color.Black);
 				e.Graphics.DrawString(HelperText, HelperFont,
 					drawBrush, this.HelperTextRectangle, drawFormat);
@@ -268,12 +271,15 @@ namespace ObroVik.Design.WellelinDesigner
 				Color.FromArgb(215, 215, 215), LinearGradientMode.Vertical);
 			BorderPen = new Pen(brush);
 			e.Graphics.DrawLine(BorderPen, Rect.Right - 1, Rect.Top, Rect.Right - 1, Rect.Top + 50);
+			BorderPen.Dispose();
+			brush.Dispose();
 			Rect = new Rectangle(FillRect.Left, this.DisplayRectangle.Bottom - 55,
 				this.DisplayRectangle.Right, 55);
 			brush = new LinearGradientBrush(Rect, Color.FromArgb(215, 215, 215),
 				Color.FromArgb(255, 255, 255), LinearGradientMode.Vertical);
 			BorderPen = new Pen(brush);
 			e.Graphics.DrawLine(BorderPen, Rect.Right - 1, Rect.Bottom - 50, Rect.Right - 1, Rect.Bottom);
+			BorderPen.Dispose();
 			BorderPen = new Pen(Color.FromArgb(215, 215, 215));
 			e.Graphics.DrawLine(BorderPen, Rect.Right - 1, this.HelperTextRectangle.Bottom + 50,
 				Rect.Right - 1, this.DisplayRectangle.Height - 50);
@@ -440,7 +446,7 @@ namespace ObroVik.Design.WellelinDesigner
 			if (this.LeftControls.Count != 0)
 			{
 				WellelinTaskFormGroupCategory Category = LeftControls[LeftControls.Count - 1] as WellelinTaskFormGroupCategory;
-				if (Category != null && Category.Bottom >= ParentWellelinView.Bottom)
+				if (Category != null && this.PointToScreen(new Point(0, Category.Bottom)).Y >= ParentWellelinView.RectangleToScreen(ParentWellelinView.ClientRectangle).Bottom)
 				{
 					return true;
 				}
