@@ -49,9 +49,10 @@ namespace ObroVik.Design.WellelinDesigner
 			Graphics g = this.CreateGraphics();
 
 			StringFormat sf = new StringFormat();
-			// This replaces the new instance with the shared GenericTypographic object, and later
-			// lines change and dispose that shared object.
-			sf = StringFormat.GenericTypographic;
+			// This replaces the new instance with a copy of the GenericTypographic settings, which
+			// later lines change and dispose.
+			sf.Dispose();
+			sf = (StringFormat)StringFormat.GenericTypographic.Clone();
 			sf.Trimming = StringTrimming.None;
 			sf.FormatFlags = StringFormatFlags.MeasureTrailingSpaces;
 			SizeF sizeString = g.MeasureString(this.Caption, this.ControlFont, 0, sf);
@@ -120,6 +121,7 @@ namespace ObroVik.Design.WellelinDesigner
 				CaptionRectangle.Right - 7, CaptionRectangle.Bottom + 2);
 
 			foreSB.Dispose();
+			backSB.Dispose();
 			p.Dispose();
 			format.Dispose();
 
