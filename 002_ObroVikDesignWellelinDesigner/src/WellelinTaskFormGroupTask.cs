@@ -70,9 +70,9 @@ namespace ObroVik.Design.WellelinDesigner
         }
         protected override void Dispose(bool disposing)
         {
-            // Only a visible side panel is disposed here; a hidden one stays in the first column's
-            // Controls and is neither disposed nor cleared.
-            if (ControlsList != null && ControlsList.Visible)
+            // The side panel is disposed here whether shown or hidden, which also removes it from
+            // the first column's Controls.
+            if (ControlsList != null)
             {
                 ControlsList.Visible = false;
                 ControlsList.Dispose();
@@ -153,6 +153,7 @@ namespace ObroVik.Design.WellelinDesigner
             {
                 e.Graphics.FillRectangle(whiteBrush, this.DisplayRectangle);
 
+                whiteBrush.Dispose();
                 whiteBrush = new SolidBrush(outerColor);
                 // The body fill is inset 2 pixels on each side so the rounded outline drawn later
                 // covers the corners.
@@ -169,6 +170,7 @@ namespace ObroVik.Design.WellelinDesigner
                 e.Graphics.FillRectangle(lgb, r1);
 
                 r = new Rectangle(this.DisplayRectangle.Left, this.DisplayRectangle.Top, this.DisplayRectangle.Width, 4);
+                lgb.Dispose();
                 lgb = new LinearGradientBrush(r, shadowColor, outerColor, LinearGradientMode.Vertical);
                 r1 = new Rectangle(this.DisplayRectangle.Left, this.DisplayRectangle.Top, this.DisplayRectangle.Width, 3);
                 e.Graphics.FillRectangle(lgb, r1);
@@ -188,6 +190,7 @@ namespace ObroVik.Design.WellelinDesigner
                 points[8] = new Point(this.DisplayRectangle.X + 2, this.DisplayRectangle.Y);
                 e.Graphics.DrawLines(pen, points);
 
+                pen.Dispose();
                 pen = new Pen(shadowColor, 1);
                 // The second outline sits one pixel inside the first and uses the shadow colour as
                 // an inner highlight.
@@ -213,6 +216,7 @@ namespace ObroVik.Design.WellelinDesigner
                     points[0] = new Point(this.DisplayRectangle.Right, VertHelpPos - 5);
                     points[1] = new Point(this.DisplayRectangle.Right - 5, VertHelpPos);
                     points[2] = new Point(this.DisplayRectangle.Right, VertHelpPos + 5);
+                    whiteBrush.Dispose();
                     whiteBrush = new SolidBrush(Color.White);
                     e.Graphics.FillPolygon(whiteBrush, points);
 
@@ -220,6 +224,7 @@ namespace ObroVik.Design.WellelinDesigner
                     points[0] = new Point(this.DisplayRectangle.Right - 1, VertHelpPos - 5);
                     points[1] = new Point(this.DisplayRectangle.Right - 6, VertHelpPos);
                     points[2] = new Point(this.DisplayRectangle.Right - 1, VertHelpPos + 5);
+                    pen.Dispose();
                     pen = new Pen(Color.FromArgb(150, 134, 107), 1);
                     e.Graphics.DrawLines(pen, points);
                 }
@@ -258,7 +263,7 @@ namespace ObroVik.Design.WellelinDesigner
 
             // Caption rides at the top only when helper text is present and the task is not Small;
             // otherwise it is centred vertically.
-            if (this.HelperText != null && this.HelperText != "" && this.Size.Height != Convert.ToInt32(TaskSizesHeight.Small))
+            if (this.HelperText != null && this.HelperText != "" && this.Size.Height != Convert.ToInt32(this.GetSizeFromDpi(30f)))
             {
                 g.LineAlignment = StringAlignment.Near;
             }
@@ -266,6 +271,7 @@ namespace ObroVik.Design.WellelinDesigner
             {
                 g.LineAlignment = StringAlignment.Center;
             }
+            whiteBrush.Dispose();
             if (!EnabledState)
                 whiteBrush = new SolidBrush(WellelinService.NotEnabledColor);
             else
@@ -283,7 +289,10 @@ namespace ObroVik.Design.WellelinDesigner
 
                 // When disabled the brush stays the disabled colour set for the caption.
                 if (EnabledState)
+                {
+                    whiteBrush.Dispose();
                     whiteBrush = new SolidBrush(Color.FromArgb(94, 94, 94));
+                }
                 e.Graphics.DrawString(HelperText, this.ControlFont, whiteBrush, new_r, CurrFormat);
 
             }
@@ -292,7 +301,8 @@ namespace ObroVik.Design.WellelinDesigner
                 if (EnabledState)
                     e.Graphics.DrawImage(image, new Rectangle(this.DisplayRectangle.X + 5, Convert.ToInt32((this.DisplayRectangle.Height - ImageSize) / 2), ImageSize, ImageSize));
                 else
-                    e.Graphics.DrawImage(WellelinService.ConvertToGrayscale(image), new Rectangle(this.DisplayRectangle.X + 5, Convert.ToInt32((this.DisplayRectangle.Height - ImageSize) / 2), ImageSize, ImageSize));
+                    using (Image grayImage = WellelinService.ConvertToGrayscale(image))
+                        e.Graphics.DrawImage(grayImage, new Rectangle(this.DisplayRectangle.X + 5, Convert.ToInt32((this.DisplayRectangle.Height - ImageSize) / 2), ImageSize, ImageSize));
             }
 
             whiteBrush.Dispose();
