@@ -33,7 +33,7 @@ namespace ObroVik.Design.WellelinDesigner
 
 		protected override void OnPaint(PaintEventArgs e)
 		{
-			e.Graphics.FillRectangle(new SolidBrush(Color.White), this.DisplayRectangle); 
+			e.Graphics.FillRectangle(Brushes.White, this.DisplayRectangle); 
 			base.OnPaint(e);
 		}
 
