@@ -273,6 +273,7 @@ namespace ObroVik.Design.WellelinDesigner
             // Paint Caption
             if (ShowCaption)
             {
+                brush.Dispose();
                 brush = new SolidBrush(Color.FromArgb(94,94,94));
                 e.Graphics.DrawString(Caption,
                     ControlFont,
@@ -287,6 +288,7 @@ namespace ObroVik.Design.WellelinDesigner
             // Paint helperText
             if (HelperText != null && HelperText != "")
             {
+                brush.Dispose();
                 brush = new SolidBrush(Color.Black);
                 e.Graphics.DrawString(HelperText,
                     minTextFont,
@@ -393,7 +395,7 @@ namespace ObroVik.Design.WellelinDesigner
                 {
                     // Only the last category is checked, because categories are stacked and it is
                     // the lowest; touching the view's bottom already counts as out of size.
-                    if (lastCategory.Bottom >= ParentWellelinView.Bottom)
+                    if (this.PointToScreen(new Point(0, lastCategory.Bottom)).Y >= ParentWellelinView.RectangleToScreen(ParentWellelinView.ClientRectangle).Bottom)
                     {
                         return true;
                     }
