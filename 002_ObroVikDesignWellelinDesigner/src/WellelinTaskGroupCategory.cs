@@ -180,6 +180,7 @@ namespace ObroVik.Design.WellelinDesigner
 
             e.Graphics.FillRectangle(BackBrush, this.DisplayRectangle);
 
+            BackBrush.Dispose();
             BackBrush = new SolidBrush(Color.FromArgb(94, 94, 94));
             e.Graphics.DrawString(Caption, ControlFont, BackBrush, CaptionRectangle, StringFmt);
 
