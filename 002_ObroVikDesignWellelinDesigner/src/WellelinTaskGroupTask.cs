@@ -131,6 +131,7 @@ namespace ObroVik.Design.WellelinDesigner
 			if (bOK && EnabledState)
 			{
 				e.Graphics.FillRectangle(brush, DisplayRectangle);
+				brush.Dispose();
 				brush = new SolidBrush(gradientColor1);
 				Rectangle rectFill =
 					new Rectangle(DisplayRectangle.X + 2, DisplayRectangle.Y + 2,
@@ -149,6 +150,7 @@ namespace ObroVik.Design.WellelinDesigner
 				// down into the base colour.
 				RectGradient = new Rectangle(DisplayRectangle.Left, DisplayRectangle.Top,
 												DisplayRectangle.Width, 4);
+				gradient.Dispose();
 				gradient = new LinearGradientBrush(RectGradient, gradientColor2, gradientColor1,
 														LinearGradientMode.Vertical);
 				RectFillGradient = new Rectangle(DisplayRectangle.Left, DisplayRectangle.Top,
@@ -168,6 +170,7 @@ namespace ObroVik.Design.WellelinDesigner
 				borderPoints[7] = new Point(DisplayRectangle.X, DisplayRectangle.Y + 2);
 				borderPoints[8] = new Point(DisplayRectangle.X + 2, DisplayRectangle.Y);
 				e.Graphics.DrawLines(borderLinePen, borderPoints);
+				borderLinePen.Dispose();
 				borderLinePen = new Pen(gradientColor2, 1.0f);
 				// Inner highlight frame, drawn one pixel inside the outer one in the light colour.
 				borderPoints = new Point[9];
@@ -191,6 +194,7 @@ namespace ObroVik.Design.WellelinDesigner
 					borderPoints[0] = new Point(DisplayRectangle.Right, iPosY - 5);
 					borderPoints[1] = new Point(DisplayRectangle.Right - 5, iPosY);
 					borderPoints[2] = new Point(DisplayRectangle.Right, iPosY + 5);
+					brush.Dispose();
 					brush = new SolidBrush(Color.White);
 					e.Graphics.FillPolygon(brush, borderPoints);
 					borderPoints = new Point[3];
@@ -199,6 +203,7 @@ namespace ObroVik.Design.WellelinDesigner
 					borderPoints[0] = new Point(DisplayRectangle.Right - 1, iPosY - 5);
 					borderPoints[1] = new Point(DisplayRectangle.Right - 6, iPosY);
 					borderPoints[2] = new Point(DisplayRectangle.Right - 1, iPosY + 5);
+					borderLinePen.Dispose();
 					borderLinePen = new Pen(Color.FromArgb(150, 134, 107), 1.0f);
 					e.Graphics.DrawLines(borderLinePen, borderPoints);
 				}
@@ -235,7 +240,7 @@ namespace ObroVik.Design.WellelinDesigner
 			// With a hint on a large task the caption sits at the top so the hint fits below it;
 			// otherwise the caption is centred vertically.
 			if (this.HelperText != null && this.HelperText != "" &&
-				this.Size.Height == Convert.ToInt32(TaskSizesHeight.Large))
+				this.Size.Height == Convert.ToInt32(GetSizeFromDpi(Convert.ToInt32(TaskSizesHeight.Large))))
 			{
 				format.LineAlignment = StringAlignment.Near;
 			}
@@ -244,6 +249,7 @@ namespace ObroVik.Design.WellelinDesigner
 				format.LineAlignment = StringAlignment.Center;
 			}
 
+			brush.Dispose();
 			if (!EnabledState)
 				brush = new SolidBrush(WellelinService.NotEnabledColor);
 			else
@@ -262,7 +268,10 @@ namespace ObroVik.Design.WellelinDesigner
 				// When the item is disabled the grey caption brush is reused, so the hint is
 				// greyed too.
 				if (EnabledState)
+				{
+					brush.Dispose();
 					brush = new SolidBrush(Color.FromArgb(94, 94, 94));
+				}
 				e.Graphics.DrawString(HelperText, ControlFont, brush, rectHelperText, CurrFormat);
 			}
 			
@@ -277,7 +286,8 @@ namespace ObroVik.Design.WellelinDesigner
 				}
 				else
 				{
-					e.Graphics.DrawImage(WellelinService.ConvertToGrayscale(this.image),
+					using (Image grayImage = WellelinService.ConvertToGrayscale(this.image))
+						e.Graphics.DrawImage(grayImage,
 						new Rectangle(this.DisplayRectangle.X + 5,
                         Convert.ToInt32((this.DisplayRectangle.Height - IconMaxSize)/2),
 						IconMaxSize, IconMaxSize));
@@ -285,8 +295,8 @@ namespace ObroVik.Design.WellelinDesigner
 
 			}
 
-			// Brushes and gradients replaced earlier in the method are not among those released
-			// here.
+			// Brushes, pens and gradients replaced earlier in the method were released when
+			// replaced.
 			brush.Dispose();
 			format.Dispose();
 			if (borderLinePen != null)
