@@ -80,9 +80,9 @@ namespace ObroVik.Design.WellelinDesigner
             get { return updateControlsSizes; }
             set
             {
-                // Once UpdateControlsSizes is true, later assignments return immediately. Tab
+                // Assigning the current value returns immediately. Tab
                 // columns are resized only on the false-to-true transition.
-                if ((value == updateControlsSizes) || updateControlsSizes)
+                if (value == updateControlsSizes)
                     return;
                 updateControlsSizes = value;
                 if (updateControlsSizes)
@@ -512,6 +512,7 @@ namespace ObroVik.Design.WellelinDesigner
             // Left panel color
             if (LeftPanelRectangle.Width != 0)
             {
+                InnerBrush.Dispose();
                 InnerBrush = new SolidBrush(GetMainColorFromCurrentOfficeStyle());
                 g.FillRectangle(InnerBrush, LeftPanelRectangle);
             }
@@ -532,10 +533,12 @@ namespace ObroVik.Design.WellelinDesigner
                 System.Drawing.Drawing2D.LinearGradientBrush LGB =
                     new System.Drawing.Drawing2D.LinearGradientBrush(newBounds, GetFirstTopBorderColorFromCurrentOfficeApp(), GetSecondTopBorderColorFromCurrentOfficeApp(),
                     System.Drawing.Drawing2D.LinearGradientMode.Horizontal);
+                DefaultBoderPen.Dispose();
                 DefaultBoderPen = new Pen(LGB, 3);
                 // A 3-pixel top border fades from the application's colour to near-white across
                 // the width.
                 g.DrawLine(DefaultBoderPen, 1, DisplayRectangle.Top, newBounds.Right, DisplayRectangle.Top);
+                LGB.Dispose();
             } 
 
             LGB4.Dispose();
@@ -823,13 +826,13 @@ namespace ObroVik.Design.WellelinDesigner
                             WellelinMenuGroup Group = Ctl.Parent as WellelinMenuGroup;
                             if (Group != null)
                             {
-                                if ((OverControl as WellelinSubMenu).IsIncludeParent(Group))
+                                if ((OverControl is WellelinSubMenu) && (OverControl as WellelinSubMenu).IsIncludeParent(Group))
                                     return DragDropEffects.None;
                             }
                             Group = OverControl.Parent as WellelinMenuGroup;
                             if (Group != null)
                             {
-                                if ((Ctl as WellelinSubMenu).IsIncludeParent(Group))
+                                if ((Ctl is WellelinSubMenu) && (Ctl as WellelinSubMenu).IsIncludeParent(Group))
                                     return DragDropEffects.None;
                             }
                         }
@@ -926,6 +929,9 @@ namespace ObroVik.Design.WellelinDesigner
                 // through the repositioning branches instead.
                 if ((ParentWellelinView != null) && (ParentWellelinView.AddedControls.Contains(ChangedControl)))
                 {
+                    if (((ChangedControl is WellelinPrimaryMenu) || (ChangedControl is WellelinRegularButton)) &&
+                        ((NewControl as WellelinGroupPrimaryItem).PrimaryItem != null))
+                        return;
                     ParentWellelinView.AddedControls.Remove(ChangedControl);
                     NewControl.Controls.Add(ChangedControl);
 
@@ -1187,8 +1193,6 @@ namespace ObroVik.Design.WellelinDesigner
                             WellelinControl ParentControlForNewControl = NewControl;
                             WellelinControl ParentControlForChangedControl = ChangedControl.Parent as WellelinControl;
 
-                            ChangedControl.Parent = ParentControlForNewControl;
-
                             int index = 0;
                             if (InPoint)
                                 index = newIndex;
@@ -1235,6 +1239,7 @@ namespace ObroVik.Design.WellelinDesigner
                             if (ParentControlForChangedControl != null)
                                 ParentControlForChangedControl.LeftControls.Remove(ChangedControl);
                             
+                            ChangedControl.Parent = ParentControlForNewControl;
                             if (ParentControlForNewControl != null)
                             {
                                 // Clamped because the moved control may have been removed from
