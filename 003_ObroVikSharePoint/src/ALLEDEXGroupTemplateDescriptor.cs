@@ -99,13 +99,14 @@ namespace ObroVik.SharePoint
                     // non-empty, which the Count check above ensures.
                     ALLEDEXControlDisplayMode prevMode = (ControlList[0].Instance as IADXSPRibbonComponent).DisplayMode;
                     LayoutSequences s;
+                    List<ALLEDEXRibbonDescriptor> placed = new List<ALLEDEXRibbonDescriptor>();
 
                     foreach (ALLEDEXRibbonDescriptor ad in ControlList)
                     {
                         c = ad.Instance as IADXSPRibbonComponent;
 
-                        // Skipped controls are not counted in any section, yet the slicing below
-                        // still walks ControlList by position.
+                        // Skipped controls are not counted in any section, and the slicing below
+                        // walks only the placed controls.
                         if (c.Collection.Owner is ALLEDEXRibbonGroupSection)
                             continue; // let build in feature handle this
 
@@ -117,6 +118,7 @@ namespace ObroVik.SharePoint
                             case ALLEDEXControlDisplayMode.Image16Only:
                             case ALLEDEXControlDisplayMode.Image16AndCaption:
                             case ALLEDEXControlDisplayMode.CaptionOnly:
+                                placed.Add(ad);
                                 // Small controls stack: a one-row section grows to two rows, then
                                 // three; a full three-row section starts a new one.
                                 s = (LayoutSequences)list[list.Count - 1];
@@ -150,6 +152,7 @@ namespace ObroVik.SharePoint
                                 break;
                             // A large 32 pixel control always gets its own one-row section.
                             case ALLEDEXControlDisplayMode.Image32AndCaption:
+                                placed.Add(ad);
                                 s = (LayoutSequences)list[list.Count - 1];
                                 list.Add(new LayoutSequences(SectionTypes.OneRow, defaultAlignments, 1));
                                 break;
@@ -173,7 +176,7 @@ namespace ObroVik.SharePoint
                             ALLEDEXRibbonDescriptor[] controls = new ALLEDEXRibbonDescriptor[ls.count];
                             for (int j = 0; j < ls.count; j++)
                             {
-                                controls[j] = ControlList[startIndex + j];
+                                controls[j] = placed[startIndex + j];
                             }
                             startIndex += ls.count;
                             // Section ids are SizeId plus the one-based plan index, so skipped
