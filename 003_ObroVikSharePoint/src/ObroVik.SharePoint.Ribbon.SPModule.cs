@@ -860,11 +860,11 @@ namespace ObroVik.SharePoint
 						fileExtension = Path.GetExtension(context.File.Name);//".doc"
 					if (context.List != null)
 					{
-						// Takes the first template whose FeatureId equals the list's
-						// TemplateFeatureId, and keeps its Type_Client number as text.
+						// Takes the first template whose FeatureId and type equal the list's
+						// TemplateFeatureId and BaseTemplate, and keeps its Type_Client number as text.
 						foreach (SPListTemplate lt in context.Web.ListTemplates)
 						{
-							if(lt.FeatureId == context.List.TemplateFeatureId)
+							if(lt.FeatureId == context.List.TemplateFeatureId && lt.Type == context.List.BaseTemplate)
 							{
 								listTemplateId = lt.Type_Client.ToString(); //attribute TemplateType in List Definition file (e.g. 102 - Access Requests)
 								break;
@@ -1306,13 +1306,14 @@ namespace ObroVik.SharePoint
 								ribbonElement.Image < ribbonElement.ImageList.Images.Count)
 							{
 								imageStream = new MemoryStream();
-								ribbonElement.ImageList.Images[ribbonElement.Image].Save(imageStream, System.Drawing.Imaging.ImageFormat.Png);
+								using (System.Drawing.Image image = ribbonElement.ImageList.Images[ribbonElement.Image])
+									image.Save(imageStream, System.Drawing.Imaging.ImageFormat.Png);
 								imageStream.Flush();
 								// Empty streams are not uploaded. The path is built from the
 								// folder URL of the first web, which UploadResources passes for
 								// every web.
 								if (imageStream.Length > 0)
-									resourceFolder.Files.Add("/" + resourceFolder.Url + "/" + ribbonElement.Id + ".png",
+									resourceFolder.Files.Add(resourceFolder.ServerRelativeUrl + "/" + ribbonElement.Id + ".png",
 										imageStream.ToArray(), true);
 							}
 							if (ribbonElement.ToolTip != null)
@@ -1320,10 +1321,11 @@ namespace ObroVik.SharePoint
 									ribbonElement.ToolTip.Image < ribbonElement.ToolTip.ImageList.Images.Count)
 								{
 									imageStream = new MemoryStream();
-									ribbonElement.ToolTip.ImageList.Images[ribbonElement.ToolTip.Image].Save(imageStream, System.Drawing.Imaging.ImageFormat.Png);
+									using (System.Drawing.Image tipImage = ribbonElement.ToolTip.ImageList.Images[ribbonElement.ToolTip.Image])
+										tipImage.Save(imageStream, System.Drawing.Imaging.ImageFormat.Png);
 									imageStream.Flush();
 									if (imageStream.Length > 0)
-										resourceFolder.Files.Add("/" + resourceFolder.Url + "/" + ribbonElement.Id + ".tooltip.png", 
+										resourceFolder.Files.Add(resourceFolder.ServerRelativeUrl + "/" + ribbonElement.Id + ".tooltip.png", 
 											imageStream.ToArray(), true);
 								}
 						}
@@ -1392,7 +1394,7 @@ namespace ObroVik.SharePoint
 							{
 								component.Enabled = arr[1].Replace("Enabled=", string.Empty) == "true";
 								component.SelectedItem = this.allRibbonControls[arr[2].Replace("SelectedItemId=", string.Empty)] as ALLEDEXRibbonCustomControl;
-								component.Text = arr[3].Replace("Text=", string.Empty).Replace("null", string.Empty);
+								component.Text = arr[3].Replace("Text=", string.Empty) == "null" ? string.Empty : arr[3].Replace("Text=", string.Empty);
 							}
 							else
 								if (component is ALLEDEXRibbonDropDown)
@@ -1416,7 +1418,7 @@ namespace ObroVik.SharePoint
 											if (component is ALLEDEXRibbonTextBox)
 											{
 												component.Enabled = arr[1].Replace("Enabled=", string.Empty) == "true";
-												component.Text = arr[2].Replace("Text=", string.Empty).Replace("null", string.Empty);
+												component.Text = arr[2].Replace("Text=", string.Empty) == "null" ? string.Empty : arr[2].Replace("Text=", string.Empty);
 											}
 											else
 												if (component is ALLEDEXRibbonCheckBox)
@@ -1455,7 +1457,7 @@ namespace ObroVik.SharePoint
 																// sets DefaultUnit to null.
 																component.DefaultUnit = GetSpinnerUnitByName(component as ALLEDEXRibbonSpinner, arr[2].Replace("UnitName=", string.Empty));
 																strTemp = arr[3].Replace("Value=", string.Empty);
-																component.Value = string.IsNullOrEmpty(strTemp) ? 0 : decimal.Parse(strTemp);
+																component.Value = string.IsNullOrEmpty(strTemp) ? 0 : decimal.Parse(strTemp, CultureInfo.InvariantCulture);
 															}
 															else
 																if (component is ALLEDEXRibbonContextualGroup)
@@ -1534,7 +1536,7 @@ namespace ObroVik.SharePoint
 								// If no item is selected, the text from the args is kept;
 								// otherwise the text becomes the caption of the item selected in
 								// the args.
-								if (component.SelectedItem == null)
+								if (daadee.SelectedItem == null)
 								{
 									(component as ALLEDEXRibbonComboBox).Text = daadee.Text;
 								}

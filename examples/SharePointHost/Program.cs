@@ -205,7 +205,7 @@ namespace SharePointHost
 			foreach (SPWeb web in site.AllWebs)
 			{
 				web.ListTemplates.Add(new SPListTemplate(TasksFeature, 107));
-				var tasks = web.Lists.Add(new SPList(TasksFeature));
+				var tasks = web.Lists.Add(new SPList(TasksFeature, 107));
 				var system = new SPContentType("0x", null);
 				var item = new SPContentType("0x01", system);
 				tasks.ContentTypes.Add(new SPContentType("0x0108", item));

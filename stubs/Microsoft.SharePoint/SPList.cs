@@ -13,6 +13,7 @@ namespace Microsoft.SharePoint
             Type_Client = type;
         }
         public Guid FeatureId { get; private set; }
+        public int Type { get { return Type_Client; } }
         public int Type_Client { get; private set; }
     }
 
@@ -26,14 +27,16 @@ namespace Microsoft.SharePoint
 
     public class SPList
     {
-        public SPList(Guid templateFeatureId)
+        public SPList(Guid templateFeatureId, int baseTemplate)
         {
             ID = Guid.NewGuid();
             TemplateFeatureId = templateFeatureId;
+            BaseTemplate = baseTemplate;
             ContentTypes = new SPContentTypeCollection();
         }
         public Guid ID { get; private set; }
         public Guid TemplateFeatureId { get; private set; }
+        public int BaseTemplate { get; private set; }
         public SPContentTypeCollection ContentTypes { get; private set; }
     }
 

@@ -77,7 +77,7 @@ namespace Microsoft.SharePoint
             get
             {
                 var folder = folders.FirstOrDefault(f => string.Equals(f.Name, name, StringComparison.OrdinalIgnoreCase));
-                return folder ?? new SPFolder(name, false);
+                return folder ?? new SPFolder(web, name, false);
             }
         }
 
@@ -86,7 +86,7 @@ namespace Microsoft.SharePoint
             var folder = this[name];
             if (!folder.Exists)
             {
-                folder = new SPFolder(name, true);
+                folder = new SPFolder(web, name, true);
                 folders.Add(folder);
             }
             return folder;
@@ -106,8 +106,10 @@ namespace Microsoft.SharePoint
 
     public class SPFolder
     {
-        internal SPFolder(string name, bool exists)
+        private readonly SPWeb web;
+        internal SPFolder(SPWeb web, string name, bool exists)
         {
+            this.web = web;
             Name = name;
             Exists = exists;
             Files = new SPFileCollection();
@@ -116,6 +118,7 @@ namespace Microsoft.SharePoint
         public string Name { get; private set; }
         /// <summary>Web-relative url, as the folder's name.</summary>
         public string Url { get { return Name; } }
+        public string ServerRelativeUrl { get { return web.ServerRelativeUrl.TrimEnd('/') + "/" + Name; } }
         public bool Exists { get; internal set; }
         public SPFileCollection Files { get; private set; }
     }

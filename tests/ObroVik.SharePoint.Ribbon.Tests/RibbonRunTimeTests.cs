@@ -50,6 +50,7 @@ namespace ObroVik.SharePoint.Tests
 			button.ImageList = images;
 			button.Image = 0;
 			button.OnAction += (s, e) => e.Result = "pressed=" + toggle.Pressed;
+			size.OnAction += (s, e) => { e.Result = "text=" + e.Text; e.SelectedItem = null; };
 			OnAction += (s, e) => e.Result = "module:" + e.ActionId + ":" + e.CustomData;
 			OnLoad += (s, page) => ShowContextualGroup(page, typeof(TestRibbon), "Ctx1");
 			OnDeploymentAction += (s, e) => Log.Add(e.DeploymentAction.ToString());
@@ -102,7 +103,7 @@ namespace ObroVik.SharePoint.Tests
 			var template = Guid.NewGuid();
 			var web = site.RootWeb;
 			web.ListTemplates.Add(new SPListTemplate(template, 100));
-			var list = web.Lists.Add(new SPList(template));
+			var list = web.Lists.Add(new SPList(template, 100));
 			list.ContentTypes.Add(new SPContentType("0x01", new SPContentType("0x", null)));
 			properties = new SPFeatureReceiverProperties(new SPFeature(site));
 			AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
@@ -216,6 +217,13 @@ namespace ObroVik.SharePoint.Tests
 			Assert.Contains("postBackResult: \"pressed=True\"", Html);
 			PostBack("Unknown", "id=customPostBackArg|value=42");
 			Assert.Contains("postBackResult: \"module:Unknown:42\"", Html);
+		}
+
+		[Fact]
+		public void R5_ComboBoxPostBack_KeepsTextWithNullInsideAndAHandlerMayClearTheSelection()
+		{
+			PostBack("Size", "id=Size|Enabled=true|SelectedItemId=Open|Text=annulled");
+			Assert.Contains("postBackResult: \"text=annulled\"", Html);
 		}
 
 		[Fact]
