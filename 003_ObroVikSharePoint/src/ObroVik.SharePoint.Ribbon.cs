@@ -336,7 +336,7 @@ namespace ObroVik.SharePoint
 		DefaultValue(true),
 		SupportedInVisualDesigner,
 		]
-		private bool Enabled { get { return AsRibbon.Enabled; } set { AsRibbon.Enabled = value; } }
+		public bool Enabled { get { return AsRibbon.Enabled; } set { AsRibbon.Enabled = value; } }
 
 		/// <summary>
 		/// True, if the textbox is visible. 
