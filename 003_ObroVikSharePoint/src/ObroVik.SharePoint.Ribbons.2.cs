@@ -42,6 +42,8 @@ namespace ObroVik.SharePoint {
             // The root web was added already, so it is skipped here to avoid listing it twice.
             if (web.Exists && !web.IsRootWeb)
               webs.Add(web);
+            else
+              web.Dispose();
           }
         }
       }
@@ -50,7 +52,14 @@ namespace ObroVik.SharePoint {
       }
       // A parent that is neither a site nor a web leaves the list empty, and nothing is uploaded.
       if (webs.Count > 0) {
-        ALLEDEXRibbon.UploadResources(this, webs, moduleType, receiverGuid, properties);        
+        try {
+          ALLEDEXRibbon.UploadResources(this, webs, moduleType, receiverGuid, properties);
+        }
+        finally {
+          // Webs after the first were opened from AllWebs and are released here.
+          for (int i = 1; i < webs.Count; i++)
+            webs[i].Dispose();
+        }
       }
     }
     /// <summary>
@@ -68,6 +77,8 @@ namespace ObroVik.SharePoint {
           foreach (SPWeb web in currentSite.AllWebs) {
             if (web.Exists && !web.IsRootWeb)
               webs.Add(web);
+            else
+              web.Dispose();
           }
         }
       }
@@ -75,7 +86,14 @@ namespace ObroVik.SharePoint {
         webs.Add(properties.Feature.Parent as SPWeb);
       }
       if (webs.Count > 0) {
-        ALLEDEXRibbon.RemoveResources(this, webs, moduleType, receiverGuid, properties);
+        try {
+          ALLEDEXRibbon.RemoveResources(this, webs, moduleType, receiverGuid, properties);
+        }
+        finally {
+          // Webs after the first were opened from AllWebs and are released here.
+          for (int i = 1; i < webs.Count; i++)
+            webs[i].Dispose();
+        }
       }
     }
     /// <summary>

@@ -38,7 +38,7 @@ namespace Microsoft.SharePoint
         IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
     }
 
-    public class SPWeb
+    public class SPWeb : IDisposable
     {
         internal SPWeb(SPSite site, string serverRelativeUrl, bool isRoot)
         {
@@ -63,6 +63,8 @@ namespace Microsoft.SharePoint
         public SPUserCustomActionCollection UserCustomActions { get; private set; }
         public SPListTemplateCollection ListTemplates { get; private set; }
         public SPListCollection Lists { get; private set; }
+        /// <summary>Nothing to release: everything stays in memory.</summary>
+        public void Dispose() { }
     }
 
     public class SPFolderCollection : IEnumerable<SPFolder>
