@@ -501,7 +501,7 @@ namespace ObroVik.Projects.Common
 			guidProjectSubtypeCmdSet  = new Guid("{A748A1DD-833F-4b22-AB12-387255C94E47}");
             guidProjectFactory		  = new Guid("{A8B742B4-B0C1-4d18-B6AF-05C8D041A315}");
 			// This one is kept as a string, for callers that need text rather than a Guid.
-			guidProjectSubtypeCmdSet_s = "{A55011BC-9E8B-479e-ABE6-62E75DC940EB}";
+			guidProjectSubtypeCmdSet_s = "{A748A1DD-833F-4b22-AB12-387255C94E47}";
             
 			//++ GUIDs of the OBDELIX VSPackage and its CommandSet
             guidOBDELIXPackagePkg	  = new Guid("{AB5650F5-43B0-45fb-A9E4-6183C3618939}");
