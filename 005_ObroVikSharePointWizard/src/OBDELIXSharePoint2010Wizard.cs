@@ -223,7 +223,7 @@ namespace ObroVik.SharePoint.Wizard
         /// <summary>
         /// Sets up references and a strong-name key, applies the dialog's sandbox flag and site,
         /// then finds the template's feature items and runs item generation on them in a fixed
-        /// order. The catch ignores a failure in the first part so that the SharePoint setup still
+        /// order. The catch reports a failure in the first part, and the SharePoint setup still
         /// runs.
         /// </summary>
         public void ProjectFinishedGenerating(Project project)
@@ -243,6 +243,8 @@ namespace ObroVik.SharePoint.Wizard
                     }
                     num++;
                 }
+                try
+                {
                 object vsProject = this.currentProject.Object;
                 object references = vsProject.GetType().InvokeMember("References",
                     BindingFlags.GetProperty, null, vsProject, null);
@@ -271,6 +273,11 @@ namespace ObroVik.SharePoint.Wizard
                     references.GetType().InvokeMember("Add", BindingFlags.InvokeMethod,
                         null, references, new object[] { "System.Drawing.dll" });
                 }
+                }
+                catch (Exception ex)
+                {
+                    OBDELIXSharePoint2010Wizard.DoError(this, ex);
+                }
                 // Unlike RunStarted, an unknown kind does not throw here; the language stays at
                 // its default.
                 string text = Utilities.ToUpperOBDELIXString(this.currentProject.Kind);
@@ -296,7 +303,10 @@ namespace ObroVik.SharePoint.Wizard
                     this.currentProject.Properties.Item("AssemblyOriginatorKeyFile").Value = snkPath;
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                OBDELIXSharePoint2010Wizard.DoError(this, ex);
+            }
 
             IOleServiceProvider oleServices = this.application as IOleServiceProvider;
             if (oleServices != null)
@@ -532,6 +542,7 @@ namespace ObroVik.SharePoint.Wizard
                 // The receiver file is added beneath it, and the item is kept so RunFinished can
                 // open it.
                 this.moduleItem = featureProjectItem.ProjectItems.Item(1).ProjectItems.AddFromFile(receiverPath);
+                featureProjectItem.ProjectItems.Item(1).ProjectItems.AddFromFile(designerPath);
 
                 // These tokens are replaced at packaging time with the built assembly name and the
                 // full name of the type carrying classGuid.

@@ -73,6 +73,8 @@ namespace ObroVik.SharePoint.Wizard.Tests
 			Assert.True(File.Exists(Path.Combine(root, "P2", "Ribbon2Files", "Ribbon2.js")));
 			Assert.Equal(3, SharePoint(project).ProjectItems.Single(i => i.Name == "Ribbon2").SafeControlEntries.Count);
 			Assert.Equal(Path.Combine(feature, "Ribbon2.EventReceiver.cs"), dte.OpenedFiles.Last());
+			Assert.Contains(Path.Combine(feature, "Ribbon2.EventReceiver.Designer.cs"), project.ProjectItems.Item("Features").ProjectItems.Item("Ribbon2").ProjectItems.Item(1)
+				.ProjectItems.Cast<EnvDTE.ProjectItem>().Select(i => i.get_FileNames(1)));
 			var parameters = new CompilerParameters { GenerateInMemory = true };
 			parameters.ReferencedAssemblies.AddRange(new[] { "System.dll", "System.Web.dll", typeof(ALLEDEXRibbon).Assembly.Location,
 				typeof(Microsoft.SharePoint.SPFeatureReceiver).Assembly.Location });
