@@ -388,6 +388,8 @@ namespace ObroVik.SharePoint.Wizard
     [ComImport(), InterfaceType(ComInterfaceType.InterfaceIsIUnknown), Guid("0000000C-0000-0000-C000-000000000046")]
     internal interface IStream : ISequentialStream
     {
+        new void Read([Out, MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 1)] byte[] pv, [In] uint cb, out uint pcbRead);
+        new void Write([In, MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 1)] byte[] pv, [In] uint cb, out uint pcbWritten);
         void Seek([In] LARGE_INTEGER dlibMove, [In] uint dwOrigin, [Out, MarshalAs(UnmanagedType.LPArray)] ULARGE_INTEGER[] plibNewPosition);
         void SetSize([In] ULARGE_INTEGER libNewSize);
         void CopyTo([In, MarshalAs(UnmanagedType.Interface)] IStream pstm, [In] ULARGE_INTEGER cb, [Out, MarshalAs(UnmanagedType.LPArray)] ULARGE_INTEGER[] pcbRead, [Out, MarshalAs(UnmanagedType.LPArray)] ULARGE_INTEGER[] pcbWritten);
