@@ -134,9 +134,9 @@ namespace ObroVik.Projects.Common
 					{
 						dwType = WinAPI.REG_SZ;
 						pData = Marshal.StringToHGlobalUni((string)value);
-						// This is the size in bytes of the UTF-16 characters; a 3-character string
-						// gives 6.
-						cbData = ((string)value).Length * 2;
+						// This is the size in bytes of the UTF-16 characters plus the terminating
+						// null; a 3-character string gives 8.
+						cbData = (((string)value).Length + 1) * 2;
 					}
 					else if (value is byte[])
 					{
@@ -1006,8 +1006,8 @@ namespace ObroVik.Projects.Common
 		}
 
 		/// <summary>
-		/// The child is always marked as 64-bit capable, whatever view hRoot is in, while the
-		/// access uses x64Redirect.
+		/// The child is marked as 64-bit capable only when x64Redirect selects the 64-bit view,
+		/// and the access uses x64Redirect.
 		/// </summary>
 		private static OBDELIXRegistryKey CreateKeyInternal(OBDELIXRegistryKey hRoot, string NewKeyName, int x64Redirect)
 		{
@@ -1021,7 +1021,7 @@ namespace ObroVik.Projects.Common
 					string subName = NewKeyName;
 					if (!Utilities.IsNullOrEmpty(hRoot.Name))
 						subName = hRoot.Name + "\\" + subName;
-					return new OBDELIXRegistryKey(hKey, hRoot.BaseKey, subName, true, true, true);
+					return new OBDELIXRegistryKey(hKey, hRoot.BaseKey, subName, true, x64Redirect == WinAPI.KEY_WOW64_64KEY, true);
 				}
 			}
 			return null;
@@ -1036,7 +1036,7 @@ namespace ObroVik.Projects.Common
 		}
 
 		/// <summary>
-		/// Like CreateKeyInternal, the wrapper is marked 64-bit capable regardless of hRoot's view.
+		/// Like CreateKeyInternal, the wrapper is marked 64-bit capable only when x64Redirect selects the 64-bit view.
 		/// </summary>
 		private static OBDELIXRegistryKey OpenKeyInternal(OBDELIXRegistryKey hRoot, string subKeyName, bool writable, int x64Redirect)
 		{
@@ -1051,7 +1051,7 @@ namespace ObroVik.Projects.Common
 					string subName = subKeyName;
 					if (!Utilities.IsNullOrEmpty(hRoot.Name))
 						subName = hRoot.Name + "\\" + subName;
-					return new OBDELIXRegistryKey(hKey, hRoot.BaseKey, subName, true, true, writable);
+					return new OBDELIXRegistryKey(hKey, hRoot.BaseKey, subName, true, x64Redirect == WinAPI.KEY_WOW64_64KEY, writable);
 				}
 			}
 			return null;
@@ -1207,7 +1207,7 @@ namespace ObroVik.Projects.Common
 		/// <summary>
 		/// An empty strPath writes the value directly on the predefined root. Type handling and
 		/// sizes are the same as in OBDELIXRegistryKey.SetValue, for example a 2-character string gives
-		/// 4 bytes.
+		/// 6 bytes.
 		/// </summary>
 		private static bool SetValueInternal(OBDELIXRegistryRootKeys hRoot, string strPath, string strValue, object value, int x64Redirect)
 		{
@@ -1230,7 +1230,7 @@ namespace ObroVik.Projects.Common
 					{
 						dwType = WinAPI.REG_SZ;
 						pData = Marshal.StringToHGlobalUni((string) value);
-						cbData = ((string) value).Length * 2;
+						cbData = (((string) value).Length + 1) * 2;
 					}
 					else if (value is byte[])
 					{

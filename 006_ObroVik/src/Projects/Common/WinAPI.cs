@@ -145,7 +145,7 @@ namespace ObroVik.Projects.Common
 				switch (dwType)
 				{
 					case REG_SZ:
-						key.SetValue(name, Marshal.PtrToStringUni(lpData, cbData / 2), RegistryValueKind.String);
+						key.SetValue(name, Marshal.PtrToStringUni(lpData, cbData / 2).TrimEnd('\0'), RegistryValueKind.String);
 						break;
 					case REG_DWORD:
 						key.SetValue(name, Marshal.ReadInt32(lpData), RegistryValueKind.DWord);
