@@ -1005,12 +1005,12 @@ namespace PelteLor
         /// <summary>
         /// Answers runtime requests for assemblies that fail to load the usual way by searching the
         /// IDE folders of latestVSVersion; when nothing is found it returns this setup assembly
-        /// instead of null.
+        /// only if that is the one requested, and null otherwise.
         /// </summary>
         private static Assembly CurrentDomain_AssemblyResolve(object sender, ResolveEventArgs args)
         {
             Assembly result = ResolveAssembly(args.Name, latestVSVersion);
-            if(result == null)
+            if(result == null && string.Equals(new AssemblyName(args.Name).Name, typeof(InstallWorkflow).Assembly.GetName().Name, StringComparison.OrdinalIgnoreCase))
                 result = typeof(InstallWorkflow).Assembly;
             return result;
         }
