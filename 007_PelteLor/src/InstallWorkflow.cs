@@ -487,12 +487,14 @@ namespace PelteLor
 						{
 							try
 							{
-								Process process = new Process();
-								process.StartInfo.FileName = exeFilePath;
-								process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
-								process.StartInfo.Arguments = "/setup";
-								process.Start();
-								process.WaitForExit();
+								using(Process process = new Process())
+								{
+									process.StartInfo.FileName = exeFilePath;
+									process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
+									process.StartInfo.Arguments = "/setup";
+									process.Start();
+									process.WaitForExit();
+								}
 							}
 							catch{}
 						}
@@ -510,12 +512,14 @@ namespace PelteLor
 						{
 							try
 							{
-								Process process = new Process();
-								process.StartInfo.FileName = exeFilePath;
-								process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
-								process.StartInfo.Arguments = "/setup";
-								process.Start();
-								process.WaitForExit();
+								using(Process process = new Process())
+								{
+									process.StartInfo.FileName = exeFilePath;
+									process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
+									process.StartInfo.Arguments = "/setup";
+									process.Start();
+									process.WaitForExit();
+								}
 							}
 							catch{}
 						}
@@ -533,12 +537,14 @@ namespace PelteLor
 						{
 							try
 							{
-								Process process = new Process();
-								process.StartInfo.FileName = exeFilePath;
-								process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
-								process.StartInfo.Arguments = "/setup";
-								process.Start();
-								process.WaitForExit();
+								using(Process process = new Process())
+								{
+									process.StartInfo.FileName = exeFilePath;
+									process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
+									process.StartInfo.Arguments = "/setup";
+									process.Start();
+									process.WaitForExit();
+								}
 							}
 							catch{}
 						}
@@ -556,12 +562,14 @@ namespace PelteLor
                         {
                             try
                             {
-                                Process process = new Process();
-                                process.StartInfo.FileName = exeFilePath;
-                                process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
-                                process.StartInfo.Arguments = "/setup";
-                                process.Start();
-                                process.WaitForExit();
+                                using (Process process = new Process())
+                                {
+                                    process.StartInfo.FileName = exeFilePath;
+                                    process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
+                                    process.StartInfo.Arguments = "/setup";
+                                    process.Start();
+                                    process.WaitForExit();
+                                }
                             }
                             catch { }
                         }
@@ -762,12 +770,14 @@ namespace PelteLor
 								{
 									try
 									{
-										Process process = new Process();
-										process.StartInfo.FileName = exeFilePath;
-										process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
-										process.StartInfo.Arguments = "/setup";
-										process.Start();
-										process.WaitForExit();
+										using(Process process = new Process())
+										{
+											process.StartInfo.FileName = exeFilePath;
+											process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
+											process.StartInfo.Arguments = "/setup";
+											process.Start();
+											process.WaitForExit();
+										}
 									}
 									catch{}
 								}
@@ -793,12 +803,14 @@ namespace PelteLor
 								{
 									try
 									{
-										Process process = new Process();
-										process.StartInfo.FileName = exeFilePath;
-										process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
-										process.StartInfo.Arguments = "/setup";
-										process.Start();
-										process.WaitForExit();
+										using(Process process = new Process())
+										{
+											process.StartInfo.FileName = exeFilePath;
+											process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
+											process.StartInfo.Arguments = "/setup";
+											process.Start();
+											process.WaitForExit();
+										}
 									}
 									catch{}
 								}
@@ -824,12 +836,14 @@ namespace PelteLor
 								{
 									try
 									{
-										Process process = new Process();
-										process.StartInfo.FileName = exeFilePath;
-										process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
-										process.StartInfo.Arguments = "/setup";
-										process.Start();
-										process.WaitForExit();
+										using(Process process = new Process())
+										{
+											process.StartInfo.FileName = exeFilePath;
+											process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
+											process.StartInfo.Arguments = "/setup";
+											process.Start();
+											process.WaitForExit();
+										}
 									}
 									catch{}
 								}
@@ -855,12 +869,14 @@ namespace PelteLor
                                 {
                                     try
                                     {
-                                        Process process = new Process();
-                                        process.StartInfo.FileName = exeFilePath;
-                                        process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
-                                        process.StartInfo.Arguments = "/setup";
-                                        process.Start();
-                                        process.WaitForExit();
+                                        using (Process process = new Process())
+                                        {
+                                            process.StartInfo.FileName = exeFilePath;
+                                            process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
+                                            process.StartInfo.Arguments = "/setup";
+                                            process.Start();
+                                            process.WaitForExit();
+                                        }
                                     }
                                     catch { }
                                 }
