@@ -1507,77 +1507,77 @@ namespace ObroVik.SharePoint
 			{ //Hanlded by ribbon control
 				if (component is ALLEDEXRibbonButton)
 				{
-					ALLEDEXButtonActionEventArgs daadee= new ALLEDEXButtonActionEventArgs(SynchronizeRibbonState(args));
-					((ALLEDEXRibbonButton)component).DoOnAction(daadee);
-					this.PostBackResult = daadee.Result;
+					ALLEDEXButtonActionEventArgs actionArgs= new ALLEDEXButtonActionEventArgs(SynchronizeRibbonState(args));
+					((ALLEDEXRibbonButton)component).DoOnAction(actionArgs);
+					this.PostBackResult = actionArgs.Result;
 				}
 				else
 					if (component is ALLEDEXRibbonSplitButton)
 					{
-						ALLEDEXSplitButtonActionEventArgs daadee = new ALLEDEXSplitButtonActionEventArgs(SynchronizeRibbonState(args));
-						((ALLEDEXRibbonSplitButton)component).DoOnAction(daadee);
-						this.PostBackResult = daadee.Result;
+						ALLEDEXSplitButtonActionEventArgs actionArgs = new ALLEDEXSplitButtonActionEventArgs(SynchronizeRibbonState(args));
+						((ALLEDEXRibbonSplitButton)component).DoOnAction(actionArgs);
+						this.PostBackResult = actionArgs.Result;
 					}
 					else
 						if (component is ALLEDEXRibbonMRUSplitButton)
 						{
 							// After the handler runs, values it set on the args are written back
 							// to the component, such as a changed SelectedItem or Pressed state.
-							ADXSPMRUSplitButtonActionEventArgs ddleedee = new ADXSPMRUSplitButtonActionEventArgs(SynchronizeRibbonState(args), component.SelectedItem);
-							((ALLEDEXRibbonMRUSplitButton)component).DoOnAction(ddleedee);
-							(component as ALLEDEXRibbonMRUSplitButton).SelectedItem = ddleedee.SelectedItem;
-							this.PostBackResult = ddleedee.Result;
+							ADXSPMRUSplitButtonActionEventArgs actionArgs = new ADXSPMRUSplitButtonActionEventArgs(SynchronizeRibbonState(args), component.SelectedItem);
+							((ALLEDEXRibbonMRUSplitButton)component).DoOnAction(actionArgs);
+							(component as ALLEDEXRibbonMRUSplitButton).SelectedItem = actionArgs.SelectedItem;
+							this.PostBackResult = actionArgs.Result;
 						}
 						else
 							if (component is ALLEDEXRibbonComboBox)
 							{
-								ALLEDEXComboBoxActionEventArgs daadee = new ALLEDEXComboBoxActionEventArgs(SynchronizeRibbonState(args), component.SelectedItem, component.Text);
-								((ALLEDEXRibbonComboBox)component).DoOnAction(daadee);
+								ALLEDEXComboBoxActionEventArgs actionArgs = new ALLEDEXComboBoxActionEventArgs(SynchronizeRibbonState(args), component.SelectedItem, component.Text);
+								((ALLEDEXRibbonComboBox)component).DoOnAction(actionArgs);
 								// If no item is selected, the text from the args is kept;
 								// otherwise the text becomes the caption of the item selected in
 								// the args.
-								if (daadee.SelectedItem == null)
+								if (actionArgs.SelectedItem == null)
 								{
-									(component as ALLEDEXRibbonComboBox).Text = daadee.Text;
+									(component as ALLEDEXRibbonComboBox).Text = actionArgs.Text;
 								}
 								else
 								{
-									(component as ALLEDEXRibbonComboBox).Text = daadee.SelectedItem.AsRibbon.Caption;
-									(component as ALLEDEXRibbonComboBox).SelectedItem = daadee.SelectedItem;
+									(component as ALLEDEXRibbonComboBox).Text = actionArgs.SelectedItem.AsRibbon.Caption;
+									(component as ALLEDEXRibbonComboBox).SelectedItem = actionArgs.SelectedItem;
 								}
-								this.PostBackResult = daadee.Result;
+								this.PostBackResult = actionArgs.Result;
 							}
 							else
 								if (component is ALLEDEXRibbonToggleButton)
 								{
-									ALLEDEXToggleButtonActionEventArgs daadee = new ALLEDEXToggleButtonActionEventArgs(SynchronizeRibbonState(args), component.Pressed);
-									((ALLEDEXRibbonToggleButton)component).DoOnAction(daadee);
-									(component as ALLEDEXRibbonToggleButton).Pressed = daadee.Pressed;
-									this.PostBackResult = daadee.Result;
+									ALLEDEXToggleButtonActionEventArgs actionArgs = new ALLEDEXToggleButtonActionEventArgs(SynchronizeRibbonState(args), component.Pressed);
+									((ALLEDEXRibbonToggleButton)component).DoOnAction(actionArgs);
+									(component as ALLEDEXRibbonToggleButton).Pressed = actionArgs.Pressed;
+									this.PostBackResult = actionArgs.Result;
 								}
 								else
 									if (component is ALLEDEXRibbonGalleryButton)
 									{
-										ALLEDEXGalleryButtonActionEventArgs daadee = new ALLEDEXGalleryButtonActionEventArgs(SynchronizeRibbonState(args), component.Pressed);
-										((ALLEDEXRibbonGalleryButton)component).DoOnAction(daadee);
-										(component as ALLEDEXRibbonGalleryButton).Pressed = daadee.Pressed;
-										this.PostBackResult = daadee.Result;
+										ALLEDEXGalleryButtonActionEventArgs actionArgs = new ALLEDEXGalleryButtonActionEventArgs(SynchronizeRibbonState(args), component.Pressed);
+										((ALLEDEXRibbonGalleryButton)component).DoOnAction(actionArgs);
+										(component as ALLEDEXRibbonGalleryButton).Pressed = actionArgs.Pressed;
+										this.PostBackResult = actionArgs.Result;
 									}
 									else
 										if (component is ALLEDEXRibbonTextBox)
 										{
-											ALLEDEXTextBoxActionEventArgs daadee = new ALLEDEXTextBoxActionEventArgs(SynchronizeRibbonState(args), component.Text);
-											((ALLEDEXRibbonTextBox)component).DoOnAction(daadee);
-											(component as ALLEDEXRibbonTextBox).Text = daadee.Text;
-											this.PostBackResult = daadee.Result;
+											ALLEDEXTextBoxActionEventArgs actionArgs = new ALLEDEXTextBoxActionEventArgs(SynchronizeRibbonState(args), component.Text);
+											((ALLEDEXRibbonTextBox)component).DoOnAction(actionArgs);
+											(component as ALLEDEXRibbonTextBox).Text = actionArgs.Text;
+											this.PostBackResult = actionArgs.Result;
 										}
 										else
 											if (component is ALLEDEXRibbonCheckBox)
 											{
-												ALLEDEXCheckBoxActionEventArgs daadee = new ALLEDEXCheckBoxActionEventArgs(SynchronizeRibbonState(args), component.Checked);
-												((ALLEDEXRibbonCheckBox)component).DoOnAction(daadee);
-												(component as ALLEDEXRibbonCheckBox).Checked = daadee.Checked;
-												this.PostBackResult = daadee.Result;
+												ALLEDEXCheckBoxActionEventArgs actionArgs = new ALLEDEXCheckBoxActionEventArgs(SynchronizeRibbonState(args), component.Checked);
+												((ALLEDEXRibbonCheckBox)component).DoOnAction(actionArgs);
+												(component as ALLEDEXRibbonCheckBox).Checked = actionArgs.Checked;
+												this.PostBackResult = actionArgs.Result;
 											}
 											else
 												if (component is ALLEDEXRibbonColorPicker)
@@ -1585,23 +1585,23 @@ namespace ObroVik.SharePoint
 													// The color picker and insert table handlers receive
 													// the current values, but nothing is written back
 													// from their args.
-													ALLEDEXColorPickerActionEventArgs daadee = new ALLEDEXColorPickerActionEventArgs(SynchronizeRibbonState(args), component.DisplayColor, string.Empty);
-													((ALLEDEXRibbonColorPicker)component).DoOnAction(daadee);
-													this.PostBackResult = daadee.Result;
+													ALLEDEXColorPickerActionEventArgs actionArgs = new ALLEDEXColorPickerActionEventArgs(SynchronizeRibbonState(args), component.DisplayColor, string.Empty);
+													((ALLEDEXRibbonColorPicker)component).DoOnAction(actionArgs);
+													this.PostBackResult = actionArgs.Result;
 												}
 												else
 													if (component is ALLEDEXRibbonInsertTable)
 													{
-														ALLEDEXInsertTableActionEventArgs daadee = new ALLEDEXInsertTableActionEventArgs(SynchronizeRibbonState(args), component.Rows, component.Columns);
-														((ALLEDEXRibbonInsertTable)component).DoOnAction(daadee);
-														this.PostBackResult = daadee.Result;
+														ALLEDEXInsertTableActionEventArgs actionArgs = new ALLEDEXInsertTableActionEventArgs(SynchronizeRibbonState(args), component.Rows, component.Columns);
+														((ALLEDEXRibbonInsertTable)component).DoOnAction(actionArgs);
+														this.PostBackResult = actionArgs.Result;
 													}
 			}
 			else
 			{ //Handled by server ribbon command
-				ALLEDEXRibbonActionEventArgs daadee = new ALLEDEXRibbonActionEventArgs(SynchronizeRibbonState(args), controlId);
-				this.DoOnAction(daadee);
-				this.PostBackResult = daadee.Result;
+				ALLEDEXRibbonActionEventArgs actionArgs = new ALLEDEXRibbonActionEventArgs(SynchronizeRibbonState(args), controlId);
+				this.DoOnAction(actionArgs);
+				this.PostBackResult = actionArgs.Result;
 			}
 		}
 
