@@ -386,10 +386,10 @@ namespace ObroVik.Design.WellelinDesigner
                 if (!IsMouseOver || !EnabledState)
                 {
                     Pen borderPen = new Pen(Color.FromArgb(226, 228, 231), 1);
-                    Point[] ptsbrdPen = new Point[2];
-                    ptsbrdPen[0] = new Point(captionRect.Left - GetSizeFromDpiInt(12), this.DisplayRectangle.Y);
-                    ptsbrdPen[1] = new Point(captionRect.Left - GetSizeFromDpiInt(12), this.DisplayRectangle.Bottom);
-                    e.Graphics.DrawLine(borderPen, ptsbrdPen[0], ptsbrdPen[1]);
+                    Point[] borderLinePoints = new Point[2];
+                    borderLinePoints[0] = new Point(captionRect.Left - GetSizeFromDpiInt(12), this.DisplayRectangle.Y);
+                    borderLinePoints[1] = new Point(captionRect.Left - GetSizeFromDpiInt(12), this.DisplayRectangle.Bottom);
+                    e.Graphics.DrawLine(borderPen, borderLinePoints[0], borderLinePoints[1]);
 
                     if (borderPen != null)
                         borderPen.Dispose();

@@ -211,16 +211,16 @@ namespace ObroVik.Design.WellelinDesigner
 
         internal override void SetControlSize()
         {
-            int ww = 0;
+            int width = 0;
             if (this.Parent != null)
             {
                 // Takes the parent's widest-child width so all buttons in one menu line up to the
                 // same width. The cast assumes the parent is a WellelinControl.
-                ww = (this.Parent as WellelinControl).MinimumChildControlsWidth;
+                width = (this.Parent as WellelinControl).MinimumChildControlsWidth;
             }
             Size s = MinimumSize;
-            ww = Math.Max(s.Width, ww);
-            this.Size = new Size(ww, MinimumSize.Height);
+            width = Math.Max(s.Width, width);
+            this.Size = new Size(width, MinimumSize.Height);
             this.Invalidate();
         }
 

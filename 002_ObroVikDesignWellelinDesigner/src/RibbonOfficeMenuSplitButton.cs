@@ -307,8 +307,8 @@ namespace ObroVik.Design.WellelinDesigner
                 {
                     if (isLargeSize())
                     {
-                        System.Reflection.Assembly cmda = null;
-                        System.IO.Stream cmds = null;
+                        System.Reflection.Assembly resourceAssembly = null;
+                        System.IO.Stream resourceStream = null;
                         String postfix = ".bmp";
                         // The "-active" bitmaps are used only while the pointer is over the button
                         // part, as OnMouseMove decides.
@@ -320,79 +320,79 @@ namespace ObroVik.Design.WellelinDesigner
                         // 9 scaled ones, so 22 at 96 DPI. OnMouseMove uses the same width to split
                         // the button part from the arrow part.
                         int rline = 13 + GetSizeFromDpiInt(9);
-                        cmda = System.Reflection.Assembly.GetExecutingAssembly();
-                        cmds = cmda.GetManifestResourceStream("ObroVik.Design.resources.OfficeMenuSplitButton.left" + postfix);
-                        Bitmap bmp1 = new Bitmap(cmds);
+                        resourceAssembly = System.Reflection.Assembly.GetExecutingAssembly();
+                        resourceStream = resourceAssembly.GetManifestResourceStream("ObroVik.Design.resources.OfficeMenuSplitButton.left" + postfix);
+                        Bitmap bmp1 = new Bitmap(resourceStream);
                         Rectangle r1 = new Rectangle(this.DisplayRectangle.Left, this.DisplayRectangle.Top, GetSizeFromDpiInt(bmp1.Size.Width), this.DisplayRectangle.Height);
                         e.Graphics.DrawImage(bmp1, r1);
-                        if (cmds != null)
-                            cmds.Dispose();
+                        if (resourceStream != null)
+                            resourceStream.Dispose();
                         bmp1.Dispose();
 
-                        cmda = System.Reflection.Assembly.GetExecutingAssembly();
-                        cmds = cmda.GetManifestResourceStream("ObroVik.Design.resources.OfficeMenuSplitButton.right" + postfix);
-                        Bitmap bmp2 = new Bitmap(cmds);
+                        resourceAssembly = System.Reflection.Assembly.GetExecutingAssembly();
+                        resourceStream = resourceAssembly.GetManifestResourceStream("ObroVik.Design.resources.OfficeMenuSplitButton.right" + postfix);
+                        Bitmap bmp2 = new Bitmap(resourceStream);
                         Rectangle r2 = new Rectangle(this.DisplayRectangle.Right - GetSizeFromDpiInt(bmp2.Size.Width) - rline, this.DisplayRectangle.Top, GetSizeFromDpiInt(bmp2.Size.Width), this.DisplayRectangle.Height);
                         e.Graphics.DrawImage(bmp2, r2);
-                        if (cmds != null)
-                            cmds.Dispose();
+                        if (resourceStream != null)
+                            resourceStream.Dispose();
                         bmp2.Dispose();
 
-                        cmda = System.Reflection.Assembly.GetExecutingAssembly();
-                        cmds = cmda.GetManifestResourceStream("ObroVik.Design.resources.OfficeMenuSplitButton.center" + postfix);
-                        Bitmap bmp3 = new Bitmap(cmds);
+                        resourceAssembly = System.Reflection.Assembly.GetExecutingAssembly();
+                        resourceStream = resourceAssembly.GetManifestResourceStream("ObroVik.Design.resources.OfficeMenuSplitButton.center" + postfix);
+                        Bitmap bmp3 = new Bitmap(resourceStream);
                         // The center piece stretches over whatever the left piece, the right piece
                         // and the arrow strip leave.
                         Rectangle r3 = new Rectangle(r1.Right, this.DisplayRectangle.Top, this.DisplayRectangle.Width - rline - r1.Width - r2.Width, this.DisplayRectangle.Height);
                         e.Graphics.DrawImage(bmp3, r3);
-                        if (cmds != null)
-                            cmds.Dispose();
+                        if (resourceStream != null)
+                            resourceStream.Dispose();
                         bmp3.Dispose();
-                        cmda = System.Reflection.Assembly.GetExecutingAssembly();
+                        resourceAssembly = System.Reflection.Assembly.GetExecutingAssembly();
                         // The arrow strip always uses the active bitmap, whether or not the button
                         // part is hovered.
-                        cmds = cmda.GetManifestResourceStream("ObroVik.Design.resources.OfficeMenuSplitButton.right-button-active.bmp");
+                        resourceStream = resourceAssembly.GetManifestResourceStream("ObroVik.Design.resources.OfficeMenuSplitButton.right-button-active.bmp");
                         
-                        Bitmap bmpR_1 = new Bitmap(cmds);
+                        Bitmap bmpR_1 = new Bitmap(resourceStream);
                         Rectangle rR_1 = new Rectangle(r2.Right, this.DisplayRectangle.Top, rline, this.DisplayRectangle.Height);
                         e.Graphics.DrawImage(bmpR_1, rR_1);
-                        if (cmds != null)
-                            cmds.Dispose();
+                        if (resourceStream != null)
+                            resourceStream.Dispose();
                         bmpR_1.Dispose();
                     }
                     else
                     {
-                        System.Reflection.Assembly cmda = null;
-                        System.IO.Stream cmds = null;
+                        System.Reflection.Assembly resourceAssembly = null;
+                        System.IO.Stream resourceStream = null;
                         String postfix = "normal.bmp";
                         if (isLargeSize())
                             postfix = "large.bmp";
-                        cmda = System.Reflection.Assembly.GetExecutingAssembly();
-                        cmds = cmda.GetManifestResourceStream("ObroVik.Design.resources.OfficeMenuButton.left-" + postfix);
-                        Bitmap bmp1 = new Bitmap(cmds);
+                        resourceAssembly = System.Reflection.Assembly.GetExecutingAssembly();
+                        resourceStream = resourceAssembly.GetManifestResourceStream("ObroVik.Design.resources.OfficeMenuButton.left-" + postfix);
+                        Bitmap bmp1 = new Bitmap(resourceStream);
                         Rectangle r1 = new Rectangle(this.DisplayRectangle.Left, this.DisplayRectangle.Top, GetSizeFromDpiInt(bmp1.Size.Width), this.DisplayRectangle.Height);
                         e.Graphics.DrawImage(bmp1, r1);
-                        if (cmds != null)
-                            cmds.Dispose();
+                        if (resourceStream != null)
+                            resourceStream.Dispose();
                         bmp1.Dispose();
 
-                        cmda = System.Reflection.Assembly.GetExecutingAssembly();
-                        cmds = cmda.GetManifestResourceStream("ObroVik.Design.resources.OfficeMenuButton.right-" + postfix);
-                        Bitmap bmp2 = new Bitmap(cmds);
+                        resourceAssembly = System.Reflection.Assembly.GetExecutingAssembly();
+                        resourceStream = resourceAssembly.GetManifestResourceStream("ObroVik.Design.resources.OfficeMenuButton.right-" + postfix);
+                        Bitmap bmp2 = new Bitmap(resourceStream);
                         Rectangle r2 = new Rectangle(this.DisplayRectangle.Right - GetSizeFromDpiInt(bmp2.Size.Width), this.DisplayRectangle.Top, GetSizeFromDpiInt(bmp2.Size.Width), this.DisplayRectangle.Height);
                         e.Graphics.DrawImage(bmp2, r2);
-                        if (cmds != null)
-                            cmds.Dispose();
+                        if (resourceStream != null)
+                            resourceStream.Dispose();
                         bmp2.Dispose();
 
-                        cmda = System.Reflection.Assembly.GetExecutingAssembly();
-                        cmds = cmda.GetManifestResourceStream("ObroVik.Design.resources.OfficeMenuButton.center-" + postfix);
-                        Bitmap bmp3 = new Bitmap(cmds);
+                        resourceAssembly = System.Reflection.Assembly.GetExecutingAssembly();
+                        resourceStream = resourceAssembly.GetManifestResourceStream("ObroVik.Design.resources.OfficeMenuButton.center-" + postfix);
+                        Bitmap bmp3 = new Bitmap(resourceStream);
                         // The center piece fills the width between the left and right end pieces.
                         Rectangle r3 = new Rectangle(r1.Right, this.DisplayRectangle.Top, this.DisplayRectangle.Width - r1.Width - r2.Width, this.DisplayRectangle.Height);
                         e.Graphics.DrawImage(bmp3, r3);
-                        if (cmds != null)
-                            cmds.Dispose();
+                        if (resourceStream != null)
+                            resourceStream.Dispose();
                         bmp3.Dispose();
                     }
                     

@@ -953,9 +953,9 @@ namespace ObroVik.Design.WellelinDesigner
             {
                 return (true);
             }
-            foreach (WellelinControl bstgcontrol in this.LeftControls)
+            foreach (WellelinControl leftControl in this.LeftControls)
             {
-                if (bstgcontrol.ContainsControlInChilds(ContainedControl))
+                if (leftControl.ContainsControlInChilds(ContainedControl))
                 {
                     return (true);
                 }
@@ -1033,9 +1033,9 @@ namespace ObroVik.Design.WellelinDesigner
         /// </summary>
         internal virtual void WellelinResetControlsWidth()
         {
-            foreach (WellelinControl bstgcontrol in this.LeftControls)
+            foreach (WellelinControl leftControl in this.LeftControls)
             {
-                bstgcontrol.SetControlSize();
+                leftControl.SetControlSize();
             }
         }
 
@@ -1046,9 +1046,9 @@ namespace ObroVik.Design.WellelinDesigner
         internal virtual int GetMinimumChildControlsWidth()
         {
             int minWidth = this.MinimumSize.Width;
-            foreach (WellelinControl bstgcontrol in this.LeftControls)
+            foreach (WellelinControl leftControl in this.LeftControls)
             {
-                minWidth = Math.Max(minWidth, bstgcontrol.GetMinimumChildControlsWidth());
+                minWidth = Math.Max(minWidth, leftControl.GetMinimumChildControlsWidth());
             }
             return (minWidth);
         }
@@ -1556,32 +1556,32 @@ namespace ObroVik.Design.WellelinDesigner
             {
                 (this as WellelinPrimaryMenu).ControlsList.InvalidateControlWithChilds();
             }
-            foreach (WellelinControl bstgcontrol in this.LeftControls)
+            foreach (WellelinControl leftControl in this.LeftControls)
             {
-                if (bstgcontrol != null)
+                if (leftControl != null)
                 {
-                    bstgcontrol.InvalidateChildControls();
-                    if (bstgcontrol is WellelinTab)
+                    leftControl.InvalidateChildControls();
+                    if (leftControl is WellelinTab)
                     {
-                        (bstgcontrol as WellelinTab).FirstColumn.InvalidateChildControls();
-                        (bstgcontrol as WellelinTab).SecondColumn.InvalidateChildControls();
+                        (leftControl as WellelinTab).FirstColumn.InvalidateChildControls();
+                        (leftControl as WellelinTab).SecondColumn.InvalidateChildControls();
                     }
-                    if (bstgcontrol is WellelinTaskFormGroupTask)
+                    if (leftControl is WellelinTaskFormGroupTask)
                     {
-                        (bstgcontrol as WellelinTaskFormGroupTask).ControlsList.InvalidateChildControls();
+                        (leftControl as WellelinTaskFormGroupTask).ControlsList.InvalidateChildControls();
                     }
-                    if (bstgcontrol is WellelinGroup)
+                    if (leftControl is WellelinGroup)
                     {
-                        if ((bstgcontrol as WellelinGroup).PrimaryItem != null)
+                        if ((leftControl as WellelinGroup).PrimaryItem != null)
                         {
-                            (bstgcontrol as WellelinGroup).PrimaryItem.InvalidateChildControls();
-                            if ((bstgcontrol as WellelinGroup).PrimaryItem.PrimaryItem != null)
+                            (leftControl as WellelinGroup).PrimaryItem.InvalidateChildControls();
+                            if ((leftControl as WellelinGroup).PrimaryItem.PrimaryItem != null)
                             {
-                                (bstgcontrol as WellelinGroup).PrimaryItem.PrimaryItem.InvalidateChildControls();
+                                (leftControl as WellelinGroup).PrimaryItem.PrimaryItem.InvalidateChildControls();
                             }
                         }
-                        (bstgcontrol as WellelinGroup).TopItems.InvalidateChildControls();
-                        (bstgcontrol as WellelinGroup).BottomItems.InvalidateChildControls();
+                        (leftControl as WellelinGroup).TopItems.InvalidateChildControls();
+                        (leftControl as WellelinGroup).BottomItems.InvalidateChildControls();
                     }
                 }
             }
@@ -1618,12 +1618,12 @@ namespace ObroVik.Design.WellelinDesigner
         /// </summary>
         internal WellelinControl GetControlByPoint(Point point)
         {
-            foreach (WellelinControl bstgcontrol in this.LeftControls)
+            foreach (WellelinControl leftControl in this.LeftControls)
             {
-                if (bstgcontrol.Bottom > point.Y)
+                if (leftControl.Bottom > point.Y)
                 {
                     {
-                        return (bstgcontrol);
+                        return (leftControl);
                     }
                 }
             }
@@ -2070,14 +2070,14 @@ namespace ObroVik.Design.WellelinDesigner
         {
             int maxWidth = 0;
             WellelinControl primaryItem;
-            foreach (WellelinControl bstgcontrol in InLeftControls)
+            foreach (WellelinControl leftControl in InLeftControls)
             {
-                if (bstgcontrol is WellelinGroup)
+                if (leftControl is WellelinGroup)
                 {
-                    if ((bstgcontrol as WellelinGroup).PrimaryItem != null &&
-                        (bstgcontrol as WellelinGroup).PrimaryItem.PrimaryItem != null)
+                    if ((leftControl as WellelinGroup).PrimaryItem != null &&
+                        (leftControl as WellelinGroup).PrimaryItem.PrimaryItem != null)
                     {
-                        primaryItem = (bstgcontrol as WellelinGroup).PrimaryItem.PrimaryItem as WellelinControl;
+                        primaryItem = (leftControl as WellelinGroup).PrimaryItem.PrimaryItem as WellelinControl;
                         if (primaryItem != null)
                         {
                             if (primaryItem.MinimumSize.Width > maxWidth)
@@ -2087,14 +2087,14 @@ namespace ObroVik.Design.WellelinDesigner
                         }
                     }
                 }
-                else if (bstgcontrol is WellelinGroupButton)
+                else if (leftControl is WellelinGroupButton)
                 {
-                    if ((bstgcontrol as WellelinGroupButton).Style == WellelinGroupButtonStyles.Large)
+                    if ((leftControl as WellelinGroupButton).Style == WellelinGroupButtonStyles.Large)
                     {
-                        maxWidth = Math.Max(maxWidth, bstgcontrol.MinimumSize.Width);
+                        maxWidth = Math.Max(maxWidth, leftControl.MinimumSize.Width);
                     }
                 }
-                maxWidth = Math.Max(maxWidth, bstgcontrol.GetMaximumPrimaryItemWidth());
+                maxWidth = Math.Max(maxWidth, leftControl.GetMaximumPrimaryItemWidth());
             }
             return (maxWidth);
         }
@@ -2134,31 +2134,31 @@ namespace ObroVik.Design.WellelinDesigner
         private void SetMaxPrimaryItemFromLeftControls(List<WellelinControl> InLeftControls)
         {
             WellelinControl primaryItem;
-            foreach (WellelinControl bstgcontrol in InLeftControls)
+            foreach (WellelinControl leftControl in InLeftControls)
             {
-                if (bstgcontrol is WellelinGroup)
+                if (leftControl is WellelinGroup)
                 {
-                    if ((bstgcontrol as WellelinGroup).PrimaryItem != null &&
-                        (bstgcontrol as WellelinGroup).PrimaryItem.PrimaryItem != null)
+                    if ((leftControl as WellelinGroup).PrimaryItem != null &&
+                        (leftControl as WellelinGroup).PrimaryItem.PrimaryItem != null)
                     {
-                        primaryItem = (bstgcontrol as WellelinGroup).PrimaryItem.PrimaryItem as WellelinControl;
+                        primaryItem = (leftControl as WellelinGroup).PrimaryItem.PrimaryItem as WellelinControl;
                         if (primaryItem != null)
                         {
                             primaryItem.SetControlSize();
                         }
                     }
-                    bstgcontrol.WellelinRecalcControls();
-                    bstgcontrol.SetControlSize();
-                    bstgcontrol.Invalidate();
+                    leftControl.WellelinRecalcControls();
+                    leftControl.SetControlSize();
+                    leftControl.Invalidate();
                 }
-                else if (bstgcontrol is WellelinGroupButton)
+                else if (leftControl is WellelinGroupButton)
                 {
-                    if ((bstgcontrol as WellelinGroupButton).Style == WellelinGroupButtonStyles.Large)
+                    if ((leftControl as WellelinGroupButton).Style == WellelinGroupButtonStyles.Large)
                     {
-                        bstgcontrol.SetControlSize();
+                        leftControl.SetControlSize();
                     }
                 }
-                bstgcontrol.ReSetPrimaryItemsMinimumSize();
+                leftControl.ReSetPrimaryItemsMinimumSize();
             }
         }
 
@@ -2200,40 +2200,40 @@ namespace ObroVik.Design.WellelinDesigner
         /// </summary>
         protected virtual void SetSelectedItemPropertyByID(WellelinControl ChangedControl)
         {
-            foreach (WellelinControl bstgcontrol in this.LeftControls)
+            foreach (WellelinControl leftControl in this.LeftControls)
             {
-                if (bstgcontrol is RibbonTabComboBox)
+                if (leftControl is RibbonTabComboBox)
                 {
-                    if ((bstgcontrol as RibbonTabComboBox).SelectedItemID == ChangedControl.ID)
+                    if ((leftControl as RibbonTabComboBox).SelectedItemID == ChangedControl.ID)
                     {
-                        (bstgcontrol as RibbonTabComboBox).SelectedItem = ChangedControl;
+                        (leftControl as RibbonTabComboBox).SelectedItem = ChangedControl;
                     }
                 }
-                else if (bstgcontrol is RibbonTabDropDown)
+                else if (leftControl is RibbonTabDropDown)
                 {
-                    if ((bstgcontrol as RibbonTabDropDown).SelectedItemID == ChangedControl.ID)
+                    if ((leftControl as RibbonTabDropDown).SelectedItemID == ChangedControl.ID)
                     {
-                        (bstgcontrol as RibbonTabDropDown).SelectedItem = ChangedControl;
+                        (leftControl as RibbonTabDropDown).SelectedItem = ChangedControl;
                     }
                 }
-                else if (bstgcontrol is RibbonTabMRUSplitButton)
+                else if (leftControl is RibbonTabMRUSplitButton)
                 {
-                    if ((bstgcontrol as RibbonTabMRUSplitButton).SelectedItemID == ChangedControl.ID)
+                    if ((leftControl as RibbonTabMRUSplitButton).SelectedItemID == ChangedControl.ID)
                     {
-                        (bstgcontrol as RibbonTabMRUSplitButton).SelectedItem = ChangedControl;
+                        (leftControl as RibbonTabMRUSplitButton).SelectedItem = ChangedControl;
                     }
                 }
-                else  if (bstgcontrol is RibbonTabSpinner)
+                else  if (leftControl is RibbonTabSpinner)
                 {
                     if (ChangedControl is RibbonTabSpinnerUnit)
                     {
-                        if ((bstgcontrol as RibbonTabSpinner).DefaultUnitID == ChangedControl.ID)
+                        if ((leftControl as RibbonTabSpinner).DefaultUnitID == ChangedControl.ID)
                         {
-                            (bstgcontrol as RibbonTabSpinner).DefaultUnit = ChangedControl as RibbonTabSpinnerUnit;
+                            (leftControl as RibbonTabSpinner).DefaultUnit = ChangedControl as RibbonTabSpinnerUnit;
                         }
                     }
                 }
-                bstgcontrol.SetSelectedItemPropertyByID(ChangedControl);
+                leftControl.SetSelectedItemPropertyByID(ChangedControl);
             }
         }
 
@@ -2252,9 +2252,9 @@ namespace ObroVik.Design.WellelinDesigner
             WellelinControl ret = null;
             if (this is WellelinView)
             {
-                foreach (WellelinControl bstgcontrol in (this as WellelinView).AddedControls)
+                foreach (WellelinControl leftControl in (this as WellelinView).AddedControls)
                 {
-                    ret = bstgcontrol.GetControlByID(controlId);
+                    ret = leftControl.GetControlByID(controlId);
                     if (ret != null)
                     {
                         return (ret);
@@ -2263,9 +2263,9 @@ namespace ObroVik.Design.WellelinDesigner
             }
             else if (this is RibbonMenuView)
             {
-                foreach (WellelinControl bstgcontrol in (this as RibbonMenuView).AddedControls)
+                foreach (WellelinControl leftControl in (this as RibbonMenuView).AddedControls)
                 {
-                    ret = bstgcontrol.GetControlByID(controlId);
+                    ret = leftControl.GetControlByID(controlId);
                     if (ret != null)
                     {
                         return (ret);
@@ -2274,9 +2274,9 @@ namespace ObroVik.Design.WellelinDesigner
             }
             else if (this is RibbonOfficeMenuView)
             {
-                foreach (WellelinControl bstgcontrol in (this as RibbonOfficeMenuView).AddedControls)
+                foreach (WellelinControl leftControl in (this as RibbonOfficeMenuView).AddedControls)
                 {
-                    ret = bstgcontrol.GetControlByID(controlId);
+                    ret = leftControl.GetControlByID(controlId);
                     if (ret != null)
                     {
                         return (ret);
@@ -2285,9 +2285,9 @@ namespace ObroVik.Design.WellelinDesigner
             }
             else if (this is RibbonQATView)
             {
-                foreach (WellelinControl bstgcontrol in (this as RibbonQATView).AddedControls)
+                foreach (WellelinControl leftControl in (this as RibbonQATView).AddedControls)
                 {
-                    ret = bstgcontrol.GetControlByID(controlId);
+                    ret = leftControl.GetControlByID(controlId);
                     if (ret != null)
                     {
                         return (ret);
@@ -2296,9 +2296,9 @@ namespace ObroVik.Design.WellelinDesigner
             }
             else if (this is CommandBarView)
             {
-                foreach (WellelinControl bstgcontrol in (this as CommandBarView).AddedControls)
+                foreach (WellelinControl leftControl in (this as CommandBarView).AddedControls)
                 {
-                    ret = bstgcontrol.GetControlByID(controlId);
+                    ret = leftControl.GetControlByID(controlId);
                     if (ret != null)
                     {
                         return (ret);
@@ -2307,9 +2307,9 @@ namespace ObroVik.Design.WellelinDesigner
             }
             else if (this is MainMenuView)
             {
-                foreach (WellelinControl bstgcontrol in (this as MainMenuView).AddedControls)
+                foreach (WellelinControl leftControl in (this as MainMenuView).AddedControls)
                 {
-                    ret = bstgcontrol.GetControlByID(controlId);
+                    ret = leftControl.GetControlByID(controlId);
                     if (ret != null)
                     {
                         return (ret);
@@ -2318,9 +2318,9 @@ namespace ObroVik.Design.WellelinDesigner
             }
             else if (this is ContextMenuView)
             {
-                foreach (WellelinControl bstgcontrol in (this as ContextMenuView).AddedControls)
+                foreach (WellelinControl leftControl in (this as ContextMenuView).AddedControls)
                 {
-                    ret = bstgcontrol.GetControlByID(controlId);
+                    ret = leftControl.GetControlByID(controlId);
                     if (ret != null)
                     {
                         return (ret);
@@ -2329,9 +2329,9 @@ namespace ObroVik.Design.WellelinDesigner
             }
             else if (this is RibbonTabView)
             {
-                foreach (WellelinControl bstgcontrol in (this as RibbonTabView).AddedControls)
+                foreach (WellelinControl leftControl in (this as RibbonTabView).AddedControls)
                 {
-                    ret = bstgcontrol.GetControlByID(controlId);
+                    ret = leftControl.GetControlByID(controlId);
                     if (ret != null)
                     {
                         return (ret);
@@ -2563,72 +2563,72 @@ namespace ObroVik.Design.WellelinDesigner
                 }
             }
       
-            foreach (WellelinControl bstgcontrol in this.LeftControls)
+            foreach (WellelinControl leftControl in this.LeftControls)
             {
-                if (bstgcontrol != null)
+                if (leftControl != null)
                 {
-                    ret = bstgcontrol.GetControlByID(controlId);
+                    ret = leftControl.GetControlByID(controlId);
                     if (ret != null)
                     {
                         return (ret);
                     }
                     // These sub-containers are also searched through the child's own recursion
                     // above. Here they are searched again directly.
-                    if (bstgcontrol is WellelinTab)
+                    if (leftControl is WellelinTab)
                     {
-                        ret = (bstgcontrol as WellelinTab).FirstColumn.GetControlByID(controlId);
+                        ret = (leftControl as WellelinTab).FirstColumn.GetControlByID(controlId);
                         if (ret != null)
                         {
                             return (ret);
                         }
-                        ret = (bstgcontrol as WellelinTab).SecondColumn.GetControlByID(controlId);
+                        ret = (leftControl as WellelinTab).SecondColumn.GetControlByID(controlId);
                         if (ret != null)
                         {
                             return (ret);
                         }
                     }
-                    if (bstgcontrol is WellelinTaskFormGroupTask)
+                    if (leftControl is WellelinTaskFormGroupTask)
                     {
-                        ret = (bstgcontrol as WellelinTaskFormGroupTask).ControlsList.GetControlByID(controlId);
+                        ret = (leftControl as WellelinTaskFormGroupTask).ControlsList.GetControlByID(controlId);
                     }
                     if (ret != null)
                     {
                         return (ret);
                     }
-                    if (bstgcontrol is WellelinGroup)
+                    if (leftControl is WellelinGroup)
                     {
-                        if ((bstgcontrol as WellelinGroup).PrimaryItem != null)
+                        if ((leftControl as WellelinGroup).PrimaryItem != null)
                         {
-                            ret = (bstgcontrol as WellelinGroup).PrimaryItem.GetControlByID(controlId);
+                            ret = (leftControl as WellelinGroup).PrimaryItem.GetControlByID(controlId);
                             if (ret != null)
                             {
                                 return (ret);
                             }
-                            if ((bstgcontrol as WellelinGroup).PrimaryItem.PrimaryItem != null)
+                            if ((leftControl as WellelinGroup).PrimaryItem.PrimaryItem != null)
                             {
-                                ret = (bstgcontrol as WellelinGroup).PrimaryItem.PrimaryItem.GetControlByID(controlId);
+                                ret = (leftControl as WellelinGroup).PrimaryItem.PrimaryItem.GetControlByID(controlId);
                                 if (ret != null)
                                 {
                                     return (ret);
                                 }
                             }
                         }
-                        ret = (bstgcontrol as WellelinGroup).TopItems.GetControlByID(controlId);
+                        ret = (leftControl as WellelinGroup).TopItems.GetControlByID(controlId);
                         if (ret != null)
                         {
                             return (ret);
                         }
-                        ret = (bstgcontrol as WellelinGroup).BottomItems.GetControlByID(controlId);
+                        ret = (leftControl as WellelinGroup).BottomItems.GetControlByID(controlId);
                         if (ret != null)
                         {
                             return (ret);
                         }
                     }
-                    if (bstgcontrol is WellelinSubMenu)
+                    if (leftControl is WellelinSubMenu)
                     {
-                        if ((bstgcontrol as WellelinSubMenu).ControlsList != null)
+                        if ((leftControl as WellelinSubMenu).ControlsList != null)
                         {
-                            ret = (bstgcontrol as WellelinSubMenu).ControlsList.GetControlByID(controlId);
+                            ret = (leftControl as WellelinSubMenu).ControlsList.GetControlByID(controlId);
                         }
                         if (ret != null)
                         {
@@ -2653,9 +2653,9 @@ namespace ObroVik.Design.WellelinDesigner
             }
             if (this is WellelinView)
             {
-                foreach (WellelinControl bstgcontrol in (this as WellelinView).AddedControls)
+                foreach (WellelinControl leftControl in (this as WellelinView).AddedControls)
                 {
-                    ret = bstgcontrol.GetControlID(BackstageControl);
+                    ret = leftControl.GetControlID(BackstageControl);
                     if (ret != -1)
                     {
                         return (ret);
@@ -2664,9 +2664,9 @@ namespace ObroVik.Design.WellelinDesigner
             }
             else if (this is RibbonMenuView)
             {
-                foreach (WellelinControl bstgcontrol in (this as RibbonMenuView).AddedControls)
+                foreach (WellelinControl leftControl in (this as RibbonMenuView).AddedControls)
                 {
-                    ret = bstgcontrol.GetControlID(BackstageControl);
+                    ret = leftControl.GetControlID(BackstageControl);
                     if (ret != -1)
                     {
                         return (ret);
@@ -2675,9 +2675,9 @@ namespace ObroVik.Design.WellelinDesigner
             }
             else if (this is RibbonOfficeMenuView)
             {
-                foreach (WellelinControl bstgcontrol in (this as RibbonOfficeMenuView).AddedControls)
+                foreach (WellelinControl leftControl in (this as RibbonOfficeMenuView).AddedControls)
                 {
-                    ret = bstgcontrol.GetControlID(BackstageControl);
+                    ret = leftControl.GetControlID(BackstageControl);
                     if (ret != -1)
                     {
                         return (ret);
@@ -2686,9 +2686,9 @@ namespace ObroVik.Design.WellelinDesigner
             }
             else if (this is RibbonQATView)
             {
-                foreach (WellelinControl bstgcontrol in (this as RibbonQATView).AddedControls)
+                foreach (WellelinControl leftControl in (this as RibbonQATView).AddedControls)
                 {
-                    ret = bstgcontrol.GetControlID(BackstageControl);
+                    ret = leftControl.GetControlID(BackstageControl);
                     if (ret != -1)
                     {
                         return (ret);
@@ -2697,9 +2697,9 @@ namespace ObroVik.Design.WellelinDesigner
             }
             else if (this is CommandBarView)
             {
-                foreach (WellelinControl bstgcontrol in (this as CommandBarView).AddedControls)
+                foreach (WellelinControl leftControl in (this as CommandBarView).AddedControls)
                 {
-                    ret = bstgcontrol.GetControlID(BackstageControl);
+                    ret = leftControl.GetControlID(BackstageControl);
                     if (ret != -1)
                     {
                         return (ret);
@@ -2708,9 +2708,9 @@ namespace ObroVik.Design.WellelinDesigner
             }
             else if (this is MainMenuView)
             {
-                foreach (WellelinControl bstgcontrol in (this as MainMenuView).AddedControls)
+                foreach (WellelinControl leftControl in (this as MainMenuView).AddedControls)
                 {
-                    ret = bstgcontrol.GetControlID(BackstageControl);
+                    ret = leftControl.GetControlID(BackstageControl);
                     if (ret != -1)
                     {
                         return (ret);
@@ -2719,9 +2719,9 @@ namespace ObroVik.Design.WellelinDesigner
             }
             else if (this is ContextMenuView)
             {
-                foreach (WellelinControl bstgcontrol in (this as ContextMenuView).AddedControls)
+                foreach (WellelinControl leftControl in (this as ContextMenuView).AddedControls)
                 {
-                    ret = bstgcontrol.GetControlID(BackstageControl);
+                    ret = leftControl.GetControlID(BackstageControl);
                     if (ret != -1)
                     {
                         return (ret);
@@ -2730,9 +2730,9 @@ namespace ObroVik.Design.WellelinDesigner
             }
             else if (this is RibbonTabView)
             {
-                foreach (WellelinControl bstgcontrol in (this as RibbonTabView).AddedControls)
+                foreach (WellelinControl leftControl in (this as RibbonTabView).AddedControls)
                 {
-                    ret = bstgcontrol.GetControlID(BackstageControl);
+                    ret = leftControl.GetControlID(BackstageControl);
                     if (ret != -1)
                     {
                         return (ret);
@@ -2954,68 +2954,68 @@ namespace ObroVik.Design.WellelinDesigner
                     return (ret);
                 }
             }
-            foreach (WellelinControl bstgcontrol in this.LeftControls)
+            foreach (WellelinControl leftControl in this.LeftControls)
             {
-                ret = bstgcontrol.GetControlID(BackstageControl);
+                ret = leftControl.GetControlID(BackstageControl);
                 if (ret != -1)
                 {
                     return (ret);
                 }
-                if (bstgcontrol is WellelinTab)
+                if (leftControl is WellelinTab)
                 {
-                    ret = (bstgcontrol as WellelinTab).FirstColumn.GetControlID(BackstageControl);
+                    ret = (leftControl as WellelinTab).FirstColumn.GetControlID(BackstageControl);
                     if (ret != -1)
                     {
                         return (ret);
                     }
-                    ret = (bstgcontrol as WellelinTab).SecondColumn.GetControlID(BackstageControl);
+                    ret = (leftControl as WellelinTab).SecondColumn.GetControlID(BackstageControl);
                     if (ret != -1)
                     {
                         return (ret);
                     }
                 }
-                if (bstgcontrol is WellelinTaskFormGroupTask)
+                if (leftControl is WellelinTaskFormGroupTask)
                 {
-                    ret = (bstgcontrol as WellelinTaskFormGroupTask).ControlsList.GetControlID(BackstageControl);
+                    ret = (leftControl as WellelinTaskFormGroupTask).ControlsList.GetControlID(BackstageControl);
                 }
                 if (ret != -1)
                 {
                     return (ret);
                 }
-                if (bstgcontrol is WellelinGroup)
+                if (leftControl is WellelinGroup)
                 {
-                    if ((bstgcontrol as WellelinGroup).PrimaryItem != null)
+                    if ((leftControl as WellelinGroup).PrimaryItem != null)
                     {
-                        ret = (bstgcontrol as WellelinGroup).PrimaryItem.GetControlID(BackstageControl);
+                        ret = (leftControl as WellelinGroup).PrimaryItem.GetControlID(BackstageControl);
                         if (ret != -1)
                         {
                             return (ret);
                         }
-                        if ((bstgcontrol as WellelinGroup).PrimaryItem.PrimaryItem != null)
+                        if ((leftControl as WellelinGroup).PrimaryItem.PrimaryItem != null)
                         {
-                            ret = (bstgcontrol as WellelinGroup).PrimaryItem.PrimaryItem.GetControlID(BackstageControl);
+                            ret = (leftControl as WellelinGroup).PrimaryItem.PrimaryItem.GetControlID(BackstageControl);
                             if (ret != -1)
                             {
                                 return (ret);
                             }
                         }
                     }
-                    ret = (bstgcontrol as WellelinGroup).TopItems.GetControlID(BackstageControl);
+                    ret = (leftControl as WellelinGroup).TopItems.GetControlID(BackstageControl);
                     if (ret != -1)
                     {
                         return (ret);
                     }
-                    ret = (bstgcontrol as WellelinGroup).BottomItems.GetControlID(BackstageControl);
+                    ret = (leftControl as WellelinGroup).BottomItems.GetControlID(BackstageControl);
                     if (ret != -1)
                     {
                         return (ret);
                     }
                 }
-                if (bstgcontrol is WellelinSubMenu)
+                if (leftControl is WellelinSubMenu)
                 {
-                    if ((bstgcontrol as WellelinSubMenu).ControlsList != null)
+                    if ((leftControl as WellelinSubMenu).ControlsList != null)
                     {
-                        ret = (bstgcontrol as WellelinSubMenu).ControlsList.GetControlID(BackstageControl);
+                        ret = (leftControl as WellelinSubMenu).ControlsList.GetControlID(BackstageControl);
                     }
                     if (ret != -1)
                     {
@@ -3401,13 +3401,13 @@ namespace ObroVik.Design.WellelinDesigner
                     {
                         control = (control as RibbonOfficeMenuGallery).ItemsContainer;
                     }
-                    foreach (WellelinControl bstgcontrol in control.LeftControls)
+                    foreach (WellelinControl leftControl in control.LeftControls)
                     {
-                        ItemsToRemove.Add(bstgcontrol);
+                        ItemsToRemove.Add(leftControl);
                     }
-                    foreach (WellelinControl bstgcontrol in ItemsToRemove)
+                    foreach (WellelinControl leftControl in ItemsToRemove)
                     {
-                        bstgcontrol.WellelinControlRemove();
+                        leftControl.WellelinControlRemove();
                     }
                     ItemsToRemove.Clear();
                 }

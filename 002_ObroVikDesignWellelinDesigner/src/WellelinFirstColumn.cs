@@ -256,23 +256,23 @@ namespace ObroVik.Design.WellelinDesigner
         /// </summary>
         public WellelinControl AddWellelinTaskFormGroup(string newCaption)
         {
-            WellelinTaskFormGroup btfg;
+            WellelinTaskFormGroup taskFormGroup;
             if (LeftControls.Count != 0)
             {
                 return null;
             }
 
-            btfg = new WellelinTaskFormGroup(ParentWellelinView, this);
+            taskFormGroup = new WellelinTaskFormGroup(ParentWellelinView, this);
             // The size and position are fixed for the first layout: 223 pixels wide, and filling
             // the height below the title less 20.
-            btfg.Size = new Size(223, this.Height - GetTitleHeight() - 20);
-            btfg.Location = new Point(27, 18 + GetTitleHeight());
-            btfg.Caption = newCaption;
-            this.Controls.Add(btfg);
+            taskFormGroup.Size = new Size(223, this.Height - GetTitleHeight() - 20);
+            taskFormGroup.Location = new Point(27, 18 + GetTitleHeight());
+            taskFormGroup.Caption = newCaption;
+            this.Controls.Add(taskFormGroup);
 
-            LeftControls.Add(btfg);
+            LeftControls.Add(taskFormGroup);
 
-            return btfg;
+            return taskFormGroup;
         }
 
         public WellelinControl AddWellelinGroup(string newCaption)
@@ -298,22 +298,22 @@ namespace ObroVik.Design.WellelinDesigner
         }
         public WellelinControl AddWellelinTaskGroup(string newCaption)
         {
-            WellelinTaskGroup btg;
+            WellelinTaskGroup taskGroup;
 
             if (LeftControls.Count == 1 && LeftControls[0] is WellelinTaskFormGroup)
             {
                 return null;
             }
 
-            btg = new WellelinTaskGroup(ParentWellelinView);
+            taskGroup = new WellelinTaskGroup(ParentWellelinView);
         
-            btg.Caption = newCaption;
-            LeftControls.Add(btg);
+            taskGroup.Caption = newCaption;
+            LeftControls.Add(taskGroup);
          
-            this.Controls.Add(btg);
+            this.Controls.Add(taskGroup);
             WellelinRecalcControls();
 
-            return btg;
+            return taskGroup;
         }
     }
     #endregion

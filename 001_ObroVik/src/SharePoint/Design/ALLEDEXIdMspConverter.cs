@@ -94,11 +94,11 @@ namespace ObroVik.SharePoint.Design {
                                                     if (g.Id == collOwner.AsRibbon.IdMsp) {
                                                         // The built-in data is located by the direct owner's
                                                         // id, searched at any depth under that group.
-                                                        SPModuleDesigner.RibbonControlUIData grcd = FindParentControlData(ownerControlId, g.Controls);
+                                                        SPModuleDesigner.RibbonControlUIData ownerData = FindParentControlData(ownerControlId, g.Controls);
                                                         // The owner has no built-in counterpart in this
                                                         // group, so nothing is offered.
-                                                        if (grcd == null) { break; }
-                                                        foreach (SPModuleDesigner.RibbonControlUIData rcd in grcd.Controls) {
+                                                        if (ownerData == null) { break; }
+                                                        foreach (SPModuleDesigner.RibbonControlUIData rcd in ownerData.Controls) {
                                                             if (!ret.Contains(rcd.Id) && rcd.XmlType == customControl.AsRibbon.XmlType) {
                                                                 fullIdList.Add(rcd.Id);
                                                             }
@@ -124,12 +124,12 @@ namespace ObroVik.SharePoint.Design {
         /// </summary>
         private SPModuleDesigner.RibbonControlUIData FindParentControlData(string controlId, List<SPModuleDesigner.RibbonControlUIData> collection) {
             SPModuleDesigner.RibbonControlUIData ret = null;
-            foreach (SPModuleDesigner.RibbonControlUIData grcd in collection) {
-                if (grcd.Id == controlId) {
-                    ret = grcd;
+            foreach (SPModuleDesigner.RibbonControlUIData controlData in collection) {
+                if (controlData.Id == controlId) {
+                    ret = controlData;
                     break;
-                } else if (grcd.Controls.Count > 0) {
-                    SPModuleDesigner.RibbonControlUIData tmp = FindParentControlData(controlId, grcd.Controls);
+                } else if (controlData.Controls.Count > 0) {
+                    SPModuleDesigner.RibbonControlUIData tmp = FindParentControlData(controlId, controlData.Controls);
                     if (tmp != null) {
                         ret = tmp;
                         break;

@@ -612,7 +612,7 @@ namespace ObroVik.SharePoint.Design
 
             this.cmduiDoc = null;
 
-            OBDELIXRegistryKey urk = null;
+            OBDELIXRegistryKey localMachineKey = null;
             try
             {
                 bool noWow = true;
@@ -622,18 +622,18 @@ namespace ObroVik.SharePoint.Design
                 // limits this to a single retry.
                 if (noWow)
                 {
-                    urk = OBDELIXRegistry.LocalMachine32;
+                    localMachineKey = OBDELIXRegistry.LocalMachine32;
                 }
                 else
                 {
-                    urk = OBDELIXRegistry.LocalMachine64;
+                    localMachineKey = OBDELIXRegistry.LocalMachine64;
                 }
 
                 bool swap = false;
                 do
                 {
                     using (OBDELIXRegistryKey rk =
-                        urk.OpenSubKey("SOFTWARE\\Microsoft\\Shared Tools\\Web Server Extensions", false))
+                        localMachineKey.OpenSubKey("SOFTWARE\\Microsoft\\Shared Tools\\Web Server Extensions", false))
                     {
                         if (rk != null)
                         {
@@ -671,7 +671,7 @@ namespace ObroVik.SharePoint.Design
 
                     if (!String.IsNullOrEmpty(loc) && !String.IsNullOrEmpty(ver))
                     {
-                        using (OBDELIXRegistryKey hiveKey = urk.OpenSubKey("SOFTWARE\\Microsoft\\Office Server\\" + ver, false))
+                        using (OBDELIXRegistryKey hiveKey = localMachineKey.OpenSubKey("SOFTWARE\\Microsoft\\Office Server\\" + ver, false))
                             if (hiveKey != null)
                             {
                                 object hiveValue = null;
@@ -691,9 +691,9 @@ namespace ObroVik.SharePoint.Design
                     if (switchSupport && !swap && String.IsNullOrEmpty(cmduipath))
                     {
                         swap = true;
-                        if (urk != null)
+                        if (localMachineKey != null)
                         {
-                            urk.SwapPlatform();
+                            localMachineKey.SwapPlatform();
                         }
                     }
                     else
@@ -705,9 +705,9 @@ namespace ObroVik.SharePoint.Design
             }
             finally
             {
-                if (urk != null)
+                if (localMachineKey != null)
                 {
-                    urk.Dispose();
+                    localMachineKey.Dispose();
                 }
             }
 
@@ -2017,7 +2017,7 @@ namespace ObroVik.SharePoint.Design
                             if (!string.IsNullOrEmpty(funCheck))
                             {
                                 subTxt += funCheck.Replace(" ", string.Empty);
-                                if (subTxt.StartsWith((string)("=function(sender")))
+                                if (subTxt.StartsWith("=function(sender"))
                                 {
                                     findBrace = true;
                                     break;

@@ -650,12 +650,12 @@ namespace ObroVik.SharePoint.Wizard
                             DeployPluginsLib80.IVsdDeployable deploy = (deplProject.Object as DeployPluginsLib80.IVsdDeployable);
                             string name;
                             DeployPluginsLib80.IVsdFilePlugIn filePlugIn = deploy.PlugIns.Item("File") as DeployPluginsLib80.IVsdFilePlugIn;
-                            IEnumerator etr = filePlugIn.Items.GetEnumerator();
-                            while (etr.MoveNext())
+                            IEnumerator itemEnumerator = filePlugIn.Items.GetEnumerator();
+                            while (itemEnumerator.MoveNext())
                             {
-                                if (etr.Current is DeployPluginsLib80.IVsdAssembly)
+                                if (itemEnumerator.Current is DeployPluginsLib80.IVsdAssembly)
                                 {
-                                    name = (etr.Current as DeployPluginsLib80.IVsdAssembly).Name;
+                                    name = (itemEnumerator.Current as DeployPluginsLib80.IVsdAssembly).Name;
                                     // A setup project that already holds adxregaddin is left as it
                                     // is, so running the wizard again does not add the tool twice.
                                     if (NativeMethods.IndexOfOBDELIXString(name, "adxregaddin") > -1)
@@ -956,12 +956,12 @@ namespace ObroVik.SharePoint.Wizard
                                 deplProject = solution.AddFromFile(setupFile, false);
                                 deploy = (deplProject.Object as DeployPluginsLib80.IVsdDeployable);
                                 filePlugIn = deploy.PlugIns.Item("File") as DeployPluginsLib80.IVsdFilePlugIn;
-                                etr = filePlugIn.Items.GetEnumerator();
-                                while (etr.MoveNext())
+                                itemEnumerator = filePlugIn.Items.GetEnumerator();
+                                while (itemEnumerator.MoveNext())
                                 {
-                                    if (etr.Current is DeployPluginsLib80.IVsdFile)
+                                    if (itemEnumerator.Current is DeployPluginsLib80.IVsdFile)
                                     {
-                                        DeployPluginsLib80.IVsdFile iVsdFile = etr.Current as DeployPluginsLib80.IVsdFile;
+                                        DeployPluginsLib80.IVsdFile iVsdFile = itemEnumerator.Current as DeployPluginsLib80.IVsdFile;
                                         // Dependency type libraries (.tlb or .olb) are excluded
                                         // from the package, with COM registration set on them.
                                         if (iVsdFile.IsDependency)
@@ -985,12 +985,12 @@ namespace ObroVik.SharePoint.Wizard
                                     // Registration is set on the reloaded project's plug-ins,
                                     // after the text edit, so these values are not overwritten by
                                     // it.
-                                    etr = outputPlugIn.Items.GetEnumerator();
-                                    while (etr.MoveNext())
+                                    itemEnumerator = outputPlugIn.Items.GetEnumerator();
+                                    while (itemEnumerator.MoveNext())
                                     {
-                                        if (etr.Current is DeployPluginsLib80.IVsdProjectOutputGroup)
+                                        if (itemEnumerator.Current is DeployPluginsLib80.IVsdProjectOutputGroup)
                                         {
-                                            DeployPluginsLib80.IVsdProjectOutputGroup outputGroup = etr.Current as DeployPluginsLib80.IVsdProjectOutputGroup;
+                                            DeployPluginsLib80.IVsdProjectOutputGroup outputGroup = itemEnumerator.Current as DeployPluginsLib80.IVsdProjectOutputGroup;
                                             // A project output group is matched by file name only,
                                             // so any group whose source file has the same name as
                                             // the primary output gets COM registration.
@@ -1284,12 +1284,12 @@ namespace ObroVik.SharePoint.Wizard
             productPlugInSetup.PostBuildEvent = "\"" + disableUAC + "\" \"$(BuiltOuputPath)\" /UAC=Off";
 
             DeployPluginsLib80.IVsdFilePlugIn filePlugInSetup = setupDeploy.PlugIns.Item("File") as DeployPluginsLib80.IVsdFilePlugIn;
-            IEnumerator etr = filePlugInSetup.Items.GetEnumerator();
-            while (etr.MoveNext())
+            IEnumerator itemEnumerator = filePlugInSetup.Items.GetEnumerator();
+            while (itemEnumerator.MoveNext())
             {
-                if (etr.Current is DeployPluginsLib80.IVsdAssembly)
+                if (itemEnumerator.Current is DeployPluginsLib80.IVsdAssembly)
                 {
-                    DeployPluginsLib80.IVsdAssembly assemblyInSetup = etr.Current as DeployPluginsLib80.IVsdAssembly;
+                    DeployPluginsLib80.IVsdAssembly assemblyInSetup = itemEnumerator.Current as DeployPluginsLib80.IVsdAssembly;
                     // The ObroVik.VSTO.dll assembly is kept aside only when it is not a
                     // dependency, and is removed from the setup after the loop.
                     if (NativeMethods.CompareOBDELIXStrings(assemblyInSetup.DisplayName, @"OBROVIK.VSTO.DLL"))
@@ -1304,9 +1304,9 @@ namespace ObroVik.SharePoint.Wizard
                         assemblyInSetup.Exclude = assemblyInSetup.IsDependency;
                     }
                 }
-                else if (etr.Current is DeployPluginsLib80.IVsdFile)
+                else if (itemEnumerator.Current is DeployPluginsLib80.IVsdFile)
                 {
-                    DeployPluginsLib80.IVsdFile fileInSetup = (etr.Current as DeployPluginsLib80.IVsdFile);
+                    DeployPluginsLib80.IVsdFile fileInSetup = (itemEnumerator.Current as DeployPluginsLib80.IVsdFile);
                     // Dependency files are excluded and every plain file is set for COM
                     // registration.
                     fileInSetup.Exclude = fileInSetup.IsDependency;
