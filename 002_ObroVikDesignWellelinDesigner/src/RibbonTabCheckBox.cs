@@ -101,7 +101,7 @@ namespace ObroVik.Design.WellelinDesigner {
                 SizeF newSize = curGraph.MeasureString(this.Caption, this.ControlFont);
                 // Width = measured caption width, rounded, plus 1, plus box width, plus the gap;
                 // for example a 40.4-pixel caption at 96 DPI gives 40 + 1 + 15 + 3 = 59.
-                int newWidth = (int)(Convert.ToInt32(newSize.Width) + 1 + base.GetSizeFromDpiInt(WidthSmall) + base.GetSizeFromDpiInt(CaptionInterspace));
+                int newWidth = Convert.ToInt32(newSize.Width) + 1 + base.GetSizeFromDpiInt(WidthSmall) + base.GetSizeFromDpiInt(CaptionInterspace);
                 this.MinimumSize = new Size(newWidth, base.GetSizeFromDpiInt(HeightSmall));
             }
             curGraph.Dispose();

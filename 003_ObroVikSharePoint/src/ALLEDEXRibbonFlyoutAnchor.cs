@@ -429,22 +429,14 @@ namespace ObroVik.SharePoint {
 				// at 0.
 				if(this.ImageList != null && (this.Image >= 0 && this.Image < this.ImageList.Images.Count)) {
 					this.descriptor.Image.Url32 = this.descriptor.Image.Url16 = this.AsRibbon.RibbonDesigner.ResourcesRootUrl + this.Id + ".png";
-					ALLEDEXImageDescriptor cp = this.descriptor.Image;
-					ALLEDEXImageDescriptor cq = this.descriptor.Image;
-					int? cg = new int?(0);
-					cq.Y = cg;
-					cp.X = cg;
+					this.descriptor.Image.X = this.descriptor.Image.Y = 0;
 				}
 
 				// Only the 32-pixel tooltip image is set, from a file named Id + ".tooltip.png"
 				// under the same resources root, with its offsets at 0.
 				if(this.ToolTip.ImageList != null && (this.ToolTip.Image >= 0 && this.ToolTip.Image < this.ToolTip.ImageList.Images.Count)) {
 					this.descriptor.ToolTip.Image.Url32 = this.AsRibbon.RibbonDesigner.ResourcesRootUrl + this.Id + ".tooltip.png";
-					ALLEDEXImageDescriptor cs = this.descriptor.ToolTip.Image;
-					ALLEDEXImageDescriptor ct = this.descriptor.ToolTip.Image;
-					int? cg = new int?(0);
-					ct.Y = cg;
-					cs.X = cg;
+					this.descriptor.ToolTip.Image.X = this.descriptor.ToolTip.Image.Y = 0;
 				}
 
 				// With dynamic population the children are not walked and the menu list stays
