@@ -218,6 +218,15 @@ public class PropertyGridConverterTests : IDisposable
     }
 
     [Fact]
+    public void D8_APickedRegistrationIdEntryKeepsItsIdAndATypedIdStaysAsTyped()
+    {
+        var converter = new ObroVik.SharePoint.Design.ALLEDEXRegistrationIdConverter();
+        Assert.Equal("101", converter.ConvertFrom("GenericLibrary = 101"));
+        Assert.Equal("0x010101", converter.ConvertFrom("Form = 0x010101"));
+        Assert.Equal("0x0100ABCD", converter.ConvertFrom("0x0100ABCD"));
+    }
+
+    [Fact]
     public void D8_ItemTypeEditorListsListsAndContentTypes()
     {
         ALLEDEXRibbonTab tab = Component<ALLEDEXRibbonTab>("Tab1");

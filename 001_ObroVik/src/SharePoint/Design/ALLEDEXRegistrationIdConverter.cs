@@ -2,10 +2,10 @@
  * Supplies a fixed drop-down of registration ids for the property grid. It holds list entries
  * written as "Name = number", bare file extensions, and content type entries written as "Name =
  * 0x…", with a dashed line between the groups. The list does not depend on the context argument.
- * Because the list is non-exclusive and ConvertFrom returns any non-empty string unchanged, the
- * picked or typed text is returned whole, including the "Name = " part, or the dashed text if a
- * separator is chosen. A private helper sorts a raw id string into list, file type or content type
- * by its form.
+ * Because the list is non-exclusive, ConvertFrom takes any non-empty string: a picked "Name = id"
+ * entry gives its id, other text (a typed id, a file type, or the dashed text if a separator is
+ * chosen) is returned whole. A private helper sorts a raw id string into list, file type or content
+ * type by its form.
  */
 using System;
 using System.Collections.Generic;
@@ -56,8 +56,7 @@ namespace ObroVik.SharePoint.Design
             // collection. The order of the Add calls is the order of the values in the collection.
             List<string> values = new List<string>();
 
-            // Each list entry is a display name, " = ", then a decimal id. The whole string is one
-            // value and is never split back into name and number.
+            // Each list entry is a display name, " = ", then a decimal id; ConvertFrom keeps the id.
             values.Add("GenericList = 100");
             values.Add("GenericLibrary = 101");
             values.Add("SurveysList = 102");
@@ -199,7 +198,8 @@ namespace ObroVik.SharePoint.Design
         public override object ConvertFrom(ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value)
         {
             // Non-string input is handed to the base TypeConverter. An empty string becomes null.
-            // Any other string, including one not in the list, comes back unchanged.
+            // A picked "Name = id" entry gives its id; any other string, including one not in the
+            // list, comes back unchanged.
             if (value != null)
             {
                 String strValue = value as String;
@@ -211,6 +211,10 @@ namespace ObroVik.SharePoint.Design
                 else if (strValue.Length == 0)
                 {
                     return null;
+                }
+                else if (strValue.Contains(" = "))
+                {
+                    return strValue.Substring(strValue.LastIndexOf(" = ") + 3);
                 }
             }
             return value;
