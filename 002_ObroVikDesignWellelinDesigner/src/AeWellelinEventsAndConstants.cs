@@ -61,25 +61,26 @@ namespace ObroVik.Design.WellelinDesigner
 				|| control is RibbonMenuItem || control is RibbonOfficeMenuItem)
 			{
 				this.CollectionName = "Items";
-				// Without a parent the item has no index, and ItemIndex stays -1.
+				// Without a parent the item has no index and no owning menu: ItemIndex stays -1 and
+				// ControlID its own.
 				if (control.Parent != null)
 				{
 					this.ItemIndex = ((WellelinControl)control.Parent).LeftControls.IndexOf(control);
+					if (control is WellelinRadioGroupItem)
+					{
+						this.ControlID = ((WellelinControl)((WellelinRadioGroupItem)control).Parent).ID;
+					}
+					else if (control is RibbonMenuItem)
+					{
+						this.ControlID = ((RibbonMenuGalleryItemsContainer)((RibbonMenuItem)control).Parent).ParentMenu.ID;
+					}
+					else if (control is RibbonOfficeMenuItem)
+					{
+						this.ControlID = ((RibbonOfficeMenuGalleryItemsContainer)((RibbonOfficeMenuItem)control).Parent).ParentMenu.ID;
+					}
+					else
+					   this.ControlID = ((WellelinItemsContainer)((WellelinItem)control).Parent).ParentMenu.ID;
 				}
-				if (control is WellelinRadioGroupItem)
-				{
-					this.ControlID = ((WellelinControl)((WellelinRadioGroupItem)control).Parent).ID;
-				}
-				else if (control is RibbonMenuItem)
-				{
-					this.ControlID = ((RibbonMenuGalleryItemsContainer)((RibbonMenuItem)control).Parent).ParentMenu.ID;
-				}
-				else if (control is RibbonOfficeMenuItem)
-				{
-					this.ControlID = ((RibbonOfficeMenuGalleryItemsContainer)((RibbonOfficeMenuItem)control).Parent).ParentMenu.ID;
-				}
-				else
-				   this.ControlID = ((WellelinItemsContainer)((WellelinItem)control).Parent).ParentMenu.ID;
 			}
 			else
 			{

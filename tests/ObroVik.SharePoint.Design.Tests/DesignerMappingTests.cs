@@ -48,6 +48,18 @@ public class DesignerMappingTests
         Assert.Equal(item.GetHashCode(), item.Id);
     }
 
+    [Fact]
+    public void SelectingAMenuItemWithoutAParentNamesTheItemItself()
+    {
+        RibbonMenuView view = new RibbonMenuView();
+        RibbonMenuItem item = new RibbonMenuItem(view);
+        WellelinBeforeSelectedChangedEventArgs args = null;
+        view.WellelinBeforeSelectedChanged += (sender, e) => args = e;
+        view.SelectedControl = item;
+        Assert.Equal(item.ID, args.ControlID);
+        Assert.Equal(-1, args.ItemIndex);
+    }
+
     // Runs under xvfb-run: the drawn tab is a WinForms control.
     [Fact]
     public void PresentationLayerPlacesModelControlsInTheDrawnTab()
