@@ -419,8 +419,6 @@ namespace ObroVik.Design.WellelinDesigner
                         WellelinControl NewParent = NewControl;
                         WellelinControl OldParent = ChangedControl.Parent as WellelinControl;
 
-                        ChangedControl.Parent = NewParent;
-
                         int IndexNC = 0;
                         if (IsDragToEmpty)
                         {
@@ -458,6 +456,7 @@ namespace ObroVik.Design.WellelinDesigner
                         {
                             return;
                         }
+                        ChangedControl.Parent = NewParent;
                         if (OldParent != null)
                         {
                             OldParent.LeftControls.Remove(ChangedControl);

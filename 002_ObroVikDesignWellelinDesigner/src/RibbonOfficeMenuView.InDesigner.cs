@@ -847,7 +847,6 @@ namespace ObroVik.Design.WellelinDesigner
 							{
 								WellelinControl targetParent = NewControl;
 								WellelinControl oldParent = (ChangedControl.Parent as WellelinControl);
-								ChangedControl.Parent = targetParent;
 								int insertIndex = 0;
 								if (indexSpecified)
 								{
@@ -883,6 +882,7 @@ namespace ObroVik.Design.WellelinDesigner
 								{
 									return;
 								}
+								ChangedControl.Parent = targetParent;
 								if (oldParent != null)
 								{
 									oldParent.LeftControls.Remove(ChangedControl);

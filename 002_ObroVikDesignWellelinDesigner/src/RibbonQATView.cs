@@ -615,7 +615,6 @@ namespace ObroVik.Design.WellelinDesigner
                         // the normals group controls contains this parent in list
                         WellelinControl newParent = NewControl;
                         WellelinControl oldParent = (ChangedControl.Parent as WellelinControl);
-                        ChangedControl.Parent = newParent;
                         int index = 0;
                         if (calledFromAdded)
                         {
@@ -647,6 +646,7 @@ namespace ObroVik.Design.WellelinDesigner
                             ParentRibbonQATView.RaiseWellelinBeforeControlChangedPosition(e1);
                         if (e1.Cancel)
                             return;
+                        ChangedControl.Parent = newParent;
                         //---------------
                         if (oldParent != null)
                         {

@@ -60,6 +60,23 @@ public class DesignerMappingTests
         Assert.Equal(-1, args.ItemIndex);
     }
 
+    [Fact]
+    public void AMoveThatAHandlerCancelsLeavesTheControlUnderItsParent()
+    {
+        ContextMenuView view = new ContextMenuView();
+        CommandBarButton button = new CommandBarButton(view);
+        CommandBarPopup popup = new CommandBarPopup(view);
+        foreach (WellelinControl control in new WellelinControl[] { button, popup })
+        {
+            control.Parent = view.MainItems;
+            view.MainItems.LeftControls.Add(control);
+        }
+        view.WellelinBeforeControlChangedPosition += (sender, e) => e.Cancel = true;
+        button.WellelinChangeControlPosition(popup.ControlsList, System.Drawing.Point.Empty, 0);
+        Assert.Same(view.MainItems, button.Parent);
+        Assert.Contains(button, view.MainItems.LeftControls);
+    }
+
     // Runs under xvfb-run: the drawn tab is a WinForms control.
     [Fact]
     public void PresentationLayerPlacesModelControlsInTheDrawnTab()
