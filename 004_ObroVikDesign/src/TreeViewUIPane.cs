@@ -271,9 +271,7 @@ namespace ObroVik.Design
 
         private void PaneFontChanged(object sender, EventArgs e)
         {
-            // The base handler runs before the item height is adjusted, so the adjustment sees the
-            // new font.
-            base.OnFontChanged(e);
+            // Raised after the font has changed, so the adjustment sees the new font.
             AdjustListBoxItemHeight();
         }
 

@@ -329,6 +329,11 @@ namespace ObroVik.SharePoint.Design.Tests
 			Assert.Equal(2, Node(tree, "Choices").Nodes.Count);
 			Assert.Null(view.GetControlByID(toggle.GetHashCode()));
 			Assert.Equal(Held(choices), Drawn(choices));
+
+			// The host's font changes: the pane's rows take the new font's height.
+			form.View.Font = new System.Drawing.Font(form.View.Font.FontFamily, 20f);
+			Pump(200);
+			Assert.True(tree.ItemHeight > form.View.Font.Height, tree.ItemHeight + " rows for a " + form.View.Font.Height + " font");
 		}
 
 		[Fact]
