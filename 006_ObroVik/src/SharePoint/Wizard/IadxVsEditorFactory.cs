@@ -28,7 +28,7 @@ namespace ObroVik.SharePoint.Wizard
       out int pgrfCDW);
 
     [PreserveSig]
-    int SetSite([In, MarshalAs(UnmanagedType.Interface)] IServiceProvider psp);
+    int SetSite([In, MarshalAs(UnmanagedType.Interface)] IOleServiceProvider psp);
 
     [PreserveSig]
     int Close();
