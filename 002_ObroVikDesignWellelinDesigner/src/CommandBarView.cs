@@ -996,7 +996,7 @@ namespace ObroVik.Design.WellelinDesigner
                             WellelinControl PrevControl = WellelinService.GetPreviousControlIncludeParentType(NewControl, ChangedControl.DragAndDropParents);
 
                             int Index = 0;
-                            if (FirstParent != null)
+                            if (FirstParent != null && PrevControl != null)
                             {
                                 Index = FirstParent.LeftControls.IndexOf(PrevControl);
                             }
@@ -1021,7 +1021,7 @@ namespace ObroVik.Design.WellelinDesigner
 
                             // The control is re-parented only when the drop lands under a
                             // different parent.
-                            if (PrevControl.Parent != ChangedControl.Parent)
+                            if (PrevControl == null || PrevControl.Parent != ChangedControl.Parent)
                             {
                                 ChangedControl.Parent = FirstParent;
                             }

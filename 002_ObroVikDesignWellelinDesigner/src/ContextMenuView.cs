@@ -497,7 +497,7 @@ namespace ObroVik.Design.WellelinDesigner
                         WellelinControl PreviousControl = WellelinService.GetPreviousControlIncludeParentType(NewControl, ChangedControl.DragAndDropParents);
 
                         int IndexNC = 0;
-                        if (NewParent != null)
+                        if (NewParent != null && PreviousControl != null)
                         {
                             IndexNC = NewParent.LeftControls.IndexOf(PreviousControl);
                         }
@@ -522,8 +522,8 @@ namespace ObroVik.Design.WellelinDesigner
                             OldParent.LeftControls.Remove(ChangedControl);
                         }
                         // Reparenting happens only when the anchor control sits under a different
-                        // parent than the dragged one.
-                        if (PreviousControl.Parent != ChangedControl.Parent)
+                        // parent than the dragged one, or there is no anchor (a drop on the first child).
+                        if (PreviousControl == null || PreviousControl.Parent != ChangedControl.Parent)
                             ChangedControl.Parent = NewParent;
                         if (NewParent != null)
                         {

@@ -913,7 +913,7 @@ namespace ObroVik.Design.WellelinDesigner
                             WellelinControl oldParent = ChangedControl.Parent as WellelinControl;
                             WellelinControl Control = WellelinService.GetPreviousControlIncludeParentType(NewControl, ChangedControl.DragAndDropParents);
                             int newPosition = 0;
-                            if (newParent != null)
+                            if (newParent != null && Control != null)
                             {
                                 newPosition = newParent.LeftControls.IndexOf(Control);
                             }
@@ -933,9 +933,9 @@ namespace ObroVik.Design.WellelinDesigner
                                 oldParent.LeftControls.Remove(ChangedControl);
                             }
                             // The parent is reassigned only when the control found beside the drop
-                            // is not already a sibling. Reparenting within the same parent is
-                            // skipped.
-                            if (Control.Parent != ChangedControl.Parent)
+                            // is not already a sibling, or none is found (a drop on the first child).
+                            // Reparenting within the same parent is skipped.
+                            if (Control == null || Control.Parent != ChangedControl.Parent)
                             {
                                 ChangedControl.Parent = newParent;
                             }

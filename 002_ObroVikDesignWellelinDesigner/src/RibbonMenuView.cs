@@ -895,7 +895,7 @@ namespace ObroVik.Design.WellelinDesigner
                                 NewControl, ChangedControl.DragAndDropParents);
 
                             int ActualNewControlIndex = 0; 
-                            if (WeNeedParent != null)
+                            if (WeNeedParent != null && PreviousControl != null)
                                 ActualNewControlIndex = WeNeedParent.LeftControls.IndexOf(PreviousControl);
 
                             int OldControlIndex = 0;
@@ -914,7 +914,7 @@ namespace ObroVik.Design.WellelinDesigner
                             if (OldParent != null)
                                 OldParent.LeftControls.Remove(ChangedControl);
 
-                            if (PreviousControl.Parent != ChangedControl.Parent)
+                            if (PreviousControl == null || PreviousControl.Parent != ChangedControl.Parent)
                                 ChangedControl.Parent = WeNeedParent;
 
                             if (WeNeedParent != null)

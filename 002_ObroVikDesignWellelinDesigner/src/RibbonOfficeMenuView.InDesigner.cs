@@ -928,7 +928,7 @@ namespace ObroVik.Design.WellelinDesigner
 									WellelinService.GetPreviousControlIncludeParentType(
 									NewControl, ChangedControl.DragAndDropParents);
 								int insertIndex = 0;
-								if (targetParent != null)
+								if (targetParent != null && previousControlIncludeParentType != null)
 								{
 									insertIndex = targetParent.LeftControls.IndexOf(previousControlIncludeParentType);
 								}
@@ -953,8 +953,8 @@ namespace ObroVik.Design.WellelinDesigner
 									oldParent.LeftControls.Remove(ChangedControl);
 								}
 								// The control is reparented only when that child is under a
-								// different parent than the control.
-								if (previousControlIncludeParentType.Parent != ChangedControl.Parent)
+								// different parent than the control, or there is none (the first child).
+								if (previousControlIncludeParentType == null || previousControlIncludeParentType.Parent != ChangedControl.Parent)
 								{
 									ChangedControl.Parent = (targetParent);
 								}

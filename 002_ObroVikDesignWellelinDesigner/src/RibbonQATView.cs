@@ -691,7 +691,7 @@ namespace ObroVik.Design.WellelinDesigner
                         WellelinControl newControl = WellelinService.GetPreviousControlIncludeParentType(NewControl, ChangedControl.DragAndDropParents);
                         //   ** the exchange is very simple !
                         int index = 0;
-                        if (newParent != null)
+                        if (newParent != null && newControl != null)
                             index = newParent.LeftControls.IndexOf(newControl);
                         if (oldParent != null)
                         {
@@ -709,8 +709,8 @@ namespace ObroVik.Design.WellelinDesigner
                             oldParent.LeftControls.Remove(ChangedControl);
                         }
                         // The control is reparented only when the preceding control lives under a
-                        // different parent than the dragged one.
-                        if (newControl.Parent != ChangedControl.Parent)
+                        // different parent than the dragged one, or there is none (a drop on the first child).
+                        if (newControl == null || newControl.Parent != ChangedControl.Parent)
                         {
                             ChangedControl.Parent = newParent;
                         }

@@ -1259,7 +1259,7 @@ namespace ObroVik.Design.WellelinDesigner
 
                         int newPosition = 0;
                         int oldPosition = 0;
-                        if (newDropPosition != null)
+                        if (newDropPosition != null && prevDropControl != null)
                         {
                             newPosition = newDropPosition.LeftControls.IndexOf(prevDropControl);
                         }
@@ -1300,7 +1300,7 @@ namespace ObroVik.Design.WellelinDesigner
                         }
                         // Reparenting only when the parents differ keeps the control attached when
                         // it is reordered within its own container.
-                        if (prevDropControl.Parent != ChangedControl.Parent)
+                        if (prevDropControl == null || prevDropControl.Parent != ChangedControl.Parent)
                         {
                             ChangedControl.Parent = newDropPosition;
                         }

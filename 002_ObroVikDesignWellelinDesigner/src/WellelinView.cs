@@ -1288,7 +1288,7 @@ namespace ObroVik.Design.WellelinDesigner
                             WellelinControl PreviousControlFromArrayForNewControl = WellelinService.GetPreviousControlIncludeParentType(NewControl, ChangedControl.DragAndDropParents);
 
                             int index = 0;
-                            if (FirstTypeControl != null)
+                            if (FirstTypeControl != null && PreviousControlFromArrayForNewControl != null)
                                 index = FirstTypeControl.LeftControls.IndexOf(PreviousControlFromArrayForNewControl);
                             int oldpos = 0;
                             if (ParentControlForChangedControl != null)
@@ -1306,8 +1306,8 @@ namespace ObroVik.Design.WellelinDesigner
                                 ParentControlForChangedControl.LeftControls.Remove(ChangedControl);
 
                             // The control is re-parented only when it does not already share a
-                            // parent with the control it is dropped next to.
-                            if (PreviousControlFromArrayForNewControl.Parent != ChangedControl.Parent)
+                            // parent with the control it is dropped next to, or there is none.
+                            if (PreviousControlFromArrayForNewControl == null || PreviousControlFromArrayForNewControl.Parent != ChangedControl.Parent)
                                ChangedControl.Parent = FirstTypeControl; 
 
                             if (FirstTypeControl != null)

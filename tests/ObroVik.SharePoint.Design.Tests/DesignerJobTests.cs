@@ -299,6 +299,18 @@ namespace ObroVik.SharePoint.Design.Tests
 			Assert.Equal(2, choices.Controls.Count);
 			Assert.Equal(2, Node(tree, "Choices").Nodes.Count);
 			Assert.Equal(Held(choices), Drawn(choices));
+
+			// A group dropped in the drawn tab on a control of the first group goes first.
+			var view = Find<ObroVik.Design.WellelinDesigner.RibbonTabView>(form.View);
+			var drawnChoices = view.GetControlByID(choices.GetHashCode());
+			var drawnHello = view.GetControlByID(hello.GetHashCode());
+			var at = drawnHello.PointToScreen(new System.Drawing.Point(2, 2));
+			Invoke(drawnHello, "OnDragDrop", new DragEventArgs(new DataObject(drawnChoices.GetType().FullName, drawnChoices), 0, at.X, at.Y, DragDropEffects.Move, DragDropEffects.Move));
+			Pump(300);
+			ALLEDEXRibbonTab tab = Component<ALLEDEXRibbonTab>("Tab1");
+			Assert.Same(choices, tab.Controls[0]);
+			Assert.Equal(new[] { "Choices", "Actions" }, Node(tree, "Demo").Nodes.Cast<TreeNode>().Select(n => n.Text));
+			Assert.Equal(tab.Controls.Cast<object>().Select(c => c.GetHashCode()), view.LeftControls.Select(c => c.ID));
 		}
 
 		[Fact]
