@@ -49,6 +49,10 @@ namespace ObroVik.Design.WellelinDesigner
             // Screen to parent-client conversion, because every child bound compared below is in
             // the parent's client space.
             MouseLocation = ParentControl.PointToClient(MouseLocation);
+            // No control before the drop (the pointer is over the first child): placed as on the
+            // container itself.
+            if (inPointControl == null)
+                inPointControl = ParentControl;
 
             if (inPointControl == ParentControl)
             {

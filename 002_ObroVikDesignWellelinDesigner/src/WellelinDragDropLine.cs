@@ -39,6 +39,10 @@ namespace ObroVik.Design.WellelinDesigner
         {
             Point newLocation = new Point(0, 1);
             MouseLocation = ParentControl.PointToClient(MouseLocation);
+            // No control before the drop (the pointer is over the first child): placed as on the
+            // container itself.
+            if (inPointControl == null)
+                inPointControl = ParentControl;
 
             // Dropping onto the container itself, not onto a child: the line goes after the last
             // child above or left of the pointer, or at the container's content start when there

@@ -300,12 +300,16 @@ namespace ObroVik.SharePoint.Design.Tests
 			Assert.Equal(2, Node(tree, "Choices").Nodes.Count);
 			Assert.Equal(Held(choices), Drawn(choices));
 
-			// A group dropped in the drawn tab on a control of the first group goes first.
+			// A group dragged in the drawn tab over a control of the first group and dropped there goes first.
 			var view = Find<ObroVik.Design.WellelinDesigner.RibbonTabView>(form.View);
 			var drawnChoices = view.GetControlByID(choices.GetHashCode());
 			var drawnHello = view.GetControlByID(hello.GetHashCode());
 			var at = drawnHello.PointToScreen(new System.Drawing.Point(2, 2));
-			Invoke(drawnHello, "OnDragDrop", new DragEventArgs(new DataObject(drawnChoices.GetType().FullName, drawnChoices), 0, at.X, at.Y, DragDropEffects.Move, DragDropEffects.Move));
+			var over = new DragEventArgs(new DataObject(drawnChoices.GetType().FullName, drawnChoices), 0, at.X, at.Y, DragDropEffects.Move, DragDropEffects.None);
+			Invoke(drawnHello, "OnDragEnter", over);
+			Invoke(drawnHello, "OnDragOver", over);
+			Assert.Equal(DragDropEffects.Move, over.Effect);
+			Invoke(drawnHello, "OnDragDrop", over);
 			Pump(300);
 			ALLEDEXRibbonTab tab = Component<ALLEDEXRibbonTab>("Tab1");
 			Assert.Same(choices, tab.Controls[0]);
